@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace PHR_MVVM.CustomControls
+{
+    /// <summary>
+    /// Picker subclass with no added members; it only gives the type its own name.
+    /// </summary>
+    public class BorderlessPicker:Picker
+    {
+       
+    }
+}

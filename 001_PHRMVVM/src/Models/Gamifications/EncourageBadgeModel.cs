@@ -1,0 +1,9 @@
+namespace PHR_MVVM.Models.Gamifications
+{
+    /// <summary>
+    /// Adds nothing to BadgeModel.
+    /// </summary>
+    public class EncourageBadgeModel : BadgeModel
+    {
+    }
+}

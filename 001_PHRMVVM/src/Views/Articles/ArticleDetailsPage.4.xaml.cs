@@ -1,0 +1,12 @@
+using PHR_MVVM.ViewModels.Articles;
+using Syncfusion.SfRating.XForms;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace PHR_MVVM.Views.Articles
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ArticleDetailsPage : ContentPage
+    {
+    }
+}

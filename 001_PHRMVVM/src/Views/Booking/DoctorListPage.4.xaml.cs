@@ -1,0 +1,13 @@
+using PHR_MVVM.ViewModels.Booking;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace PHR_MVVM.Views.Booking
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DoctorListPage : ContentPage
+    {
+       
+    }
+}

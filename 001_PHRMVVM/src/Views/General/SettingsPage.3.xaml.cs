@@ -1,0 +1,10 @@
+using PHR_MVVM.Core;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace PHR_MVVM.Views.General
+{
+    public partial class SettingsPage : ContentPage
+	{
+    }
+}
