@@ -1,4 +1,3 @@
-using Infrastructure.OpenThirdParties.Generators.UserBoundaryGenerator.Builders;
 
 namespace PHR_MVVM
 {

@@ -53,6 +53,10 @@ namespace PHR_MVVM.MappingProfile
         /// </summary>
         public BusinessProfile()
         {
+            // Only public methods are matched as sources. Newer runtimes declare non-public extension
+            // methods on Enumerable that this AutoMapper version cannot close over string
+            // (IEnumerable<char>), and building the configuration would throw.
+            ShouldMapMethod = m => m.IsPublic;
             CreateMap<ArticleUIModel, ArticleDTOModel>().ReverseMap();
             // The MedicalHistory alias points at the service-model namespace, which keeps this
             // MedicalRecordReturnModel distinct from any same-named type in the other imported
@@ -144,7 +148,7 @@ namespace PHR_MVVM.MappingProfile
             CreateMap<SpecialitiesUIModel, SpecialityDTOModel>().ReverseMap();
             CreateMap<AssessmentOfSpecialityUIModel, AssessmentOfSpeciality>().ReverseMap();
             CreateMap<RecommendedDoctorListUIModel, RecommendedDoctorList>().ReverseMap();
-            CreateMap<DoctorHospitalDataDTOUIModel, DoctorHospitalDataDTO>().ReverseMap();
+            CreateMap<Models.DoctorHospitalDataDTOUIModel, Business.Models.DoctorHospitalDataDTO>().ReverseMap();
             CreateMap<SingleRiskAssessmentResultUIModel, SingleRiskAssessmentResult>().ReverseMap();
             // The risk-assessment Articles is a different type from the article-service Articles
             // mapped further down. Each needs its own map.

@@ -1,4 +1,3 @@
-using PHR_MVVM.Resources;
 
 
 namespace PHR_MVVM.Models

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PHR_MVVM.Resources;
 using CustomActions.Common.Cache;
 
 namespace PHR_MVVM.Models

@@ -88,26 +88,35 @@ namespace PHR_MVVM.Business.Interfaces
             return resultModel;
         }
 
-
         /// <summary>
-        /// Loads service base URLs from the server into the application cache; if the call returns
+        /// Loads the app settings from the server into the application cache; if the call returns
         /// nothing, the earlier values are kept.
         /// </summary>
-        public async Task SetDomainURLsFromServer()
+        public async Task GetMobileLocalSettings()
         {
-            var array = await this.NetworkProvider.Get<DomainURLModel>(new HttpGetRequest(URI.GetDomainsURL));
-            if (array != null)
+            var settings = await NetworkProvider.Get<MobileLocalSettingsModel>(new HttpGetRequest(URI.GetMobileLocalSettings));
+            if (settings != null)
             {
-                ApplicationProperties.OnlineBookingBaseURL = array.OnlineBookingBaseURL;
-                ApplicationProperties.OnlineBookingUIDomain = array.OnlineBookingUIDomain;
-                ApplicationProperties.PaymentURL = array.PaymentURL;
-
-                // The queue links are chosen by the language at the moment this runs, so a later
-                // language change does not update them until this is called again.
-                ApplicationProperties.ShowQueueURL = ApplicationProperties.Language == "ar" ? array.viewQueueArURL : array.viewQueueEnURL;
-                ApplicationProperties.QueueHomePageURL = array.queueHomePageURL;
-                ApplicationProperties.QueueNumberURL = ApplicationProperties.Language == "ar" ? array.queueNumberArURL : array.queueNumberEnURL;
+                ApplicationProperties.LiveAndroidVersion = settings.LiveAndroidVersion;
+                ApplicationProperties.LiveIOSVersion = settings.LiveIOSVersion;
+                ApplicationProperties.MinimumAndroidSupportedVersion = settings.MinimumAndroidSupportedVersion;
+                ApplicationProperties.MinimumIOSSupportedVersion = settings.MinimumIOSSupportedVersion;
+                ApplicationProperties.MaximumNumberOfUploadedImages = settings.MaximumNumberOfUploadedImages;
+                ApplicationProperties.MaximumNumberOfUploadedDocs = settings.MaximumNumberOfUploadedDocs;
+                ApplicationProperties.MaximumAcceptableSizePerAllUploadedImages = settings.MaximumAcceptableSizePerAllUploadedImages;
+                ApplicationProperties.MaximumAcceptableSizePerAllUploadedDocs = settings.MaximumAcceptableSizePerAllUploadedDocs;
+                ApplicationProperties.UploadMedicalFilesEn = settings.UploadMedicalFilesEn;
+                ApplicationProperties.UploadMedicalFilesAr = settings.UploadMedicalFilesAr;
+                ApplicationProperties.BranetorEmailDomain = settings.BranetorEmailDomain;
             }
+        }
+
+        /// <summary>
+        /// The contact number of the country and whether WhatsApp is enabled for it.
+        /// </summary>
+        public async Task<WhatsupNumberModel> GetWhatsappNumber(int countryId)
+        {
+            return await NetworkProvider.Get<WhatsupNumberModel>(new HttpGetRequest(URI.GetWhatsappNumber, new { countryId }));
         }
     }
 }

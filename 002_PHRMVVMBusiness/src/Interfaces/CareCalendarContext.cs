@@ -16,7 +16,6 @@ using System.Threading.Tasks;
 using CustomActions.Common.Cache;
 using CustomActions.Common.Config;
 using CustomActions.Common.Translation.Resx;
-using PHR_MVVM.Business.Models.DTOs.DrugInformation;
 using PHR_MVVM.Business.Models.DTOs.Notification;
 
 namespace PHR_MVVM.Business.Interfaces

@@ -1,5 +1,4 @@
 using CustomActions.Common.Config;
-using CustomActions.Common.Interface;
 using PHR_MVVM.Business.Models.DTOs.DynamicUI;
 using Infrastructure.Requests;
 using System;

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using AutoMapper;
+using PHR_MVVM.Business.Models.DTOs.Authentication;
 using static CustomActions.Common.Config.URI;
 
 namespace PHR_MVVM.Business.Interfaces
@@ -24,6 +25,16 @@ namespace PHR_MVVM.Business.Interfaces
             // provider.
             var request = new HttpPostRequest(Log, exception, new List<KeyValuePair<string, string>>());
             return await NetworkProvider.Post<string>(request);
+        }
+
+        /// <summary>
+        /// The signed-in user's main and related accounts.
+        /// </summary>
+        public async Task<List<RelatedAccountResponseDTO>> GetRelatedUsersByUser()
+        {
+            var request = new HttpGetRequest(GetRelatedUsersByUserURL, new { userId = CustomActions.Common.Cache.ApplicationProperties.UserID });
+            request = await AddHeadeToRequest(request);
+            return await NetworkProvider.Get<List<RelatedAccountResponseDTO>>(request);
         }
         #endregion
     }

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using PHR_MVVM.Business.Models.InnerPage;
 using CustomActions.Common.Config;
 using CustomActions.Common.Cache;
-using CustomActions.Common.PopUp.Toast;
 using Infrastructure.Interfaces;
 using Infrastructure.Responses;
 using Infrastructure.Requests;
@@ -14,18 +13,13 @@ using System;
 using System.IO;
 using System.Net.Http.Headers;
 using System.Net.Http;
-using PHR_MVVM.Business.Extensions;
-using PHR_MVVM.Business.Models.DTOs.Home;
 using Newtonsoft.Json;
 using CustomActions.Common;
 using System.Collections.ObjectModel;
 using CustomActions.Common.Enums;
-using CustomActions.Common.Methods;
 using CustomActions.Common.Translation.Resx;
 using System.Linq;
 using System.Net;
-using CustomActions.Common.NavigationManager;
-using CustomActions.Common.Constants;
 
 namespace PHR_MVVM.Business.Interfaces
 {

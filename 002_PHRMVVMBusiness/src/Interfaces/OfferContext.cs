@@ -8,7 +8,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
-using PHR_MVVM.Business.Extensions;
 using Xamarin.Forms;
 using CustomActions.Common.Cache;
 

@@ -8,8 +8,8 @@ using PHR_MVVM.Business.Models.RiskAssessment;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
-using PHR_MVVM.Business.Models.CacheModels;
 using CustomActions.Common;
+using Config = CustomActions.Common.Config;
 using PHR_MVVM.Business.Models;
 
 namespace PHR_MVVM.Business.Interfaces

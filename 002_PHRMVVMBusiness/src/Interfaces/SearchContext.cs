@@ -4,12 +4,11 @@ using Infrastructure.Interfaces;
 using Infrastructure.Requests;
 using Infrastructure.Responses;
 using Newtonsoft.Json;
-using PHR_MVVM.Business.Models.CacheModels;
 using PHR_MVVM.Business.Models.DTOs.Search;
-using PHR_MVVM.Business.Models.ResponseReturn;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using CustomActions.Common;
+using Config = CustomActions.Common.Config;
 
 namespace PHR_MVVM.Business.Interfaces
 {

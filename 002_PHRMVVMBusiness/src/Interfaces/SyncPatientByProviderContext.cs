@@ -7,10 +7,10 @@ using Infrastructure.Requests;
 using Infrastructure.Responses;
 using Newtonsoft.Json;
 using PHR_MVVM.Business.Models;
-using PHR_MVVM.Business.Models.DTOs.Members;
 using PHR_MVVM.Business.Models.DTOs.MedicalHistory;
-using PHR_MVVM.Business.Models.CacheModels;
 using CustomActions.Common;
+using Cache = CustomActions.Common.Cache;
+using Config = CustomActions.Common.Config;
 
 namespace PHR_MVVM.Business.Interfaces
 {

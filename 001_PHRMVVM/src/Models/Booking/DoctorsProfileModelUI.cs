@@ -1,6 +1,5 @@
 using CustomActions.Common;
 
-using PHR_MVVM.Business.Models.DTOs.Booking;
 using Prism.Mvvm;
 using System.Collections.Generic;
 

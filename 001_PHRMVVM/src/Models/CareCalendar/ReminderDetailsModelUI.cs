@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using CustomActions.Common;
-using CustomActions.Common.Constants;
 using CustomActions.Common.Translation.Resx;
 
 namespace PHR_MVVM.Models.CareCalendar

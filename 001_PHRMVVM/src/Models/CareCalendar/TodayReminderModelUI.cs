@@ -66,7 +66,7 @@ namespace PHR_MVVM.Models.CareCalendar
             get
             {
                 if (!repeat) return Resource.NoRepeat;
-                return Resource.TodayReminderRepeatevery + " " + DateHelper.ConvertNumberToArabic(repeatEvery) + " " + RepeatUnit;
+                return Resource.TodayReminderRepeatevery + " " + DateHelper.ConvertNumberToArabic(repeatEvery.ToString()) + " " + RepeatUnit;
             }
         }
 

@@ -1,6 +1,5 @@
 using AutoMapper;
 using CustomActions.Common;
-using CustomActions.Models.Common;
 using Newtonsoft.Json;
 using PHR_MVVM.Business.Models.InnerPage;
 using PHR_MVVM.Business.Models.PromoCode;

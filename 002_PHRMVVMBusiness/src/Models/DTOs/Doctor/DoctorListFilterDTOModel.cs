@@ -1,6 +1,5 @@
 using CustomActions.Common;
 using CustomActions.Common.Cache;
-using CustomActions.Common.Location;
 using System;
 using System.Collections.Generic;
 

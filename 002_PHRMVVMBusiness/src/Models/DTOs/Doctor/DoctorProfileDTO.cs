@@ -1,4 +1,3 @@
-using CustomActions.Common.Validation;
 using System;
 using System.Collections.Generic;
 

@@ -1,7 +1,5 @@
 using CustomActions.Common;
 using CustomActions.Common.Cache;
-using CustomActions.Common.Location;
-using CustomActions.Common.Validation;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

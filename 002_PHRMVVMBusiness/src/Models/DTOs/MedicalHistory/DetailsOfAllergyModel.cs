@@ -1,4 +1,3 @@
-using CustomActions.Common.Extensions;
 using System;
 
 namespace PHR_MVVM.Business.Models.DTOs.MedicalHistory

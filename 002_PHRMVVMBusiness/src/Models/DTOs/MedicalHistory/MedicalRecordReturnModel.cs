@@ -1,5 +1,4 @@
 using CustomActions.Common.Cache;
-using PHR_MVVM.Business.Language;
 using System.Collections.Generic;
 
 namespace PHR_MVVM.Business.Models.DTOs.MedicalHistory

@@ -1,5 +1,4 @@
 using CustomActions.Common.Cache;
-using CustomActions.Common.Extensions;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

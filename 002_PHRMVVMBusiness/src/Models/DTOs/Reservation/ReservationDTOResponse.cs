@@ -1,5 +1,4 @@
 using CustomActions.Common.Cache;
-using PHR_MVVM.Business.Models.DTOs.Base;
 
 namespace PHR_MVVM.Business.Models.DTOs.Reservation
 {

@@ -1,9 +1,7 @@
 using CustomActions.Common;
 using CustomActions.Common.Cache;
-using CustomActions.Common.Helpers.APIHelpers;
 using CustomActions.Common.Language;
 using Newtonsoft.Json;
-using PHR_MVVM.Business.Models.DTOs.Base;
 using System.Collections.Generic;
 
 namespace PHR_MVVM.Business.Models.DTOs.Reservation

@@ -1,8 +1,6 @@
 using CustomActions.Common;
 using CustomActions.Common.Cache;
-using PHR_MVVM.Business.Models.DTOs.Base;
 using System;
-using System.ComponentModel.DataAnnotations;
 
 namespace PHR_MVVM.Business.Models.DTOs.Reservation
 {

@@ -1,4 +1,3 @@
-using PHR_MVVM.Business.Models.DTOs.Base;
 using System.Collections.Generic;
 
 namespace PHR_MVVM.Business.Models.DTOs.Reservation

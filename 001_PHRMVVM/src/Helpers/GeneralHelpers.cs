@@ -1,0 +1,42 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using CustomActions.Common;
+
+namespace PHR_MVVM.Helpers
+{
+    /// <summary>
+    /// Display text helpers for dates, times and digits. Article texts are Arabic whatever the app
+    /// language, so the Article helpers always write Arabic; the others follow the app language.
+    /// </summary>
+    public static class GeneralHelpers
+    {
+        static readonly string[] ArabicMonths = { "يناير", "فبراير", "مارس", "أبريل", "مايو", "يونيو", "يوليو", "أغسطس", "سبتمبر", "أكتوبر", "نوفمبر", "ديسمبر" };
+
+        /// <summary>"12" gives "١٢" always.</summary>
+        public static string ArticleArabicDigits(string text) =>
+            text == null ? null : new string(text.Select(c => c >= '0' && c <= '9' ? (char)('\u0660' + c - '0') : c).ToArray());
+
+        /// <summary>Month number "3" gives "مارس".</summary>
+        public static string ConvertMonthToArabicForArticle(string month) => ArabicMonths[int.Parse(month) - 1];
+
+        /// <summary>Digits in the app language.</summary>
+        public static string DigitsLocalizationHandler(string text) => DateHelper.ConvertNumberToArabic(text);
+
+        /// <summary>An English date text such as "05 Mar" in the app language.</summary>
+        public static string DateTextHandler(string date) => DateHelper.ConvertStringEnglishDateToArabic(date);
+
+        /// <summary>An English time text such as "10:30 AM" in the app language.</summary>
+        public static string TimeTextHandler(string time) => DateHelper.convertEnglishTimeToArabic(time);
+
+        /// <summary>"Mar 05", or "مارس ٠٥" in Arabic.</summary>
+        public static string ConvertDateToMonthNameAndDay(DateTime date) =>
+            DateTextHandler(date.ToString("MMM dd", CultureInfo.InvariantCulture));
+
+        /// <summary>True when the text holds Arabic letters.</summary>
+        public static bool IsRtl(string text) => text.Any(c => c >= '\u0600' && c <= '\u06FF' && !char.IsDigit(c));
+
+        /// <summary>True when the text is only digits (Western or Arabic).</summary>
+        public static bool IsNumber(string text) => text.Length > 0 && text.All(char.IsDigit);
+    }
+}

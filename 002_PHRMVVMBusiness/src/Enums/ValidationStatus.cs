@@ -1,0 +1,7 @@
+namespace PHR_MVVM.Business.Enums
+{
+    public enum ValidationStatus
+    {
+        None
+    }
+}

@@ -1,0 +1,9 @@
+namespace PHR_MVVM.Business.Validations
+{
+    public interface IValidatable<T>
+    {
+        bool IsValid { get; set; }
+
+        bool Validate();
+    }
+}

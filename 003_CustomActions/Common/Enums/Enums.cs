@@ -1,0 +1,7 @@
+namespace CustomActions.Common.Enums
+{
+    public static class Enums
+    {
+        public enum BookingServiceType { Offer = 1 }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Infrastructure.Responses
+{
+    public class BaseResponse_<T>
+    {
+        public T Data { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Infrastructure.Responses
+{
+    public class SecondBaseResponse<T>
+    {
+        public T Data { get; set; }
+    }
+}
