@@ -11,6 +11,8 @@ namespace Xamarin.Essentials
 
         public static DevicePlatform Android { get; } = new DevicePlatform("Android");
 
+        public static DevicePlatform iOS { get; } = new DevicePlatform("iOS");
+
         public static DevicePlatform Unknown { get; } = new DevicePlatform("Unknown");
 
         public bool Equals(DevicePlatform other) => name == other.name;

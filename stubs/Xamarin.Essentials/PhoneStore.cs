@@ -15,13 +15,7 @@ namespace Xamarin.Essentials
     {
         static readonly object gate = new object();
 
-        static string FilePath(string store)
-        {
-            var dir = Environment.GetEnvironmentVariable("PHR_DATA_DIR");
-            if (string.IsNullOrEmpty(dir))
-                dir = Path.Combine(Path.GetTempPath(), "phr-data");
-            return Path.Combine(dir, store + ".json");
-        }
+        static string FilePath(string store) => Path.Combine(FileSystem.AppDataDirectory, store + ".json");
 
         static Dictionary<string, JToken> Load(string path) =>
             File.Exists(path)
