@@ -12,11 +12,14 @@ namespace Server
         public JsonNode? Body { get; }
         /// <summary>The raw body, or the string itself when the body is a bare JSON string.</summary>
         public string Text { get; }
+        /// <summary>The body's bytes as sent (uploads).</summary>
+        public byte[] Raw { get; }
         /// <summary>The server's own address, ending in "/".</summary>
         public string Own => $"{Http.Request.Scheme}://{Http.Request.Host}/";
 
-        public Req(HttpContext http, string? rest, JsonNode? body, string text)
+        public Req(HttpContext http, string? rest, JsonNode? body, string text, byte[]? raw = null)
         {
+            Raw = raw ?? Array.Empty<byte>();
             Http = http;
             Rest = string.IsNullOrEmpty(rest) ? Array.Empty<string>() : rest.Split('/');
             Body = body;
@@ -47,7 +50,7 @@ namespace Server
         static string NewId(string? id) => string.IsNullOrEmpty(id) ? Guid.NewGuid().ToString() : id;
 
         /// <summary>Endpoint name (the URI constant's name) → handler. A handler may return an IResult to answer outside the JSON envelope.</summary>
-        static readonly Dictionary<string, Func<Req, Store, object?>> Handlers = new(StringComparer.OrdinalIgnoreCase)
+        static readonly Dictionary<string, Func<Req, Store, object?>> AccountHandlers = new(StringComparer.OrdinalIgnoreCase)
         {
             ["GetDomainsURL"] = (r, s) => Ok(new
             {
@@ -140,9 +143,13 @@ namespace Server
             },
         };
 
+        static readonly Dictionary<string, Func<Req, Store, object?>> Handlers = new(StringComparer.OrdinalIgnoreCase);
+
         /// <summary>Builds the server (not started: call Start/StartAsync/Run). Its store: app.Services.GetRequiredService&lt;Store&gt;().</summary>
         public static WebApplication Create(string url, TextWriter? log = null, string? seedPath = null)
         {
+            foreach (var area in new[] { AccountHandlers, ProfileHandlers, BookingHandlers, ReservationHandlers, MedicalRecordHandlers, CareCalendarHandlers, HomeCareHandlers, QueueHandlers, OfferHandlers, ArticleHandlers, RiskHandlers, EngagementHandlers })
+                foreach (var (name, handler) in area) Handlers[name] = handler;
             var builder = WebApplication.CreateBuilder(new WebApplicationOptions { ContentRootPath = AppContext.BaseDirectory });
             builder.Logging.ClearProviders();
             builder.WebHost.UseUrls(url);
@@ -151,6 +158,8 @@ namespace Server
             var app = builder.Build();
             app.MapMethods("/api/{name}/{**rest}", new[] { "GET", "POST" }, Handle);
             app.MapMethods("/DotCare/{name}/{**rest}", new[] { "GET", "POST" }, Handle);
+            // Files the app uploaded or the server made (attachments, lab reports, profile pictures, reservation files).
+            app.MapGet("/files/{**path}", (string path, Store s) => (path.StartsWith("records/") ? s.RecordFile(path.Split('/').Last()) : s.PfFile(path)) is { } b ? Results.Bytes(b) : Results.NotFound());
             // The pages GetDomainsURL names (payment, queue) and any other address: a plain page.
             app.MapFallback((HttpContext c) => Results.Content($"<html><body><h1>{c.Request.Path}</h1></body></html>", "text/html"));
             return app;
@@ -158,13 +167,15 @@ namespace Server
 
         static async Task<IResult> Handle(HttpContext ctx, string name, string? rest, Store store)
         {
-            var text = await new StreamReader(ctx.Request.Body).ReadToEndAsync();
+            var raw = new MemoryStream();
+            await ctx.Request.Body.CopyToAsync(raw);
+            var text = System.Text.Encoding.UTF8.GetString(raw.ToArray());
             JsonNode? body = null;
             try { body = text.Length > 0 ? JsonNode.Parse(text) : null; } catch (JsonException) { }
             if (body is JsonValue v && v.TryGetValue<string>(out var str)) text = str;
             if (!Handlers.TryGetValue(name, out var handler)) return Results.Json(Env(404, null), Store.Json);
             object? answer;
-            lock (store) answer = handler(new Req(ctx, rest, body, text), store);
+            lock (store) answer = handler(new Req(ctx, rest, body, text, raw.ToArray()), store);
             return answer as IResult ?? Results.Json(answer, Store.Json);
         }
 

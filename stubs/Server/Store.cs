@@ -43,7 +43,7 @@ namespace Server
         }
     }
 
-    public class Store
+    public partial class Store
     {
         public static readonly JsonSerializerOptions Json = new() { PropertyNameCaseInsensitive = true, PropertyNamingPolicy = null, NumberHandling = System.Text.Json.Serialization.JsonNumberHandling.AllowReadingFromString };
 
