@@ -12,7 +12,6 @@ using Xamarin.Forms.Xaml;
 using Syncfusion.Licensing;
 using CustomActions.Common.Cache;
 using CustomActions.Common.Translation.Resx;
-using CustomActions.Security;
 using PHR_MVVM.Views;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using PHR_MVVM.Helpers;

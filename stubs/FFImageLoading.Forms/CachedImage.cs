@@ -49,6 +49,9 @@ namespace FFImageLoading.Forms
         public static readonly BindableProperty ErrorPlaceholderProperty =
             BindableProperty.Create(nameof(ErrorPlaceholder), typeof(ImageSource), typeof(CachedImage));
 
+        public static readonly BindableProperty LoadingDelayProperty =
+            BindableProperty.Create(nameof(LoadingDelay), typeof(int?), typeof(CachedImage));
+
         public static readonly BindableProperty LoadingPlaceholderProperty =
             BindableProperty.Create(nameof(LoadingPlaceholder), typeof(ImageSource), typeof(CachedImage));
 
@@ -96,6 +99,12 @@ namespace FFImageLoading.Forms
         {
             get => (ImageSource)GetValue(ErrorPlaceholderProperty);
             set => SetValue(ErrorPlaceholderProperty, value);
+        }
+
+        public int? LoadingDelay
+        {
+            get => (int?)GetValue(LoadingDelayProperty);
+            set => SetValue(LoadingDelayProperty, value);
         }
 
         public ImageSource LoadingPlaceholder

@@ -244,7 +244,12 @@ namespace Phone
             var fired = false;
             for (var e = target.Element; e != null && !(e is Page) && !fired; e = e == target.ItemRoot ? null : e.Parent)
             {
-                if (e is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer tap)
+                if (Overlay(e) is View layer)
+                {
+                    layer.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(layer);
+                    fired = true;
+                }
+                else if (e is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer tap)
                 {
                     tap.SendTapped(view);
                     fired = true;
@@ -262,6 +267,14 @@ namespace Phone
             else if (!fired)
                 throw new PhoneException($"nothing happens on tapping '{what}'");
         }
+
+        // A later child of the same grid that covers the element's cell and takes taps (a tap layer) lies over it: the finger reaches the layer.
+        static View Overlay(Element e) =>
+            e is View v && v.Parent is Grid g
+                ? g.Children.Skip(g.Children.IndexOf(v) + 1).LastOrDefault(o => o.IsVisible && o.GestureRecognizers.OfType<TapGestureRecognizer>().Any()
+                    && Grid.GetRow(o) <= Grid.GetRow(v) && Grid.GetRow(o) + Grid.GetRowSpan(o) >= Grid.GetRow(v) + Grid.GetRowSpan(v)
+                    && Grid.GetColumn(o) <= Grid.GetColumn(v) && Grid.GetColumn(o) + Grid.GetColumnSpan(o) >= Grid.GetColumn(v) + Grid.GetColumnSpan(v))
+                : null;
 
         static void Select(Target target)
         {

@@ -9,7 +9,7 @@ namespace Phone
         public static int Main()
         {
             Func<Application> createApp = null;
-            // createApp = () => new PHR_MVVM.App(new PhoneInitializer()); // enabled when App comes into the build
+            createApp = () => new PHR_MVVM.App(new PhoneInitializer());
             if (createApp == null)
             {
                 Console.WriteLine("[phone] the app is not in the build yet");

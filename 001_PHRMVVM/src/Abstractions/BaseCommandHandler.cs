@@ -15,8 +15,8 @@ namespace PHR_MVVM.Abstractions
         /// </summary>
         /// <param name="action">The action.</param>
         /// <param name="canExecute">The can execute.</param>
-        /// <param name="error">The error.</param>
-        public BaseCommandHandler(Action action, Func<bool> canExecute = null, Action<Exception> error = null)
+        /// <param name="exceptionHandler">The error.</param>
+        public BaseCommandHandler(Action action, Func<bool> canExecute = null, Action<Exception> exceptionHandler = null)
            : base(() =>
            {
                // Exceptions never reach Prism; they go to the error callback, or are silently
@@ -32,7 +32,7 @@ namespace PHR_MVVM.Abstractions
                }
                catch (Exception ex)
                {
-                    error?.Invoke(ex);
+                    exceptionHandler?.Invoke(ex);
                }
            }, () => { return true; })
         {
@@ -43,8 +43,8 @@ namespace PHR_MVVM.Abstractions
         /// </summary>
         /// <param name="action">The action.</param>
         /// <param name="canExecute">The can execute.</param>
-        /// <param name="error">The error.</param>
-        public BaseCommandHandler(Func<Task> action, Func<bool> canExecute = null, Action<Exception> error = null)
+        /// <param name="exceptionHandler">The error.</param>
+        public BaseCommandHandler(Func<Task> action, Func<bool> canExecute = null, Action<Exception> exceptionHandler = null)
         : base(async () =>
         {
             try
@@ -60,7 +60,7 @@ namespace PHR_MVVM.Abstractions
             {
                 // Exceptions after the first await are also caught here, as long as the action's
                 // task is awaited.
-                error?.Invoke(ex);
+                exceptionHandler?.Invoke(ex);
             }
         })
         {
@@ -79,8 +79,8 @@ namespace PHR_MVVM.Abstractions
         /// </summary>
         /// <param name="action">The action.</param>
         /// <param name="canExecute">The can execute.</param>
-        /// <param name="error">The error.</param>
-        public BaseCommandHandler(Action<T> action, Func<bool> canExecute = null, Action<Exception> error = null)
+        /// <param name="exceptionHandler">The error.</param>
+        public BaseCommandHandler(Action<T> action, Func<bool> canExecute = null, Action<Exception> exceptionHandler = null)
         : base((obj) =>
         {
             try
@@ -95,7 +95,7 @@ namespace PHR_MVVM.Abstractions
             catch (Exception ex)
             {
                 // A null error callback means the exception is swallowed.
-                error?.Invoke(ex);
+                exceptionHandler?.Invoke(ex);
             }
         }, (obj) => canExecute == null || canExecute())
         {
@@ -106,8 +106,8 @@ namespace PHR_MVVM.Abstractions
         /// </summary>
         /// <param name="action">The action.</param>
         /// <param name="canExecute">The can execute.</param>
-        /// <param name="error">The error.</param>
-        public BaseCommandHandler(Func<T, Task> action, Func<bool> canExecute = null, Action<Exception> error = null)
+        /// <param name="exceptionHandler">The error.</param>
+        public BaseCommandHandler(Func<T, Task> action, Func<bool> canExecute = null, Action<Exception> exceptionHandler = null)
         : base(async obj =>
         {
             try
@@ -121,7 +121,7 @@ namespace PHR_MVVM.Abstractions
             }
             catch (Exception ex)
             {
-                error?.Invoke(ex);
+                exceptionHandler?.Invoke(ex);
             }
         }, (obj) => canExecute == null || canExecute())
         {

@@ -1,4 +1,3 @@
-using CustomActions.Common.ErrorHandling;
 using Prism.Commands;
 using System;
 using Xamarin.Forms;

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.CustomComponents
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class QueueAppointmentCard : ContentView
     {
         /// <summary>

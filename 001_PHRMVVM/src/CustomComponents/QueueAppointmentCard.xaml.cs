@@ -1,14 +1,8 @@
-using Infrastructure.ViewModelBase;
 using Xamarin.Forms;
 using ImageCircle.Forms.Plugin.Abstractions;
 using CustomActions.Common.Cache;
-using Infrastructure.Services.Localization;
-using CustomActions.HTTP;
 using Newtonsoft.Json;
 using Xamarin.Forms.Xaml;
-using Syncfusion.XForms.Graphics;
-using PHR_MVVM.ViewModels.Card;
-using PHR_MVVM.Business.Models.Card;
 using Xamarin.Essentials;
 using Xamarin.Forms.Shapes;
 using FFImageLoading.Forms;

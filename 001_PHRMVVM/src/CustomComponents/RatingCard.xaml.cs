@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using PHR_MVVM.Helpers;
-using PHR_MVVM.Models.Common;
 using CustomActions.Common;
 
 namespace PHR_MVVM.CustomComponents

@@ -9,13 +9,9 @@ using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.DataTemplates
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CareCalendarTemplate : StackLayout
     {
-        public CareCalendarTemplate()
-        {
-            InitializeComponent();
-        }
+        private CareCalendarTemplate page;
 
         /// <summary>
         /// Builds the whole entry in code; hospital row and date show only when isManual is false,
@@ -110,12 +106,12 @@ namespace PHR_MVVM.DataTemplates
 
             var toggleFrameStyle = new Style(typeof(Frame));
             AddSetter(toggleFrameStyle, View.MarginProperty, new Thickness(0));
-            AddSetter(toggleFrameStyle, Layout.PaddingProperty, new Thickness(0));
+            AddSetter(toggleFrameStyle, Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
             AddSetter(toggleFrameStyle, VisualElement.BackgroundColorProperty, new DynamicResource("ToggleColor"));
             AddSetter(toggleFrameStyle, Frame.CornerRadiusProperty, 6f);
             AddSetter(toggleFrameStyle, Frame.HasShadowProperty, false);
             AddSetter(toggleFrameStyle, View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand);
-            AddSetter(toggleFrameStyle, Layout.IsClippedToBoundsProperty, true);
+            AddSetter(toggleFrameStyle, Xamarin.Forms.Layout.IsClippedToBoundsProperty, true);
             AddSetter(toggleFrameStyle, View.VerticalOptionsProperty, LayoutOptions.FillAndExpand);
             AddSetter(toggleFrameStyle, VisualElement.WidthRequestProperty, 32d);
             Resources.Add("ToggleFrameStyle", toggleFrameStyle);

@@ -50,7 +50,7 @@ namespace PHR_MVVM.DataTemplates {
         /// </summary>
         static void OnParentContextPropertyChanged(BindableObject bindable, object oldValue, object newValue) {
             if (newValue != oldValue && newValue != null) {
-                ((bindable as MediaPickerOptionTemplate).ParentBindingContext = newValue);
+                (bindable as MediaPickerOptionTemplate).ParentBindingContext = newValue;
             }
         }
         public static BindableProperty PickerItemsSourceProperty = BindableProperty.Create("PickerItemsSource", typeof(IEnumerable), typeof(MediaPickerOptionTemplate), null, BindingMode.OneWay, propertyChanged: PickerItemsSourceChenged);

@@ -1,10 +1,8 @@
 using Prism;
 using Prism.Commands;
-using Prism.Common;
 using PHR_MVVM.ViewModels;
 using Prism.Events;
 using Prism.Ioc;
-using Prism.Services;
 using System;
 using System.Collections.Generic;
 using Xamarin.Essentials;
@@ -14,9 +12,6 @@ using PHR_MVVM.Theme;
 using PHR_MVVM.Helpers;
 using CustomActions.Common.Translation;
 using PHR_MVVM.Business.Models.DTOs.Authentication;
-using PHR_MVVM.Business.Models.DTOs.Appointment;
-using PHR_MVVM.Business.Models.DTOs.TestRadiology;
-using PHR_MVVM.Business.Models.DTOs.Prescription;
 using Rg.Plugins.Popup.Services;
 namespace PHR_MVVM.DataTemplates
 {

@@ -1,7 +1,6 @@
 using AutoMapper;
 using CustomActions.Common;
 using CustomActions.Common.Cache;
-using CustomActions.Common.Localization;
 using CustomActions.Common.Translation.Resx;
 using PHR_MVVM.CustomComponents.Popups.XStatePopUp;
 using PHR_MVVM.Interfaces;

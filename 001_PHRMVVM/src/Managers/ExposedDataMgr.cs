@@ -2,24 +2,13 @@ using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using Prism.Navigation;
 using Xamarin.Forms;
-using PHR_MVVM.Managers.Interfaces;
-using PHR_MVVM.Utils.Translation;
 using PHR_MVVM.ViewModels;
 using Infrastructure.Interfaces;
-using PHR_MVVM.Repository.Interface;
-using PHR_MVVM.Business.Contracts;
 using PHR_MVVM.Business.Models;
 using AutoMapper;
-using PHR_MVVM.Data.Entities;
-using PHR_MVVM.Data.Constants;
 using CustomActions.Common.Translation;
 using Newtonsoft.Json;
-using InfrastructureModule.Constants;
-using PHR_MVVM.Business.RequestModels;
 using Prism.Events;
-using PHR_MVVM.Events;
-using PHR_MVVM.Data.Enums;
-using PHR_MVVM.Business.ResponseModels;
 
 namespace PHR_MVVM.Managers
 {

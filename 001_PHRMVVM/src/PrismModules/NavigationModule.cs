@@ -1,15 +1,34 @@
+using PHR_MVVM.ViewModels.GalteRiaTabbedPage;
+using PHR_MVVM.ViewModels.General;
+using PHR_MVVM.ViewModels.Onboarding;
+using PHR_MVVM.Views.GalteRiaTabbedPage;
+using PHR_MVVM.Views.General;
+using PHR_MVVM.Views.Onboarding;
 using Prism.Ioc;
 using Prism.Modularity;
+using Xamarin.Forms;
 
 namespace PHR_MVVM.PrismModules
 {
     /// <summary>
-    /// Registers no types here; only the empty initialization hook is shown.
+    /// Registers each page under the name the code navigates to, with its view model.
     /// </summary>
     internal class NavigationModule : IModule
     {
         public void OnInitialized(IContainerProvider containerProvider)
         {
+        }
+
+        public void RegisterTypes(IContainerRegistry containerRegistry)
+        {
+            containerRegistry.RegisterForNavigation<NavigationPage>();
+            containerRegistry.RegisterForNavigation<OnboardingPage, OnboardingPageViewModel>("OnboardingPage");
+            containerRegistry.RegisterForNavigation<WelcomePage, WelcomeViewModel>("Welcome");
+            containerRegistry.RegisterForNavigation<GalteRiaMainPage, GalteRiaMainPageViewModel>("GalteRiaMainPage");
+            containerRegistry.RegisterForNavigation<SettingsPage, SettingsViewModel>("Settings");
+            containerRegistry.RegisterForNavigation<WebViewPage, WebViewViewModel>("WebViewPage");
+            containerRegistry.RegisterForNavigation<ComplainPage, ComplainPageViewModel>("ComplainPage");
+            containerRegistry.RegisterForNavigation<NewUpdateAvalaiblePage, NewUpdateAvalaiblePageViewModel>("NewUpdateAvalaiblePage");
         }
     }
 }

@@ -1,12 +1,10 @@
 using AutoMapper;
 using CustomActions.Common;
 using CustomActions.Common.Translation.Resx;
-using Infrastructure.Authentication;
 using PHR_MVVM.Abstractions;
 using PHR_MVVM.Business.Interfaces;
 using PHR_MVVM.Business.Models.DTOs.MedicalHistory;
 using PHR_MVVM.CustomComponents.Popups;
-using PHR_MVVM.Models.Global;
 using PHR_MVVM.Models.InnerPage;
 using PHR_MVVM.Models.MedicalHistory;
 using PHR_MVVM.Singletons;

@@ -688,7 +688,7 @@ namespace PHR_MVVM.ViewModels
                     {
                         return false;
                     }
-                    return response?.Data != null ? response.Data : false;
+                    return response?.Data != null ? (bool)response.Data : false;
                 }
                 return false;
             }

@@ -1,7 +1,5 @@
 using AutoMapper;
 using CustomActions.Common;
-using CustomActions.Common.Uri;
-using CustomActions.Infrastructure;
 using PHR_MVVM.Abstractions;
 using PHR_MVVM.Business;
 using PHR_MVVM.Business.Interfaces;
@@ -27,7 +25,6 @@ using Xamarin.Forms.Internals;
 using PHR_MVVM.Helpers;
 
 using CustomAction = CustomActions.Common.Translation.Resx;
-using static Plugin.Calendars.Abstractions.Enums;
 using PHR_MVVM.Business.Models.DTOs;
 using CustomActions.Common.Cache;
 using PHR_MVVM.Business.Models.DTOs.Authentication;

@@ -4,7 +4,6 @@ using Rg.Plugins.Popup.Services;
 using CustomActions.Common.Config;
 using PHR_MVVM.Abstractions;
 using PHR_MVVM.Business.Interfaces;
-using PHR_MVVM.Business.Models.DTOs.RateFeedBack;
 using PHR_MVVM.Models;
 using PHR_MVVM.Models.Rating;
 using Prism.Commands;

@@ -8,7 +8,6 @@ using CustomActions.Common.Translation.Resx;
 using PHR_MVVM.Abstractions;
 using PHR_MVVM.Business.Interfaces;
 using PHR_MVVM.Business.Models.RiskAssessment;
-using PHR_MVVM.Common.Messages;
 using PHR_MVVM.CustomComponents.Popups;
 using PHR_MVVM.Helpers;
 using PHR_MVVM.Models.RiskAssessment;
@@ -126,23 +125,23 @@ namespace PHR_MVVM.ViewModels
             _riskAssessmentContext = riskAssessmentContext;
 
             CancelButtonCommand = new BaseCommandHandler<object>(ShowCancelPopup,
-            exceptionAction: LogUnhandledException)
+            exceptionHandler: LogUnhandledException)
                 .ObservesCanExecute(() => IsNotNavigating);
 
             NextButtonCommand = new BaseCommandHandler<object>(NextButtonCommandExcute,
-             exceptionAction: LogUnhandledException)
+             exceptionHandler: LogUnhandledException)
             .ObservesCanExecute(() => IsNotNavigating);
 
             PerviousButtonCommand = new BaseCommandHandler<object>(PerviousButtonCommandExcute,
-             exceptionAction: LogUnhandledException)
+             exceptionHandler: LogUnhandledException)
             .ObservesCanExecute(() => IsNotNavigating);
 
             AnswerCheckedCommand = new BaseCommandHandler<object>(IsCheckedChange,
-            exceptionAction: LogUnhandledException)
+            exceptionHandler: LogUnhandledException)
            .ObservesCanExecute(() => IsNotNavigating);
 
             BackCommand = new BaseCommandHandler<object>(BackCommandExt,
-            exceptionAction: LogUnhandledException)
+            exceptionHandler: LogUnhandledException)
            .ObservesCanExecute(() => IsNotNavigating);
         }
 

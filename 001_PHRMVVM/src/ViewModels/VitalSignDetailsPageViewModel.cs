@@ -5,7 +5,6 @@ using PHR_MVVM.Abstractions;
 using PHR_MVVM.Business.Interfaces;
 using PHR_MVVM.Business.Models.DTOs.MedicalHistory;
 using PHR_MVVM.CustomComponents.Popups;
-using PHR_MVVM.Models.Global;
 using PHR_MVVM.Models.InnerPage;
 using PHR_MVVM.Models.MedicalHistory;
 using PHR_MVVM.Singletons;

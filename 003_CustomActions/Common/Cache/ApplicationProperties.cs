@@ -14,7 +14,7 @@ namespace CustomActions.Common.Cache
 
         #region Kept on the phone
         public static string Language { get => Preferences.Get(nameof(Language), null); set => Preferences.Set(nameof(Language), value); }
-        public static string Location { get => Preferences.Get(nameof(Location), null); set => Preferences.Set(nameof(Location), value); }
+        public static string Location { get => Preferences.Get(nameof(Location), string.Empty); set => Preferences.Set(nameof(Location), value); }
         public static string UserID { get => Preferences.Get(nameof(UserID), null); set => Preferences.Set(nameof(UserID), value); }
         public static string ActiveUserID { get => Preferences.Get(nameof(ActiveUserID), null); set => Preferences.Set(nameof(ActiveUserID), value); }
         public static string RelatedUserID { get => Preferences.Get(nameof(RelatedUserID), null); set => Preferences.Set(nameof(RelatedUserID), value); }

@@ -15,7 +15,7 @@ namespace Phone
         public AppSettings AppSettings { get; } = new AppSettings();
         public SaveOpenPdf Pdf { get; } = new SaveOpenPdf();
         public FirebaseAnalytics Analytics { get; } = new FirebaseAnalytics();
-        // public LocalNotification Notifications { get; } = new LocalNotification(); // enabled when ILocalNotification comes into the build
+        public LocalNotification Notifications { get; } = new LocalNotification();
 
         internal void Register()
         {
@@ -26,7 +26,7 @@ namespace Phone
             DependencyService.RegisterSingleton<IAppSettings>(AppSettings);
             DependencyService.RegisterSingleton<IXamarinFormsSaveOpenPDFPackage>(Pdf);
             DependencyService.RegisterSingleton<IFirebaseAnalyticsService>(Analytics);
-            // DependencyService.RegisterSingleton<ILocalNotification>(Notifications); // enabled when ILocalNotification comes into the build
+            DependencyService.RegisterSingleton<ILocalNotification>(Notifications);
         }
     }
 }

@@ -7,7 +7,6 @@ using PHR_MVVM.Theme;
 namespace PHR_MVVM.CustomComponents.ContentViews
 {
         [XamlCompilation(XamlCompilationOptions.Compile)]
-        [XamlFilePath("CustomComponents\\ContentViews\\SelectedEntryWithTwoIcons.xaml")]
         public partial class SelectedEntryWithTwoIcons : ContentView
     {
         /// <summary>

@@ -3,7 +3,6 @@ using PHR_MVVM.Views.CareCalendar.ContentViews;
 using System.Collections.ObjectModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using CmsLocalization = CustomActions.Common.Translation.LocalizationResourceManager;
 
 namespace PHR_MVVM.CustomComponents.Popups
 {

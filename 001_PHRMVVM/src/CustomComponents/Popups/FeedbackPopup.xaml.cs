@@ -1,5 +1,6 @@
 using CustomActions.Common;
 using CustomActions.Common.Cache;
+using Cache = CustomActions.Common.Cache;
 using CustomActions.Common.Translation.Resx;
 using PHR_MVVM.Models.Rating;
 using PHR_MVVM.ViewModels.GalteRiaTabbedPage;

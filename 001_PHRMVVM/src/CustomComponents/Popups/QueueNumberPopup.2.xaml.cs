@@ -117,6 +117,9 @@ namespace PHR_MVVM.CustomComponents.Popups
         public QueueNumberPopup()
         {
             InitializeComponent();
+            // The page is its own binding context, so the XAML binds straight to the properties
+            // above.
+            this.BindingContext = this;
             // The language is read once, after the XAML is loaded. Changing the language later
             // does not flip an open popup.
             if (CustomActions.Common.Cache.ApplicationProperties.Language == "ar")

@@ -7,28 +7,8 @@ namespace PHR_MVVM.CustomComponents.Popups
 {
     public partial class QueueNumberPopup : PopupPage
     {
-        /// <summary>
-        /// Every property here is a plain auto-property that raises no change notification, so
-        /// values must be set before the page is shown; the initializer in the view model does
-        /// this.
-        /// </summary>
-        public string PopUpTitle { get; set; }
-        public string PopUpMsg { get; set; }
-        public string CloseBtnText { get; set; }
-        public string ViewQueueBtnText { get; set; }
-        public bool ViewQueueBtnVisibility { get; set; }
-        public ImageSource PopUpImageSrc { get; set; }
-        public Command PopUpCloseBtnCommand { get; set; }
         public Command PopUpViewBtnCommand { get; set; }
         public ICommand BackgroundClickedCommand { get; set; }
-        public bool IsServed { get; set; }
-        public QueueNumberPopup()
-        {
-            InitializeComponent();
-            // The page is its own binding context, so the XAML binds straight to the properties
-            // above.
-            this.BindingContext = this;
-        }
 
         /// <summary>
         /// Each handler shades only its own border view while its radio button is checked and

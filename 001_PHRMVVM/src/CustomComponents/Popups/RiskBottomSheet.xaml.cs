@@ -1,8 +1,3 @@
-using PHR_MVVM.CustomComponents.Cell;
-using PHR_MVVM.CustomComponents.CustomView.EnFin;
-using PHR_MVVM.My_ViewModels.PickerViewModel;
-using PHR_MVVM.Utils;
-using PHR_MVVM.ViewModels.ChildViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

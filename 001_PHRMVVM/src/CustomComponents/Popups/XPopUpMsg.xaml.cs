@@ -1,6 +1,6 @@
 using FFImageLoading.Forms;
-using PHR_MVVM.CustomActions.Common;
-using PHR_MVVM.CustomActions.Common.Cache;
+using CustomActions.Common;
+using CustomActions.Common.Cache;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using System;

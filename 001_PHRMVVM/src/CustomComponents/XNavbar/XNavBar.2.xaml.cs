@@ -9,10 +9,13 @@ namespace PHR_MVVM.CustomComponents.XNavBar
 {
     public partial class XNavBar : Grid
     {
-        public XNavBar()
-        {
-            InitializeComponent();
-        }
+        private XNavBar root;
+        private Grid NavBar;
+        private Label CenterTitle;
+        private Grid PickerStack;
+        private FAControl MapIcon;
+        private Picker picker;
+        private FAControl DownArrowIcon;
 
         /// <summary>
         /// Builds the whole bar in code; the picker shares the title's centre column and starts
@@ -26,7 +29,7 @@ namespace PHR_MVVM.CustomComponents.XNavBar
             navBarContentStack.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Color.Transparent });
             navBarContentStack.Setters.Add(new Setter { Property = View.HorizontalOptionsProperty, Value = LayoutOptions.FillAndExpand });
             navBarContentStack.Setters.Add(new Setter { Property = StackLayout.OrientationProperty, Value = StackOrientation.Horizontal });
-            navBarContentStack.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(10, 5) });
+            navBarContentStack.Setters.Add(new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(10, 5) });
 
             var navItemsListStyle = new Style(typeof(StackLayout)) { Class = "St_NavItemsList" };
             navItemsListStyle.Setters.Add(new Setter { Property = StackLayout.OrientationProperty, Value = StackOrientation.Horizontal });

@@ -1,4 +1,3 @@
-using PHR_MVVM.CustomComponents.AngularButton;
 using Prism.Commands;
 using System.Collections;
 using System.Collections.Generic;

@@ -19,7 +19,6 @@ using PHR_MVVM.Models.Reservation;
 using PHR_MVVM.Singletons;
 using Prism.Commands;
 using Prism.Navigation;
-using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
@@ -144,21 +143,21 @@ namespace PHR_MVVM.ViewModels.Appointement
             UserReservationUIModel = new List<UserReservationUIModel>();
 
             NavigateDoctorProfileCommand = new BaseCommandHandler<object>(NavigateDoctorProfileCommandExt).ObservesCanExecute(() => IsNotNavigating);
-            PushRelatedUsersPopupCommand = new BaseCommandHandler(PushRelatedUsersPopupCommandExecute, logAction: LogUnhandledException);
-            ToggleAppointementCommand = new BaseCommandHandler<object>(ToggleAppointementCommandExt, logAction: LogUnhandledException);
-            JoinMeetingCommand = new BaseCommandHandler<object>(JoinMeetingCommandExecute, logAction: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
+            PushRelatedUsersPopupCommand = new BaseCommandHandler(PushRelatedUsersPopupCommandExecute, exceptionHandler: LogUnhandledException);
+            ToggleAppointementCommand = new BaseCommandHandler<object>(ToggleAppointementCommandExt, exceptionHandler: LogUnhandledException);
+            JoinMeetingCommand = new BaseCommandHandler<object>(JoinMeetingCommandExecute, exceptionHandler: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
 
-            PayCommand = new BaseCommandHandler<object>(PayCommandExt, logAction: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating); ;
-            PayByFawryCommand = new BaseCommandHandler<object>(PayByFawry, logAction: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
+            PayCommand = new BaseCommandHandler<object>(PayCommandExt, exceptionHandler: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating); ;
+            PayByFawryCommand = new BaseCommandHandler<object>(PayByFawry, exceptionHandler: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
 
-            BackFromAppointmentsCommand = new BaseCommandHandler<object>(BackFromAppointmentsCommandExec, logAction: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
-            CancelBtnCommand = new BaseCommandHandler<object>(CancelBtnCommandActionMethod, logAction: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
+            BackFromAppointmentsCommand = new BaseCommandHandler<object>(BackFromAppointmentsCommandExec, exceptionHandler: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
+            CancelBtnCommand = new BaseCommandHandler<object>(CancelBtnCommandActionMethod, exceptionHandler: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
 
-            ViewReportCommand = new BaseCommandHandler<object>(ViewReportCommandActionMethod, logAction: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
-            DidNotAttendCommand = new BaseCommandHandler<object>(DidNotAttendCommandExecute, logAction: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
-            RateAppointmentCommand = new BaseCommandHandler<object>(RateAppointmentCommandExecute, logAction: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
-            GetCurrentLocationCommand = new BaseCommandHandler<object>(LaunchingMap, logAction: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
-            NavigateToUploadFilesPageCommand = new BaseCommandHandler<object>(NavigateToUploadFilesPageCommandExecute, logAction: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
+            ViewReportCommand = new BaseCommandHandler<object>(ViewReportCommandActionMethod, exceptionHandler: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
+            DidNotAttendCommand = new BaseCommandHandler<object>(DidNotAttendCommandExecute, exceptionHandler: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
+            RateAppointmentCommand = new BaseCommandHandler<object>(RateAppointmentCommandExecute, exceptionHandler: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
+            GetCurrentLocationCommand = new BaseCommandHandler<object>(LaunchingMap, exceptionHandler: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
+            NavigateToUploadFilesPageCommand = new BaseCommandHandler<object>(NavigateToUploadFilesPageCommandExecute, exceptionHandler: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
             TabbedButtons = new ObservableCollection<AppointmentTabbedModel>();
             EmptyViewMainMsg = Resource.NoUpcomingAppointements;
 
@@ -371,7 +370,7 @@ namespace PHR_MVVM.ViewModels.Appointement
                
                 // Response.Data is the server's success flag for the cancellation. A successful
                 // HTTP response carrying false is treated as a failure.
-                if (Response != null && Response.IsSuccess && Response.Data)
+                if (Response != null && Response.IsSuccess && (bool)Response.Data)
                 {
                     // The pop closes the confirmation dialog only when the cancel call succeeds.
                     // On failure, the error dialog is pushed over the confirmation, and its OK

@@ -3,7 +3,6 @@ using CustomActions.Common;
 using CustomActions.Common.Config;
 using CustomActions.Common.Cache;
 using CustomActions.Common.Translation.Resx;
-using Infrastructure.Abstractions.Interfaces.Settings;
 using Prism.Commands;
 using Prism.Navigation;
 using PHR_MVVM.Abstractions;
@@ -133,49 +132,49 @@ namespace PHR_MVVM.ViewModels.Articles
 
         public ArticleDetailsPageViewModel(IMapper mapper, INavigationService navigationService, BookingContext bookingContext) : base(mapper, navigationService)
         {
-            AddArticleToFavoriteCommand = new BaseCommandHandler<object>(AddArticleToFavoriteExecute, logException: LogUnhandledException)
+            AddArticleToFavoriteCommand = new BaseCommandHandler<object>(AddArticleToFavoriteExecute, exceptionHandler: LogUnhandledException)
                 .ObservesCanExecute(() => IsNotNavigating);
 
-            LikeArticleCommand = new BaseCommandHandler<object>(LikeArticleExecute, logException: LogUnhandledException)
+            LikeArticleCommand = new BaseCommandHandler<object>(LikeArticleExecute, exceptionHandler: LogUnhandledException)
                 .ObservesCanExecute(() => IsNotNavigating);
 
-            ShareArticleURLCommand = new BaseCommandHandler(ShareArticleURLExecute, logException: LogUnhandledException)
+            ShareArticleURLCommand = new BaseCommandHandler(ShareArticleURLExecute, exceptionHandler: LogUnhandledException)
                 .ObservesCanExecute(() => IsNotNavigating);
 
             GoBackCommand = new BaseCommandHandler<object>(GoBackCommandExecute)
                 .ObservesCanExecute(() => IsNotNavigating);
 
-            CommentIconClickedCommand = new BaseCommandHandler<object>(CommentIconClickedCommandExecute, logException: LogUnhandledException)
+            CommentIconClickedCommand = new BaseCommandHandler<object>(CommentIconClickedCommandExecute, exceptionHandler: LogUnhandledException)
                 .ObservesCanExecute(() => IsNotNavigating);
 
-            ShowMoreComments = new BaseCommandHandler<object>(ShowMoreCommentsExecute, logException: LogUnhandledException)
+            ShowMoreComments = new BaseCommandHandler<object>(ShowMoreCommentsExecute, exceptionHandler: LogUnhandledException)
                 .ObservesCanExecute(() => IsNotNavigating);
 
-            ViewWholeComment = new BaseCommandHandler<object>(ViewWholeCommentExecute, logException: LogUnhandledException)
+            ViewWholeComment = new BaseCommandHandler<object>(ViewWholeCommentExecute, exceptionHandler: LogUnhandledException)
                 .ObservesCanExecute(() => IsNotNavigating);
 
-            GoToArticleDetails = new BaseCommandHandler<object>(GoToArticleDetailsExecute, logException: LogUnhandledException)
+            GoToArticleDetails = new BaseCommandHandler<object>(GoToArticleDetailsExecute, exceptionHandler: LogUnhandledException)
                 .ObservesCanExecute(() => IsNotNavigating);
 
-            CommentRelatedArticleCommand = new BaseCommandHandler<object>(CommentRelatedArticleExecute, logException: LogUnhandledException)
+            CommentRelatedArticleCommand = new BaseCommandHandler<object>(CommentRelatedArticleExecute, exceptionHandler: LogUnhandledException)
                 .ObservesCanExecute(() => IsNotNavigating);
 
-            LikeRelatedArticleCommand = new BaseCommandHandler<object>(LikeRelatedArticleExecute, logException: LogUnhandledException)
+            LikeRelatedArticleCommand = new BaseCommandHandler<object>(LikeRelatedArticleExecute, exceptionHandler: LogUnhandledException)
                 .ObservesCanExecute(() => IsNotNavigating);
 
-            ShareRelatedArticleURLCommand = new BaseCommandHandler<object>(ShareRelatedArticleURLExecute, logException: LogUnhandledException)
+            ShareRelatedArticleURLCommand = new BaseCommandHandler<object>(ShareRelatedArticleURLExecute, exceptionHandler: LogUnhandledException)
                 .ObservesCanExecute(() => IsNotNavigating);
 
-            AddRelatedArticleToFavoriteCommand = new BaseCommandHandler<object>(AddRelatedArticleToFavoriteExecute, logException: LogUnhandledException)
+            AddRelatedArticleToFavoriteCommand = new BaseCommandHandler<object>(AddRelatedArticleToFavoriteExecute, exceptionHandler: LogUnhandledException)
                 .ObservesCanExecute(() => IsNotNavigating);
 
-            RecommendedDocCommand = new BaseCommandHandler<object>(RecommendedDocCommandExceute, logException: LogUnhandledException)
+            RecommendedDocCommand = new BaseCommandHandler<object>(RecommendedDocCommandExceute, exceptionHandler: LogUnhandledException)
                 .ObservesCanExecute(() => IsNotNavigating);
 
-            NavigateToDoctorProfileCommand = new BaseCommandHandler<object>(NavigateToDoctorProfileCommandExceute, logException: LogUnhandledException)
+            NavigateToDoctorProfileCommand = new BaseCommandHandler<object>(NavigateToDoctorProfileCommandExceute, exceptionHandler: LogUnhandledException)
                 .ObservesCanExecute(() => IsNotNavigating);
 
-            SendCommentCommand = new BaseCommandHandler(SendCommentCommandExecute, logException: LogUnhandledException)
+            SendCommentCommand = new BaseCommandHandler(SendCommentCommandExecute, exceptionHandler: LogUnhandledException)
                 .ObservesCanExecute(() => IsNotNavigating);
 
             _BookingContext = bookingContext;
@@ -200,7 +199,7 @@ namespace PHR_MVVM.ViewModels.Articles
 
             EventsHelper.TrackEvent("RecommendedDoctors_BookNow_Clicked");
 
-            await NavigateToAsync("DoctorProfile", args, useModalNavigation: true);
+            await NavigateToAsync("DoctorProfile", args, isModal: true);
         }
         async void RecommendedDocCommandExceute(object obj)
         {
@@ -211,7 +210,7 @@ namespace PHR_MVVM.ViewModels.Articles
             };
 
             EventsHelper.TrackEvent("RecommendedDoctors_SeeAll_Clicked");
-            await NavigateToAsync("DoctorList", args, useModalNavigation: true);
+            await NavigateToAsync("DoctorList", args, isModal: true);
         }
 
         void onCommentTextChange()
@@ -319,10 +318,10 @@ namespace PHR_MVVM.ViewModels.Articles
             if (ApplicationProperties.IsGuest)
             {
                 param.Add("ReturnPage", "ArticleDetails");
-                await NavigateToAsync("Login", param, useModalNavigation: true);
+                await NavigateToAsync("Login", param, isModal: true);
             }
             else
-                await NavigateToAsync("ArticleDetails", param, useModalNavigation: true);
+                await NavigateToAsync("ArticleDetails", param, isModal: true);
 
         }
 
@@ -338,7 +337,7 @@ namespace PHR_MVVM.ViewModels.Articles
             // ParentArticleId passes this article's id to the next details page. The page is
             // opened modally, so IsBusy stays true until the navigation call completes.
             param.Add("ParentArticleId", ArticleDetails.id);
-            await NavigateToAsync("ArticleDetails", param, useModalNavigation: true);
+            await NavigateToAsync("ArticleDetails", param, isModal: true);
             IsBusy = false;
         }
 
@@ -423,7 +422,7 @@ namespace PHR_MVVM.ViewModels.Articles
                 param.Add("ArticleId", ArticleDetails.id);
                 param.Add("ReturnPage", "ArticleDetails");
                 param.Add("ScrollToComment", true);
-                await NavigateToAsync("Login", param, useModalNavigation: true);
+                await NavigateToAsync("Login", param, isModal: true);
             }
             else
             {

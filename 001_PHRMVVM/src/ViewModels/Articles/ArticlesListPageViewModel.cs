@@ -122,7 +122,7 @@ namespace PHR_MVVM.ViewModels.Articles
             // Flags the dashboard to refresh its articles before the page is popped back to the
             // root.
             SingletonDashboardInfo.CurrentInstance.SetArticlesNeedUpdateValue(true);
-            await GoBackAsync(useModalNavigation: false, forceRoot: true);
+            await GoBackAsync(useModalNavigation: false);
         }
 
         private async void AddArticleToFavoriteExecute(object obj)
@@ -214,11 +214,11 @@ namespace PHR_MVVM.ViewModels.Articles
             if (ApplicationProperties.IsGuest)
             {
                 param.Add("ReturnPage", "ArticleDetails");
-                await NavigateToAsync("Login", param, useModalNavigation: true);
+                await NavigateToAsync("Login", param, isModal: true);
             }
             else
             {
-                await NavigateToAsync("ArticleDetails", param, useModalNavigation: true);
+                await NavigateToAsync("ArticleDetails", param, isModal: true);
             }
         }
 
@@ -292,7 +292,7 @@ namespace PHR_MVVM.ViewModels.Articles
             {
                 { "ArticleId", pObj.id }
             };
-            await NavigateToAsync("ArticleDetails", param, useModalNavigation: true);
+            await NavigateToAsync("ArticleDetails", param, isModal: true);
             IsBusy = false;
         }
         #endregion

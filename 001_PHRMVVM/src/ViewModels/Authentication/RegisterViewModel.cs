@@ -19,7 +19,6 @@ using Plugin.FirebasePushNotification;
 using Plugin.GoogleClient;
 using Plugin.GoogleClient.Shared;
 using Prism.Commands;
-using Prism.Common;
 using Prism.Navigation;
 using Rg.Plugins.Popup.Services;
 using System;
@@ -379,7 +378,7 @@ namespace PHR_MVVM.ViewModels.Authentication
 
                 var registerWithEmail = FormType == "Email" ? true : false;
                 parameter.Add("registerWithEmail", registerWithEmail);
-                await NavigateToAsync("VerificationCode", parameter, animate: true);
+                await NavigateToAsync("VerificationCode", parameter, isAnimated: true);
                 EventsHelper.TrackEvent("Register_Next_Clicked");
             }
             else if (result.ContainsKey("error"))
@@ -470,7 +469,7 @@ namespace PHR_MVVM.ViewModels.Authentication
                 default:
                     break;
             }
-            await NavigateToAsync("WebViewPage", parms, animate: true);
+            await NavigateToAsync("WebViewPage", parms, isAnimated: true);
             IsBusy = false;
         }
         /// <summary>
@@ -485,7 +484,7 @@ namespace PHR_MVVM.ViewModels.Authentication
             }
             else
             {
-                await NavigateToAsync("Login", NavigationParameters, animate: true);
+                await NavigateToAsync("Login", NavigationParameters, isAnimated: true);
             }
         }
 
@@ -652,7 +651,7 @@ namespace PHR_MVVM.ViewModels.Authentication
                     // the stack. A normal sign-up shows the overlay for 500 ms and then completes
                     // login.
                     param.Add("socialPhoto", cutomUserModel?.Photo);
-                    await NavigateToAsync("RelatedAccountInfo", param, animate: true, clearStack: false);
+                    await NavigateToAsync("RelatedAccountInfo", param, isAnimated: true);
                 }
                 else
                 {
@@ -910,7 +909,7 @@ namespace PHR_MVVM.ViewModels.Authentication
                 {
                     // Unlike Facebook and Google, no photo parameter is passed to the related
                     // account page.
-                    await NavigateToAsync("RelatedAccountInfo", animate: true, clearStack: false);
+                    await NavigateToAsync("RelatedAccountInfo", isAnimated: true);
                 }
                 else
                 {
@@ -948,7 +947,7 @@ namespace PHR_MVVM.ViewModels.Authentication
                 {
                     NavigationParameters param = new NavigationParameters();
                     param.Add("socialPhoto", cutomUserModel?.Photo);
-                    await NavigateToAsync("RelatedAccountInfo", param, animate: true, clearStack: false);
+                    await NavigateToAsync("RelatedAccountInfo", param, isAnimated: true);
                 }
                 else
                 {
@@ -1015,7 +1014,7 @@ namespace PHR_MVVM.ViewModels.Authentication
                 if (ReturnPage == "ProfileView")
                     await GoBackAsync();
                 else
-                    await NavigateToAsync(ReturnPage, PageParameters, animate: true);
+                    await NavigateToAsync(ReturnPage, PageParameters, isAnimated: true);
             }
             else
             {

@@ -88,7 +88,7 @@ namespace PHR_MVVM.ViewModels.Authentication
         public ResetPasswordViewModel(IMapper mapper, INavigationService navigationService, LoginContext loginContext)
             : base(mapper, navigationService)
         {
-            NextBtnCommand = new BaseCommandHandler(NextBtnCommandExt, onException: LogUnhandledException)
+            NextBtnCommand = new BaseCommandHandler(NextBtnCommandExt, exceptionHandler: LogUnhandledException)
                 .ObservesCanExecute(() => IsNotNavigating);
             NewPassword = new ValidatableObject<string>(CheckPasswordValidations);
             ConfirmNewPassword = new ValidatableObject<string>(CheckConfrimPasswordValidations);

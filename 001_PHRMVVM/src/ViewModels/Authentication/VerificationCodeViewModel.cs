@@ -9,7 +9,6 @@ using PHR_MVVM.Interfaces;
 using PHR_MVVM.Singletons;
 using Prism.Commands;
 using Prism.Navigation;
-using Prism.Plugin.Popups;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -244,11 +243,11 @@ namespace PHR_MVVM.ViewModels.Authentication
             this.navigationService = navigationService;
             LoginContext = loginContext;
 
-            ResendCommand = new BaseCommandHandler(ResendVerificationCode, onException: LogUnhandledException)
+            ResendCommand = new BaseCommandHandler(ResendVerificationCode, exceptionHandler: LogUnhandledException)
                 .ObservesCanExecute(() => IsNotNavigating);
-            vCommand = new BaseCommandHandler(VerifyCommandExt, onException: LogUnhandledException)
+            vCommand = new BaseCommandHandler(VerifyCommandExt, exceptionHandler: LogUnhandledException)
                 .ObservesCanExecute(() => IsNotNavigating);
-            CloseViewCommand = new BaseCommandHandler(async () => await GoBackAsync(), onException: null)
+            CloseViewCommand = new BaseCommandHandler(async () => await GoBackAsync(), exceptionHandler: null)
                 .ObservesCanExecute(() => IsNotNavigating);
             Countdown();
         }
@@ -520,7 +519,7 @@ namespace PHR_MVVM.ViewModels.Authentication
             // the parameters on.
             if (parameters.GetNavigationMode() == NavigationMode.Back && !IsAddingRelatedAccount && !ApplicationProperties.IsGuest)
             {
-                await GoBackAsync(parameters: parameters as NavigationParameters);
+                await GoBackAsync(keyValuePairs: parameters as NavigationParameters);
                 return;
             }
             base.OnNavigatedTo(parameters);

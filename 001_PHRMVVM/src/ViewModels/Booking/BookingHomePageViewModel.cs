@@ -8,7 +8,6 @@ using PHR_MVVM.Abstractions;
 using PHR_MVVM.Business.Interfaces;
 using PHR_MVVM.Business.Models.DTOs;
 using PHR_MVVM.Models.Booking;
-using PHR_MVVM.Models.BookingPayment;
 using Prism.Commands;
 using Prism.Navigation;
 using System;
@@ -16,13 +15,9 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
-using System.Threading.Tasks.Sources;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using CustomActions.Common.Translation.Resx;
-using PHR_MVVM.Models.Settings;
-using PHR_MVVM.Models.Medication;
-using static CustomActions.Common.Utilities;
 
 namespace PHR_MVVM.ViewModels.Booking
 {

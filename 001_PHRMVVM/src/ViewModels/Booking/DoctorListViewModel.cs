@@ -13,7 +13,6 @@ using PHR_MVVM.Models;
 using PHR_MVVM.Models.Booking;
 using PHR_MVVM.Models.Reservation;
 using Prism.Commands;
-using Prism.Common;
 using Prism.Navigation;
 using Rg.Plugins.Popup.Services;
 using System;
@@ -1013,7 +1012,7 @@ namespace PHR_MVVM.ViewModels.Booking
                                         { "ReturnPage","PatientDetaials" },
                                         { "reservationUIModel",pageParameter},
                                         { "reservationParameterModel",reservationParameterModel }
-                                    }, animate: true);
+                                    }, isAnimated: true);
                                 }
                                 else
                                 {
@@ -1021,7 +1020,7 @@ namespace PHR_MVVM.ViewModels.Booking
                                     {
                                         { "reservationUIModel",pageParameter},
                                         { "reservationParameterModel",reservationParameterModel }
-                                    }, animate: true);
+                                    }, isAnimated: true);
                                 }
 
                                 isClicked = true;
@@ -1044,7 +1043,7 @@ namespace PHR_MVVM.ViewModels.Booking
                                 { "ReturnPage","PatientDetaials" },
                                 { "reservationUIModel",pageParameter},
                                 { "reservationParameterModel",reservationParameterModel }
-                            }, animate: true);
+                            }, isAnimated: true);
                         }
                         else
                         {
@@ -1052,7 +1051,7 @@ namespace PHR_MVVM.ViewModels.Booking
                             {
                                 { "reservationUIModel",pageParameter},
                                 { "reservationParameterModel",reservationParameterModel }
-                            }, animate: true);
+                            }, isAnimated: true);
                         }
 
                         isClicked = true;
@@ -1103,7 +1102,7 @@ namespace PHR_MVVM.ViewModels.Booking
                     { "ReturnPage","PatientDetaials" },
                     { "reservationUIModel",pageParameter},
                     { "reservationParameterModel",reservationParameterModel }
-                }, animate: true);
+                }, isAnimated: true);
             }
             else
             {
@@ -1111,7 +1110,7 @@ namespace PHR_MVVM.ViewModels.Booking
                 {
                      { "reservationUIModel",pageParameter},
                      { "reservationParameterModel",reservationParameterModel }
-                }, animate: true);
+                }, isAnimated: true);
             }
 
             isClicked = true;
@@ -1151,7 +1150,7 @@ namespace PHR_MVVM.ViewModels.Booking
             if (!CheckNetworkConnection())
                 return;
 
-            await NavigateToAsync("DoctorProfile", navParam, animate: true);
+            await NavigateToAsync("DoctorProfile", navParam, isAnimated: true);
         }
         #endregion Commands Methods
 

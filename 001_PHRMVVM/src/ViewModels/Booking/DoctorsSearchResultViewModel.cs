@@ -152,7 +152,7 @@ namespace PHR_MVVM.ViewModels.Booking
             NavigationParameters navigationParamters = new NavigationParameters();
             navigationParamters.Add("reservationParameterModel", reservationParameterModel);
             navigationParamters.Add("SearchText", reservationParameterModel.SearchText);
-            await NavigateToAsync("DoctorProfile", navigationParamters, useModalNavigation: true);
+            await NavigateToAsync("DoctorProfile", navigationParamters, isModal: true);
             // The title is set again after the modal page returns.
             PageTitle = Resource.Booking;
         }

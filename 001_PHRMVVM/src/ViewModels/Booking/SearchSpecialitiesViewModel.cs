@@ -170,7 +170,7 @@ namespace PHR_MVVM.ViewModels.Booking
             parameters.Add("consultationType", ConsultaionType);
             // The current text and consultation type are handed on so the doctor results page
             // searches the same text.
-            await NavigateToAsync("DoctorsSearchResult", parameters, useModalNavigation: true);
+            await NavigateToAsync("DoctorsSearchResult", parameters, isModal: true);
         }
         private async Task SpecialityItemSelectedCommandExt(object obj)
         {
@@ -180,7 +180,7 @@ namespace PHR_MVVM.ViewModels.Booking
             parameters.Add("specialityID", searchSpecialty.SpecialtyID);
             parameters.Add("specialityName", searchSpecialty.SpecialtyName);
             parameters.Add("consultationType", ConsultaionType);
-            await NavigateToAsync("DoctorList", parameters, useModalNavigation: true);
+            await NavigateToAsync("DoctorList", parameters, isModal: true);
         }
 
 

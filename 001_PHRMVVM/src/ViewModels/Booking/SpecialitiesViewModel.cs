@@ -1,7 +1,6 @@
 using AutoMapper;
 using PHR_MVVM.Models.Booking;
 using Prism.Commands;
-using Prism.Logging;
 using System;
 using System.Collections.ObjectModel;
 using Microsoft.AppCenter.Analytics;
@@ -73,7 +72,7 @@ namespace PHR_MVVM.ViewModels.Booking
                 {"consultationType", ConsultaionType }
             };
 
-            await base.NavigateToAsync("SearchSpecialities", parms, useModalNavigation: true);
+            await base.NavigateToAsync("SearchSpecialities", parms, isModal: true);
             // IsBusy is cleared only after the modal navigation call returns.
             IsBusy = false;
         }
@@ -94,7 +93,7 @@ namespace PHR_MVVM.ViewModels.Booking
             {
                 EventsHelper.TrackEvent("SpecialtyList_Physical_Clicked");
             }
-            await NavigateToAsync("DoctorList", parameters, useModalNavigation: true);
+            await NavigateToAsync("DoctorList", parameters, isModal: true);
 
         }
 

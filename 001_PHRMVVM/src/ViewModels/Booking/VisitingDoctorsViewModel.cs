@@ -16,12 +16,9 @@ using PHR_MVVM.Helpers;
 using CustomActions.Common.Enums;
 using CustomActions.Common.Translation.Resx;
 using CustomActions.Common.Cache;
-using PHR_MVVM.Business.Models.DTOs.FacilityProvider;
-using PHR_MVVM.Business.Models.DTOs.Order;
 using System.Globalization;
 using CustomActions.Common;
 using PHR_MVVM.Abstractions;
-using PHR_MVVM.ViewModels.RequestingOnlineConsultation;
 using Xamarin.Forms.Internals;
 
 namespace PHR_MVVM.ViewModels.Booking
@@ -152,7 +149,7 @@ namespace PHR_MVVM.ViewModels.Booking
             var IsArabicLanguage = ApplicationProperties.Language == "ar";
             try
             {
-                var result = await DoctorContext.GetVisitingDoctorsByCountryWidgetAsync(LocationHelpers.GetCountryId(), IsArabicLanguage, true);
+                var result = await DoctorContext.GetVisitingDoctorsByCountryWidgetAsync(LocationHelpers.GetCountryId(), IsArabicLanguage, true, 1, 10, null);
 
                 if (result != null)
                 {

@@ -14,7 +14,6 @@ using CustomActions.Common;
 using CustomActions.Common.Cache;
 using CustomActions.Common.Translation.Resx;
 using CustomActions.Common.Config;
-using FFImageLoading.Helpers;
 using Plugin.Calendars;
 using Plugin.Calendars.Abstractions;
 using PHR_MVVM.Abstractions;
@@ -33,7 +32,6 @@ using PHR_MVVM.Singletons;
 using Plugin.FacebookClient;
 using Plugin.Media.Abstractions;
 using Prism.Commands;
-using Prism.Common;
 using Prism.Navigation;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
@@ -1226,7 +1224,7 @@ using static System.Runtime.CompilerServices.RuntimeHelpers;
                         await _careCalendarContext.EditRecordForReminder(model);
                         var navParam = new NavigationParameters();
                         navParam.Add("BackToCareTimeline", 1);
-                    await GoBackAsync(parameters: navParam);
+                    await GoBackAsync(keyValuePairs: navParam);
                     SingletonCareCalendar.CurrentInstance.SetTodayRemindersNeedUpdateValue(true);
                     SingletonCareCalendar.CurrentInstance.SetRecordsNeedUpdateValue(true);
                     DependencyService.Get<IKeyboardHelper>().HideKeyboard();
@@ -1406,12 +1404,12 @@ using static System.Runtime.CompilerServices.RuntimeHelpers;
                 TreatmentPlanRecordModelUI.StartTime = remiderDetails.StartTime;
                 TreatmentPlanRecordModelUI.RemindBefore = remiderDetails.RemindBefore;
                 TreatmentPlanRecordModelUI.RemindBeforeTimeUnit = remiderDetails.RemindBeforeTimeUnit;
-                    ReminderTime = DateHelper.ConvertNumberToArabic(TreatmentPlanRecordModelUI.RemindBefore) + " " + NumberUnitList.FirstOrDefault(x => x.Id == remiderDetails.RemindBeforeTimeUnit).Name;
+                    ReminderTime = DateHelper.ConvertNumberToArabic(TreatmentPlanRecordModelUI.RemindBefore.ToString()) + " " + NumberUnitList.FirstOrDefault(x => x.Id == remiderDetails.RemindBeforeTimeUnit).Name;
 
                 IsRepeatSwitchOn = remiderDetails.Repeat;
                 TreatmentPlanRecordModelUI.RepeatEvery = remiderDetails.RepeatEvery;
                 TreatmentPlanRecordModelUI.RepeatEveryTimeUnit = remiderDetails.RepeatEveryTimeUnit;
-                SelectedRepeatedTime = remiderDetails.RepeatEvery != null ? (DateHelper.ConvertNumberToArabic(remiderDetails.RepeatEvery.Value) + " " + NumberUnitList.Where(x => x.Id == remiderDetails.RepeatEveryTimeUnit).FirstOrDefault().Name) : null;
+                SelectedRepeatedTime = remiderDetails.RepeatEvery != null ? (DateHelper.ConvertNumberToArabic(remiderDetails.RepeatEvery.Value.ToString()) + " " + NumberUnitList.Where(x => x.Id == remiderDetails.RepeatEveryTimeUnit).FirstOrDefault().Name) : null;
                 // The Endless value set here is overwritten by remiderDetails.EndLess a few lines
                 // below. Only that later assignment takes effect.
                 TreatmentPlanRecordModelUI.Endless = remiderDetails.Repeat && remiderDetails.EndAfter != null ? true : false;
@@ -1419,7 +1417,7 @@ using static System.Runtime.CompilerServices.RuntimeHelpers;
                 TreatmentPlanRecordModelUI.EndAfterTimeUnit = remiderDetails.Repeat && remiderDetails.EndAfter != null ? remiderDetails.EndAfterTimeUnit : 0;
                 // When there is no End After value, the label keeps its current text, which starts
                 // as the Endless label from initProperties.
-                SelectedEndAfter = remiderDetails.Repeat && remiderDetails.EndAfter != null ? ((DateHelper.ConvertNumberToArabic(remiderDetails.EndAfter.Value) + " " + NumberUnitList.FirstOrDefault(x => x.Id == remiderDetails.EndAfterTimeUnit).Name)) : SelectedEndAfter;
+                SelectedEndAfter = remiderDetails.Repeat && remiderDetails.EndAfter != null ? ((DateHelper.ConvertNumberToArabic(remiderDetails.EndAfter.Value.ToString()) + " " + NumberUnitList.FirstOrDefault(x => x.Id == remiderDetails.EndAfterTimeUnit).Name)) : SelectedEndAfter;
                 SpecialityName = remiderDetails.Speciality;
                 TreatmentPlanRecordModelUI.Endless = remiderDetails.EndLess;
                 TreatmentPlanRecordModelUI.RecordTypeId = RecordTypeId = remiderDetails.RecordTypeId;

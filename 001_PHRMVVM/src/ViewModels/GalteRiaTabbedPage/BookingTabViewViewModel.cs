@@ -8,13 +8,11 @@ using PHR_MVVM.Business;
 using PHR_MVVM.Business.Interfaces;
 using PHR_MVVM.Business.Models;
 using PHR_MVVM.Business.Models.DTOs;
-using PHR_MVVM.Business.Models.DTOs.Booking;
 using PHR_MVVM.Business.Models.DTOs.Queue;
 using PHR_MVVM.CustomComponents;
 using PHR_MVVM.Helpers;
 using PHR_MVVM.Models;
 using PHR_MVVM.Models.Booking;
-using PHR_MVVM.Models.Home;
 using PHR_MVVM.Models.Queue;
 using PHR_MVVM.Singletons;
 using PHR_MVVM.Views;
@@ -27,7 +25,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using static PHR_MVVM.CustomComponents.FreezableStackLayout;
 
 namespace PHR_MVVM.ViewModels.GalteRiaTabbedPage
 {
@@ -140,7 +137,7 @@ namespace PHR_MVVM.ViewModels.GalteRiaTabbedPage
                     parameter.Add("ReturnPage", "MonitorQueue");
                     parameter.Add("HospitalId", BussinessUnit.Id);
                     MonitorQueueSheet.CloseSheet();
-                    await NavigateToAsync("Login", parameter, useModalNavigation: true);
+                    await NavigateToAsync("Login", parameter, isModal: true);
                 }
                 else
                 {
@@ -152,7 +149,7 @@ namespace PHR_MVVM.ViewModels.GalteRiaTabbedPage
                     parameter.Add("QueuingList", QueueAppointments);
                     parameter.Add("HospitalId", BussinessUnit.Id);
                     MonitorQueueSheet.CloseSheet();
-                    await NavigateToAsync("MonitorQueue", parameter, useModalNavigation: true);
+                    await NavigateToAsync("MonitorQueue", parameter, isModal: true);
 
                 }
             }
@@ -208,7 +205,7 @@ namespace PHR_MVVM.ViewModels.GalteRiaTabbedPage
                             var parameter = new NavigationParameters();
                             parameter.Add("specs", Specilaities);
                             parameter.Add("consultationType", ConsultationTypeEnum.Physical);
-                            await NavigateToAsync("Specialities", parameter, useModalNavigation: true);
+                            await NavigateToAsync("Specialities", parameter, isModal: true);
                         }
                     }
                 }
@@ -271,7 +268,7 @@ namespace PHR_MVVM.ViewModels.GalteRiaTabbedPage
                             var parameter = new NavigationParameters();
                             parameter.Add("specs", Specilaities);
                             parameter.Add("consultationType", ConsultationTypeEnum.Online);
-                            await NavigateToAsync("Specialities", parameter, useModalNavigation: true);
+                            await NavigateToAsync("Specialities", parameter, isModal: true);
                         }
                     }
                 }
@@ -306,7 +303,7 @@ namespace PHR_MVVM.ViewModels.GalteRiaTabbedPage
                 parameter.Add("homecaretypes", type);
                 parameter.Add("consultationType", ConsultationTypeEnum.Home);
                 parameter.Add("CountryId", CountryID);
-                await NavigateToAsync("HomeCareTypes", parameter, useModalNavigation: true);
+                await NavigateToAsync("HomeCareTypes", parameter, isModal: true);
             }
             EventsHelper.TrackEvent("Booking_HomeCare_Clicked");
         }
@@ -351,7 +348,7 @@ namespace PHR_MVVM.ViewModels.GalteRiaTabbedPage
                 {
                     var Parameter = new NavigationParameters();
                     Parameter.Add("ReturnPage", "QMSFirstPage");
-                    await NavigateToAsync("Login", Parameter, useModalNavigation: true);
+                    await NavigateToAsync("Login", Parameter, isModal: true);
 
                     return ;
                 }
@@ -364,7 +361,7 @@ namespace PHR_MVVM.ViewModels.GalteRiaTabbedPage
                 {
                     parameter.Add("BusinessUnitsList", QMSBusinessUnitsList);
                 }
-                await NavigateToAsync("QMSFirstPage", parameter, useModalNavigation: true);
+                await NavigateToAsync("QMSFirstPage", parameter, isModal: true);
 
             }
             catch (Exception ex)
@@ -476,11 +473,11 @@ namespace PHR_MVVM.ViewModels.GalteRiaTabbedPage
                 {                   
                     NavigationParameters parameter = new NavigationParameters();
                     parameter.Add("ReturnPage", "Appointments");
-                    await NavigateToAsync("Login", parameter, useModalNavigation: true);
+                    await NavigateToAsync("Login", parameter, isModal: true);
                     return;
                 }
                
-                await NavigateToAsync("Appointments", useModalNavigation: true);
+                await NavigateToAsync("Appointments", isModal: true);
             }
             catch (Exception ex)
             {
@@ -490,7 +487,7 @@ namespace PHR_MVVM.ViewModels.GalteRiaTabbedPage
         }
         private async Task NavigateToFavoriteDoctorsCommandExecute()
         {                       
-            await NavigateToAsync("MyFavorite", useModalNavigation: true);
+            await NavigateToAsync("MyFavorite", isModal: true);
         }
         /// <summary>
         /// Leaving the tab also runs CloseEmergencyCommand from the base view model.

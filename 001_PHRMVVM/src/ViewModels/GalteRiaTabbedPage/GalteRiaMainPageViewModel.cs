@@ -1,5 +1,4 @@
 using AutoMapper;
-using Bogus.DataSets;
 using CustomActions.Common;
 using CustomActions.Common.Cache;
 using CustomActions.Common.Config;
@@ -22,14 +21,13 @@ using PHR_MVVM.Models.Offer;
 using PHR_MVVM.Models.Queue;
 using PHR_MVVM.Models.Rating;
 using PHR_MVVM.Models.Reservation;
-using PHR_MVVM.Models.UserFavorites;
 using PHR_MVVM.Singletons;
-using PHR_MVVM.ViewModels.Home;
-using Plugin.Calendars.Interfaces;
 using Plugin.FirebasePushNotification;
 using Prism.Commands;
 using Prism.Mvvm;
 using Prism.Navigation;
+using NavigationMode = Prism.Navigation.NavigationMode;
+using Rg.Plugins.Popup.Contracts;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
@@ -43,9 +41,7 @@ using Xamarin.Forms;
 using Newtonsoft.Json;
 using PHR_MVVM.Business.Models.DTOs.Article;
 using PHR_MVVM.Business.Models.DTOs.Doctor;
-using PHR_MVVM.Business.Models.DTOs.UserFavorites;
 using PHR_MVVM.Business.Models.DTOs.Reservation;
-using PHR_MVVM.Business.Models.DTOs.Gamification;
 
 namespace PHR_MVVM.ViewModels.GalteRiaTabbedPage
 {
@@ -1408,7 +1404,7 @@ namespace PHR_MVVM.ViewModels.GalteRiaTabbedPage
             {
                 if (SingletonDashboardInfo.CurrentInstance.IsVisitingDoctorsNeedUpdate())
                 {
-                    var visitingdoctors = await _doctorContext.GetVisitingDoctorsByCountryWidgetAsync(LocationHelpers.GetCountryId(), isarabic, true, 1, 10);
+                    var visitingdoctors = await _doctorContext.GetVisitingDoctorsByCountryWidgetAsync(LocationHelpers.GetCountryId(), isarabic, true, 1, 10, null);
                     // The result is cached and the stale flag is cleared before the null and count
                     // checks, so an empty response is not fetched again until something else marks
                     // the cache stale.

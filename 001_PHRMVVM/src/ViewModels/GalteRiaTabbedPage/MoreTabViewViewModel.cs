@@ -6,7 +6,6 @@ using PHR_MVVM.Abstractions;
 using PHR_MVVM.Business.Interfaces;
 using PHR_MVVM.Business.Models.DTOs.Authentication;
 using PHR_MVVM.CustomComponents;
-using PHR_MVVM.CustomActions.Common;
 using PHR_MVVM.Singletons;
 using Prism.Navigation;
 using System;
@@ -22,7 +21,6 @@ using Xamarin.Forms;
 using Plugin.DeviceInfo;
 using PHR_MVVM.Helpers;
 using System.Threading.Tasks;
-using CustomActions.Common.Controls;
 
 
 namespace PHR_MVVM.ViewModels.GalteRiaTabbedPage

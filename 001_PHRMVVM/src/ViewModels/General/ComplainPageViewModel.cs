@@ -4,7 +4,6 @@ namespace PHR_MVVM.ViewModels.General
 	using CustomActions.Common;
 	using CustomActions.Common.Cache;
 	using CustomActions.Common.Enums;
-	using CustomActions.Common.Extensions;
 	using CustomActions.Common.Translation.Resx;
 	using PHR_MVVM.Abstractions;
 	using PHR_MVVM.Business.Interfaces;
@@ -199,15 +198,15 @@ namespace PHR_MVVM.ViewModels.General
 			_profileContext = profileContext;
 
 
-			AnswerSelectedChangedCommand = new BaseCommandHandler<object>((obj) => ComplainSelectedAnwserChangedCommandExcuted(obj), logException: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
+			AnswerSelectedChangedCommand = new BaseCommandHandler<object>((obj) => ComplainSelectedAnwserChangedCommandExcuted(obj), exceptionHandler: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
 
-			OpenHospitalListCommand = new BaseCommandHandler<object>((obj) => OpenHospitalListCommandExecute(obj), logException: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
+			OpenHospitalListCommand = new BaseCommandHandler<object>((obj) => OpenHospitalListCommandExecute(obj), exceptionHandler: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
 
-			SubmitSelectedHospital = new BaseCommandHandler(() => SubmitSelectedHospitalExecute(), logException: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
+			SubmitSelectedHospital = new BaseCommandHandler(() => SubmitSelectedHospitalExecute(), exceptionHandler: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
 
-			SubmitAnswerCommand = new BaseCommandHandler<object>(async (obj) => await SubmitComplainCommandExcuted(obj), logException: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
+			SubmitAnswerCommand = new BaseCommandHandler<object>(async (obj) => await SubmitComplainCommandExcuted(obj), exceptionHandler: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
 
-			ShowCodesPopupCommand = new BaseCommandHandler(() => ShowCodesPopupCommandExceute(), logException: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
+			ShowCodesPopupCommand = new BaseCommandHandler(() => ShowCodesPopupCommandExceute(), exceptionHandler: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
 
 		}
 

@@ -6,7 +6,6 @@ using CustomActions.Common.Cache;
 using CustomActions.Common.Translation.Resx;
 using Prism.Navigation;
 using PHR_MVVM.Abstractions;
-using PHR_MVVM.Common.Models;
 using PHR_MVVM.Helpers;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -49,7 +48,7 @@ namespace PHR_MVVM.ViewModels.General
             // this screen.
             NavigationParameters parmenter = new NavigationParameters();
             parmenter.Add("backFromUpdate", true);
-            await GoBackAsync(animated: false,navigationParams:parmenter);
+            await GoBackAsync(isAnimated: false,keyValuePairs:parmenter);
             EventsHelper.TrackEvent("OptionalUpdate_Later_Clickable");
         }
 

@@ -8,7 +8,6 @@ using CustomActions.Common.Cache;
 using CustomActions.Common.Translation.Resx;
 using Prism.Commands;
 using Prism.Navigation;
-using Prism.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;

@@ -2,9 +2,9 @@ using System;
 using System.Threading.Tasks;
 using AutoMapper;
 using Xamarin.Forms;
-using Prism.AppModel;
 using Prism.Commands;
 using Prism.Navigation;
+using Prism.AppModel;
 using PHR_MVVM.Abstractions;
 using PHR_MVVM.Business.Interfaces;
 using PHR_MVVM.Models.Reservation;
@@ -133,7 +133,7 @@ namespace PHR_MVVM.ViewModels.General
 
         public async Task BackFromWebViewCommandExec(object obj)
         {
-            await GoBackAsync(animated: false);
+            await GoBackAsync(isAnimated: false);
             // Runs after the back navigation so that listeners act once this page has already been
             // popped.
             MessagingCenter.Send(this, "Back");
@@ -141,7 +141,7 @@ namespace PHR_MVVM.ViewModels.General
 
         public async Task GoBack()
         {
-            await GoBackAsync(animated: false);
+            await GoBackAsync(isAnimated: false);
         }
 
         private void RefreshViewCommandExt(object obj)

@@ -134,16 +134,16 @@ namespace PHR_MVVM.ViewModels.General
                 await Loading();
             });
 
-            NextButtonCommand = new BaseCommandHandler<object>(NextButtonCommandExecuteAsync, onException: LogUnhandledException)
+            NextButtonCommand = new BaseCommandHandler<object>(NextButtonCommandExecuteAsync, exceptionHandler: LogUnhandledException)
                 .ObservesCanExecute(() => IsNotNavigating);
-            TermsAndPrivacyCommand = new BaseCommandHandler<object>(TermsAndPrivacyCommandExecute, onException: LogUnhandledException)
+            TermsAndPrivacyCommand = new BaseCommandHandler<object>(TermsAndPrivacyCommandExecute, exceptionHandler: LogUnhandledException)
                 .ObservesCanExecute(() => IsNotNavigating);
-            ChangeLanguageCommand = new BaseCommandHandler<object>(ChangeLanguageCommandExecute, onException: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
+            ChangeLanguageCommand = new BaseCommandHandler<object>(ChangeLanguageCommandExecute, exceptionHandler: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
 
-            ShowCountryPopupCommand = new BaseCommandHandler<object>(ShowCountryPopupommandExecute, onException: LogUnhandledException)
+            ShowCountryPopupCommand = new BaseCommandHandler<object>(ShowCountryPopupommandExecute, exceptionHandler: LogUnhandledException)
                 .ObservesCanExecute(() => IsNotNavigating);
 
-            ShowLanguagePopupCommand = new BaseCommandHandler<object>(ShowLanguagePopupommandExecute, onException: LogUnhandledException)
+            ShowLanguagePopupCommand = new BaseCommandHandler<object>(ShowLanguagePopupommandExecute, exceptionHandler: LogUnhandledException)
                 .ObservesCanExecute(() => IsNotNavigating);
 
             // This command is the only one not gated on IsNotNavigating, and it has no exception

@@ -16,7 +16,6 @@ using System.Threading.Tasks;
 
 using CustomActions.Common;
 using Infrastructure.Responses;
-using Infrastructure.Exceptions;
 using PHR_MVVM.Business.Models.InnerPage;
 
 namespace PHR_MVVM.ViewModels.MedicalHistory

@@ -9,10 +9,8 @@ using PHR_MVVM.Models.InnerPage;
 using PHR_MVVM.Singletons;
 using AutoMapper;
 using CustomActions.Common;
-using CustomActions.Common.Analytics;
 using CustomActions.Common.Cache;
 using CustomActions.Common.Config;
-using CustomActions.Common.Events;
 using CustomActions.Common.Translation.Resx;
 using Newtonsoft.Json;
 using Plugin.XamarinFormsSaveOpenPDFPackage;
@@ -21,6 +19,7 @@ using PHR_MVVM.Helpers;
 using PHR_MVVM.Interfaces;
 using Prism.Commands;
 using Prism.Navigation;
+using NavigationMode = Prism.Navigation.NavigationMode;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
@@ -32,8 +31,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using System.Collections.ObjectModel;
 using PHR_MVVM.Abstractions;
-using CustomActions.Common.Style;
-using PHR_MVVM.Business.Models.MedicalHistory;
 
 #endregion
 
@@ -232,10 +229,10 @@ namespace PHR_MVVM.ViewModels.MedicalHistory
 
             // Every command is disabled while a navigation is in progress. The image command has
             // no exception handler, which is why ImageTappedCommandExt filters its payload itself.
-            EditCardCommand = new BaseCommandHandler<object>(onExecute: EditCardCommandExecute, onException: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
-            DeleteCardCommand = new BaseCommandHandler<object>(onExecute: DeleteCardCommandExt, onException: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
-            ImageTappedCommand = new BaseCommandHandler<object>(onExecute: ImageTappedCommandExt).ObservesCanExecute(() => IsNotNavigating);
-            DownloadTappedCommand = new BaseCommandHandler(onExecute: DownloadcardPdffromServer).ObservesCanExecute(() => IsNotNavigating);
+            EditCardCommand = new BaseCommandHandler<object>(action: EditCardCommandExecute, exceptionHandler: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
+            DeleteCardCommand = new BaseCommandHandler<object>(action: DeleteCardCommandExt, exceptionHandler: LogUnhandledException).ObservesCanExecute(() => IsNotNavigating);
+            ImageTappedCommand = new BaseCommandHandler<object>(action: ImageTappedCommandExt).ObservesCanExecute(() => IsNotNavigating);
+            DownloadTappedCommand = new BaseCommandHandler(action: DownloadcardPdffromServer).ObservesCanExecute(() => IsNotNavigating);
 
             #endregion
         }
@@ -390,7 +387,7 @@ namespace PHR_MVVM.ViewModels.MedicalHistory
                             SingletonVisits.CurrentInstance.SetRecordsNeedUpdateValue(true);
                             self.Add("Category", "Diagnose");
                             self.Add("VisitId", VisitId);
-                            await GoBackAsync(isAbsolute: false, useModalNavigation: true, navigationParameters: self);
+                            await GoBackAsync(useModalNavigation: true, keyValuePairs: self);
                         }
                         else
                             IsBusy = false;
@@ -587,7 +584,7 @@ namespace PHR_MVVM.ViewModels.MedicalHistory
                     self.Add(ApplicationProperties.SelectedTabKey, "Timeline");
 
 
-                    await NavigateToAsync("AddMedication", self, useModalNavigation: true,animated: true);
+                    await NavigateToAsync("AddMedication", self, isModal: true,isAnimated: true);
                 }
                 else if (timelineCategoryReturnModel.EntityName == "Diagnose")
                 {
@@ -807,7 +804,7 @@ namespace PHR_MVVM.ViewModels.MedicalHistory
             {
                 // The parameters are passed on unchanged, so the page beneath also sees
                 // BackFromSuccessAddingMedicalRecordKey and can chain the same return.
-                await GoBackAsync(isAbsolute: false, useModalNavigation: true, navigationParameters: parameters as NavigationParameters);
+                await GoBackAsync(useModalNavigation: true, keyValuePairs: parameters as NavigationParameters);
                 return;
             }
 

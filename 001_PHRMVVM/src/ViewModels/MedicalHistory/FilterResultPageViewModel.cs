@@ -267,7 +267,7 @@ namespace PHR_MVVM.ViewModels.MedicalHistory
             // GetPatients() is called here and its result is discarded.
             SingletonMedicalRecords.CurrentInstance.GetPatients();
 
-            await GoBackAsync(parameters: param);
+            await GoBackAsync(keyValuePairs: param);
         }
         #endregion 
 

@@ -172,7 +172,7 @@ namespace PHR_MVVM.ViewModels.MedicalHistory
                 parameters.GetNavigationMode() == NavigationMode.Back &&
                 parameters.ContainsKey(ApplicationProperties.BackFromSuccessAddingMedicalRecordKey)) // Back From sucessfully adding medical record
             {
-                await GoBackAsync(navigationParams: parameters as NavigationParameters);
+                await GoBackAsync(keyValuePairs: parameters as NavigationParameters);
                 return;
             }
 

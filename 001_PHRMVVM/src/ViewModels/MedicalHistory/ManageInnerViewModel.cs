@@ -15,7 +15,6 @@ using Prism.Navigation;
 using System;
 using System.Threading.Tasks;
 using System.Collections.ObjectModel;
-using PHR_MVVM.Extensions;
 using PHR_MVVM.Models;
 using PHR_MVVM.Business.Validations;
 
@@ -321,7 +320,7 @@ namespace PHR_MVVM.ViewModels.MedicalHistory
                 },
             };
             OpenSingletonUpdate();
-            await GoBackAsync(navigationParams: parameters);
+            await GoBackAsync(keyValuePairs: parameters);
         }
 
         private void handleTrackEvent()

@@ -4,7 +4,6 @@ using PHR_MVVM.Business.Interfaces;
 using PHR_MVVM.Helpers;
 using PHR_MVVM.Models.InnerPage;
 using PHR_MVVM.Models.MedicalHistory;
-using PHR_MVVM.ViewModels.DetailsPageViewModel;
 using Prism.Commands;
 using Prism.Navigation;
 using System;
@@ -25,7 +24,7 @@ namespace PHR_MVVM.ViewModels.MedicalHistory
         {
             OpenDetailsOfRecord = new BaseCommandHandler<object>(
                      (obj) => { OpenDetailsOfRecordExecute(obj); },
-                ex => LogUnhandledException(ex)).ObservesCanExecute(() => IsNotNavigating);
+                exceptionHandler: ex => LogUnhandledException(ex)).ObservesCanExecute(() => IsNotNavigating);
 
             _medicalRecordContext = medicalRecordContext;
         }

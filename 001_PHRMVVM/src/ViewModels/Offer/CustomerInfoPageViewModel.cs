@@ -2,7 +2,6 @@ using AutoMapper;
 using CustomActions.Common;
 using CustomActions.Common.Cache;
 using CustomActions.Common.Translation.Resx;
-using CustomActions.CustomControls;
 using Plugin.Media.Abstractions;
 using PHR_MVVM.Abstractions;
 using PHR_MVVM.Business.Interfaces;
@@ -18,10 +17,9 @@ using PHR_MVVM.Models.Offer;
 using PHR_MVVM.Models.Profile;
 using PHR_MVVM.Singletons;
 using PHR_MVVM.Validations;
-using PHR_MVVM.Validations.DataAnnotations;
-using PHR_MVVM.ViewModels.Profile;
 using Prism.Commands;
 using Prism.Navigation;
+using NavigationMode = Prism.Navigation.NavigationMode;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
@@ -31,7 +29,6 @@ using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using static CustomActions.Common.DateSelectionEnums;
 
 namespace PHR_MVVM.ViewModels.Offer
 {

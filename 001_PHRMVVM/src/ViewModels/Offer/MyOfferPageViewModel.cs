@@ -1,9 +1,9 @@
 using AutoMapper;
 using CustomActions.Common;
 using CustomActions.Common.Cache;
+using CustomActions.Common.Enums;
 using CustomActions.Common.Translation.Resx;
 using Prism.Commands;
-using Prism.Regions;
 using PHR_MVVM.Models.Offer;
 using System;
 using System.Threading.Tasks;
@@ -105,7 +105,7 @@ namespace PHR_MVVM.ViewModels.Offer
             OpenSingletonUpdate();
             var Paramater = new NavigationParameters();
             Paramater.Add("SelectedTabIndex", ApplicationProperties.OfferTabIndex);
-            await NavigateToAsync("/GalteRiaMainPage", Paramater, useModalNavigation: true);
+            await NavigateToAsync("/GalteRiaMainPage", Paramater, isModal: true);
         }
         /// <summary>
         /// The IsDeletePopUPOpen flag makes a second tap while the confirmation is showing do
@@ -223,7 +223,7 @@ namespace PHR_MVVM.ViewModels.Offer
                 Paramater.Add("PaymentPage", true);
 
 
-                await NavigateToAsync("WebViewPage", Paramater, useModalNavigation: true);
+                await NavigateToAsync("WebViewPage", Paramater, isModal: true);
 
                 IsBusy= false;
 

@@ -3,7 +3,6 @@ using CustomActions.Common;
 using CustomActions.Common.Cache;
 using CustomActions.Common.Translation.Resx;
 using Prism.Commands;
-using Prism.Regions;
 using PHR_MVVM.Models.Offer;
 using System;
 using System.Threading.Tasks;
@@ -179,7 +178,7 @@ namespace PHR_MVVM.ViewModels.Offer
                 Paramater.Add("selectedTab", "Offer");
                 Paramater.Add("title", Resource.Offers);
                 Paramater.Add("Offer", this.Offer);
-                await NavigateToAsync(Page, Paramater, useModalNavigation: true);
+                await NavigateToAsync(Page, Paramater, isModal: true);
                 IsBusy = false;
                 return;
             }
@@ -187,7 +186,7 @@ namespace PHR_MVVM.ViewModels.Offer
                 var Page2 = "CustomerInfoPage";
                 var Paramater2 = new NavigationParameters();
                 Paramater2.Add("Offer", this.Offer);
-                await NavigateToAsync(Page2, Paramater2, useModalNavigation: true);
+                await NavigateToAsync(Page2, Paramater2, isModal: true);
             
         }
         /// <summary>
@@ -204,7 +203,7 @@ namespace PHR_MVVM.ViewModels.Offer
 
             var Paramater = new NavigationParameters();
             Paramater.Add("Offer", offer);
-            await NavigateToAsync("OfferDetailsPage", Paramater, useModalNavigation: true);
+            await NavigateToAsync("OfferDetailsPage", Paramater, isModal: true);
 
         }
         #endregion

@@ -13,11 +13,9 @@ using PHR_MVVM.Abstractions;
 using PHR_MVVM.Business.Interfaces;
 using PHR_MVVM.Business.Models.DTOs.Offer;
 using PHR_MVVM.CustomComponents.Popups;
-using PHR_MVVM.CustomComponents.Popups.Base;
 using PHR_MVVM.Helpers;
 using PHR_MVVM.Models;
 using PHR_MVVM.Models.Offer;
-using PHR_MVVM.Views.Popups.Base;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -186,7 +184,7 @@ namespace PHR_MVVM.ViewModels.Offer
             OfferUIModel offer = (OfferUIModel)obj;
             var Paramater = new NavigationParameters();
             Paramater.Add("Offer", offer);
-            await NavigateToAsync("OfferDetailsPage", Paramater, useModalNavigation: true);
+            await NavigateToAsync("OfferDetailsPage", Paramater, isModal: true);
         }
         public void GetSearchResult(string keyword)
         {

@@ -7,17 +7,13 @@ using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using static CustomActions.Common.Cache.ApplicationProperties;
-using Infrastructure.Extensions;
 using PHR_MVVM.Abstractions;
 using PHR_MVVM.Business.Interfaces;
-using PHR_MVVM.User.View;
 using Helpers = CustomActions.Common.Helpers;
 using Prism.Commands;
-using Prism.Services;
 using Prism.Navigation;
 using AutoMapper;
 using PHR_MVVM.Models.Queue;
-using PHR_MVVM.Directory;
 using PHR_MVVM.Business.Models.DTOs.Queue;
 using CustomActions.Common.Translation.Resx;
 using PHR_MVVM.CustomComponents.Popups;
@@ -217,7 +213,7 @@ namespace PHR_MVVM.ViewModels.Queue
 
             OpenSingletonUpdate();
             // Opens the main page modally with the booking tab already selected.
-            await NavigateToAsync("/GalteRiaMainPage", new NavigationParameters { { "SelectedTabIndex", BookingTabIndex } }, useModalNavigation: true);
+            await NavigateToAsync("/GalteRiaMainPage", new NavigationParameters { { "SelectedTabIndex", BookingTabIndex } }, isModal: true);
 
             IsBusy = false;
             return;
@@ -256,7 +252,7 @@ namespace PHR_MVVM.ViewModels.Queue
                 .RuleFor(c => c.CurrentNumber, f => f.Random.Int(0, 50).OrNull(f, .5f).ToString())
                 .RuleFor(c => c.CanGetNumber, f => f.Random.Bool())
                 .RuleFor(c => c.CurrentNumber, f => f.Random.Int(0, 100).ToString())
-                .RuleFor(c => c.HospitalLogo, f => f.Image.Business(200, 200, true, true))
+                .RuleFor(c => c.HospitalLogo, f => f.Image.LoremFlickrUrl(200, 200, "business"))
                 .RuleFor(c => c.PulledNumber, f => f.Random.Number(50).ToString())
                 .RuleFor(c => c.Message, f => f.Lorem.Sentence(10, 20).OrNull(f, .5f))
                 .RuleFor(c => c.NumberIsMissed, f => f.Random.Bool())
@@ -283,7 +279,7 @@ namespace PHR_MVVM.ViewModels.Queue
                 // still restarts.
                 if (queueList != null)
                 {
-                    QueueAppointments = Helpers.ToObservableCollection(Mapper.Map<List<QueueAppointmentsUI>>(queueList));
+                    QueueAppointments = CustomActions.Common.Helpers.ToObservableCollection(Mapper.Map<List<QueueAppointmentsUI>>(queueList));
                     HaveAppointments = QueueAppointments.Count > 0;
                 }
                 // This restart is what keeps the 30-second cycle running after each refresh.

@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using PHR_MVVM.Abstractions;
 using PHR_MVVM.Business.Interfaces;
 using PHR_MVVM.Business.Models.DTOs.Reservation;
-using PHR_MVVM.CustomComponents.Common;
 using PHR_MVVM.CustomComponents.Popups;
 using PHR_MVVM.CustomComponents.Popups.XStatePopUp;
 using PHR_MVVM.Helpers;
@@ -11,6 +10,7 @@ using PHR_MVVM.Singletons;
 using PHR_MVVM.Theme;
 using Prism.Commands;
 using Prism.Navigation;
+using NavigationMode = Prism.Navigation.NavigationMode;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
@@ -18,11 +18,9 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using static PHR_MVVM.CustomComponents.Patterns.PatternInstancesList;
 
 using static CustomActions.Common.Cache.ApplicationProperties;
 using CustomActions.Common.Translation.Resx;
-using static CustomActions.Common.Util;
 using CustomActions.Common;
 
 namespace PHR_MVVM.ViewModels.Reservation

@@ -29,7 +29,6 @@ using PHR_MVVM.Business.Validations;
 using PHR_MVVM.Business.Models.PromoCode;
 using PHR_MVVM.Business.Models.DTOs.Reservation;
 using PHR_MVVM.CustomComponents.Popups;
-using PHR_MVVM.Views.ReservationProcess.ReservationStepsPopup;
 using PHR_MVVM.Business;
 using PHR_MVVM.CustomComponents.Popups.XStatePopUp;
 using CustomActions.Common.Enums;
@@ -600,7 +599,7 @@ namespace PHR_MVVM.ViewModels.Reservation
                         {
                            { "reservationModel", ReservationModel },
                            { "reservationParameterModel", reservationParameterModel }
-                        }, animated: true);
+                        }, isAnimated: true);
 
                     EventsHelper.TrackEvent("PatientInfo_Next_Clicked", null);
 

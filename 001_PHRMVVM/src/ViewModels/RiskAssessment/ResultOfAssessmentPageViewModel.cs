@@ -9,7 +9,6 @@ using PHR_MVVM.Business.Models;
 using PHR_MVVM.Business.Models.RiskAssessment;
 using PHR_MVVM.CustomComponents;
 using PHR_MVVM.Helpers;
-using PHR_MVVM.ViewModels.Shared;
 using Prism.Commands;
 using Prism.Navigation;
 using System;

@@ -194,7 +194,7 @@ namespace PHR_MVVM.ViewModels.RiskAssessment
             // The sheet is closed before navigating so it is not left open when the user comes
             // back to this page.
             RiskAssessmentSheet.CloseSheet();
-            await NavigateToAsync("RiskAssessmentQuestionsPage", _parameters , animated: true);
+            await NavigateToAsync("RiskAssessmentQuestionsPage", _parameters , isAnimated: true);
 
         }
 

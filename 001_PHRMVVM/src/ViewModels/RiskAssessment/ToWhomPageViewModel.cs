@@ -2,6 +2,7 @@ using AutoMapper;
 using System.Collections.Generic;
 using PHR_MVVM.Models.RiskAssessment;
 using CustomActions.Common.Cache;
+using Cache = CustomActions.Common.Cache;
 using Plugin.FirebasePushNotification;
 using PHR_MVVM.Business.Interfaces;
 using PHR_MVVM.Business.Models.DTOs.Authentication;

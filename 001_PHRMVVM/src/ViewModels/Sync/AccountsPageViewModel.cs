@@ -2,7 +2,6 @@ using AutoMapper;
 using Prism.Commands;
 using PHR_MVVM.Business.Models.DTOs.Authentication;
 using PHR_MVVM.Abstractions;
-using PHR_MVVM.Common.ViewModel;
 using PHR_MVVM.Singletons;
 using Prism.Navigation;
 using System;
@@ -14,7 +13,6 @@ using PHR_MVVM.Views.Authentication;
 using PHR_MVVM.Views.Sync;
 using CustomActions.Common.Config;
 using CustomActions.Common.Cache;
-using PHR_MVVM.Common.Messages;
 using PHR_MVVM.CustomComponents.Popups;
 
 namespace PHR_MVVM.ViewModels.Sync
@@ -66,11 +64,11 @@ namespace PHR_MVVM.ViewModels.Sync
             : base(mapper, navigationService)
         {
             UserSelectedCommand = new BaseCommandHandler<object>(UserSelectedCommandExec,
-                exceptionAction: LogUnhandledException)
+                error: LogUnhandledException)
                 .ObservesCanExecute(() => IsNotNavigating);
 
             GoToIdentityVerificationPageCommand = new BaseCommandHandler(GoToIdentityVerificationPageCommandExec,
-            exceptionAction: LogUnhandledException)
+            error: LogUnhandledException)
             .ObservesCanExecute(() => IsNotNavigating);
         }
         #endregion

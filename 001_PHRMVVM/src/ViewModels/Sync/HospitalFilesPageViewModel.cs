@@ -1,4 +1,5 @@
 using AutoMapper;
+using CustomActions.Common;
 using CustomActions.Common.Cache;
 using CustomActions.Common.Translation.Resx;
 using PHR_MVVM.CustomComponents.Popups;
@@ -355,7 +356,7 @@ namespace PHR_MVVM.ViewModels.Sync
             // The shared caches are refreshed before navigating, so the dashboard opens with
             // current data.
             OpenSingletonUpdate();
-            await NavigateToAsync("/GalteRiaMainPage", parameters, animated: true);
+            await NavigateToAsync("/GalteRiaMainPage", parameters, isAnimated: true);
         }
 
         /// <summary>

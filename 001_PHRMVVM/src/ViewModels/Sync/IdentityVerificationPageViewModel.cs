@@ -391,7 +391,7 @@ namespace PHR_MVVM.ViewModels.Sync
                     parameters.Add("AddingRelatedAccount", true);
                     parameters.Add("ReturnPage", "IdentityVerificationPage");
 
-                    await NavigateToAsync(page, parameters, useModalNavigation: true);
+                    await NavigateToAsync(page, parameters, isModal: true);
                 }),
                 SelectedAccount= SelectedUser,
             };
@@ -713,7 +713,7 @@ namespace PHR_MVVM.ViewModels.Sync
             parameters.Add("MobileNumber", MobileNumber);
             parameters.Add("IsCareCalender", IsCareCalendar);
             parameters.Add("FromVisitsView", FromVisitsView);
-            await NavigateToAsync("HospitalFilesPage", parameters, useModalNavigation: true);
+            await NavigateToAsync("HospitalFilesPage", parameters, isModal: true);
         }
 
         private void InValidUIVerificationCode()
@@ -743,7 +743,7 @@ namespace PHR_MVVM.ViewModels.Sync
                 // are logged and treated as invalid.
                 if (res.IsSuccess)
                 {
-                    if (res.Data)
+                    if ((bool)res.Data)
                     {
                         return true;
                     }

@@ -3,21 +3,14 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
-using PHR_MVVM.BuisnessLayer.Features.Permissions;
-using PHR_MVVM.BuisnessLayer.Features.LiveZAM.ZoomAttributes;
 using FFImageLoading.Forms;
 using PHR_MVVM.Theme;
 using CustomActions.Common.Translation;
 
 namespace PHR_MVVM.Views.GalteRiaTabbedPage
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EGPDashBoard : BaseContentPage
     {
-        public EGPDashBoard()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Built in code rather than XAML; each call of the factory yields a fresh item view, so no

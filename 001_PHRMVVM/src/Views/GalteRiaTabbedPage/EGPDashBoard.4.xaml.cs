@@ -1,18 +1,12 @@
 using FFImageLoading.Forms;
 using PHR_MVVM.Theme;
-using PHR_MVVM.ViewModels.Profile_Settin.TabbedPageProfile;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.Views.GalteRiaTabbedPage
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EGPDashBoard : BaseContentPage
     {
-        public EGPDashBoard()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Builds the template for one dashboard card; each item supplies Body, TextColor,

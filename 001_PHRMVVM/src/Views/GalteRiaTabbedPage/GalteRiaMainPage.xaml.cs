@@ -1,4 +1,3 @@
-using Syncfusion.XForms.Graphics;
 using System;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -7,9 +6,7 @@ using Xamarin.Forms.Xaml;
 using CustomActions.Common.Translation;
 using CustomActions.Common.Cache;
 using Newtonsoft.Json;
-using CustomActions.Requests.Health_Records;
 using Syncfusion.XForms.TabView;
-using Prism.AppModel;
 
 namespace PHR_MVVM.Views.GalteRiaTabbedPage
 {

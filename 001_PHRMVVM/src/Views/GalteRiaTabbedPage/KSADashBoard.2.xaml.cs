@@ -1,23 +1,14 @@
 using CustomActions.Common;
-using CustomActions.Common.Settings;
-using PHR_MVVM.Services;
 using PHR_MVVM.Theme;
 using PHR_MVVM.ViewModels.GalteRiaTabbedPage;
-using Syncfusion.Card;
-using Syncfusion.XForms.Chat;
 using Syncfusion.XForms.ProgressBar;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.Views.GalteRiaTabbedPage
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class KSADashBoard : BaseContentPage
     {
-        public KSADashBoard()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Builds the tile template for one home-care visit type; the item bound to each tile must
@@ -106,17 +97,5 @@ namespace PHR_MVVM.Views.GalteRiaTabbedPage
             });
         }
 
-        /// <summary>
-        /// Checks the page's resources first, then the application's, so a page entry overrides an
-        /// app-wide one with the same key; returns null if neither has it.
-        /// </summary>
-        private object FindResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
-            if (Application.Current?.Resources != null && Application.Current.Resources.TryGetValue(key, out value))
-                return value;
-            return null;
-        }
     }
 }

@@ -4,7 +4,6 @@ using PHR_MVVM.Theme;
 
 namespace PHR_MVVM.Views.GalteRiaTabbedPage
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class KSADashBoard : BaseContentPage
     {
         /// <summary>

@@ -8,12 +8,10 @@ using Xamarin.Forms.Internals;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using CustomActions.Common.Cache;
-using FFImageLoading.Forms.Args;
 using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.Views.GalteRiaTabbedPage
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class KSADashBoard : BaseContentPage
 	{
 		/// <summary>
@@ -31,10 +29,10 @@ namespace PHR_MVVM.Views.GalteRiaTabbedPage
 				};
 				// The page, not the item, is the source here, so "BindingContext." reaches the
 				// page's view model rather than the card.
-				cardView.SetBinding(ContentView.FlowDirectionProperty, new Binding("BindingContext.AppFlowDirection", source: this));
-				cardView.SetBinding(ContentView.IsVisibleProperty, new Binding("IsVisible"));
+				cardView.SetBinding(Xamarin.Forms.ContentView.FlowDirectionProperty, new Binding("BindingContext.AppFlowDirection", source: this));
+				cardView.SetBinding(Xamarin.Forms.ContentView.IsVisibleProperty, new Binding("IsVisible"));
 				// Every card takes its width from the page's visiting list size.
-				cardView.SetBinding(ContentView.WidthRequestProperty, new Binding("BindingContext.ProperVisitingCollectionViewSize", source: this));
+				cardView.SetBinding(Xamarin.Forms.ContentView.WidthRequestProperty, new Binding("BindingContext.ProperVisitingCollectionViewSize", source: this));
 
 				// Clipping keeps the image and grid inside the rounded 6-unit corners.
 				var cardFrame = new Frame

@@ -1,6 +1,7 @@
 using CustomActions.Common.Translation;
 using PHR_MVVM.Theme;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.Views.GalteRiaTabbedPage {
     public partial class KSADashBoard : BaseContentPage {

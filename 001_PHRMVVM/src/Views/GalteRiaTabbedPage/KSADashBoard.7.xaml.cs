@@ -7,10 +7,6 @@ namespace PHR_MVVM.Views.GalteRiaTabbedPage
 {
     public partial class KSADashBoard : BaseContentPage
     {
-        public KSADashBoard()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Builds one reminder-type tile; the tile's BindingContext is expected to be a single

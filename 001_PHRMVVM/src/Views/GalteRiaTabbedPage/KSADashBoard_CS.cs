@@ -6,14 +6,8 @@ using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.Views.GalteRiaTabbedPage
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class KSADashBoard : BaseContentPage
     {
-        public KSADashBoard()
-        {
-            InitializeComponent();
-
-        }
 
 
         #region event   

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.Views.GalteRiaTabbedPage
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OffersTabView : BaseContentPage
     {
         private DataTemplate CreateOfferItemTemplate()

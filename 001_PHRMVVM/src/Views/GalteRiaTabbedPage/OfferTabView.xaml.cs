@@ -1,4 +1,3 @@
-using PHR_MVVM.Utilities.Interfaces;
 using PHR_MVVM.ViewModels.GalteRiaTabbedPage;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,14 +1,9 @@
-using CustomActions.Base;
 using CustomActions.Common;
 using CustomActions.Common.Cache;
 using CustomActions.Common.Translation.Resx;
 using PHR_MVVM.Business.Validations;
-using PHR_MVVM.Controls;
-using PHR_MVVM.Controls.ToastMessage;
 using PHR_MVVM.Effects;
 using PHR_MVVM.Helpers;
-using PHR_MVVM.ModulesServices;
-using PHR_MVVM.ViewModels.Base;
 using System;
 using System.Linq;
 using Xamarin.Forms;

@@ -1,6 +1,3 @@
-using CustomActions.Controls.CustomWizard.Extensions_;
-using CustomActions.Controls.TimelineViewerControl;
-using CustomActions.Views;
 
 using PHR_MVVM.DataTemplates;
 using PHR_MVVM.Theme;
@@ -95,15 +92,5 @@ namespace PHR_MVVM.Views.GalteRiaTabbedPage
             });
         }
 
-        /// <summary>
-        /// Looks up a resource on this page first, then falls back to the application-wide
-        /// dictionary; the fallback indexer throws if the key exists in neither.
-        /// </summary>
-        private object FindStaticResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
-            return Application.Current.Resources[key];
-        }
     }
 }

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.Views.GalteRiaTabbedPage
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class UserMedicalRecord : BaseContentPage
     {
         /// <summary>

@@ -1,17 +1,11 @@
 using CustomActions.Common.Translation;
-using PHR_MVVM.ViewModels.Base;
-using PHR_MVVM.Models.MedicalRecord;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using PHR_MVVM.CustomControls;
 using PHR_MVVM.Theme;
-using PHR_MVVM.ViewModels.Point;
-using PHR_MVVM.Views.Medical_Centers;
-using PHR_MVVM.Views.Physician;
 
 namespace PHR_MVVM.Views.GalteRiaTabbedPage
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class UserMedicalRecord : BaseContentPage
     {
         private DataTemplate CreateVisitCardTemplate()

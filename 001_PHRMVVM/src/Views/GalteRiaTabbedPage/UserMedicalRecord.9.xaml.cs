@@ -4,27 +4,9 @@ using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.Views.GalteRiaTabbedPage
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class UserMedicalRecord : BaseContentPage
     {
-        public UserMedicalRecord ()
-        {
-            InitializeComponent ();
-        }
 
-        /// <summary>
-        /// Looks in the page's own resources first, then the application's, so a page-level key
-        /// hides an app-level one with the same name. Returns null when neither has the key. A null
-        /// converter cast below just leaves that binding without a converter.
-        /// </summary>
-        private object FindStaticResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
-            if (Application.Current?.Resources != null && Application.Current.Resources.TryGetValue(key, out var appValue))
-                return appValue;
-            return null;
-        }
 
         private DataTemplate CreateManualEntryItemTemplate()
         {

@@ -12,7 +12,6 @@ using PHR_MVVM.CustomComponents;
 using PHR_MVVM.CustomControls;
 using PHR_MVVM.Effects;
 using CustomActions.Common.Translation;
-using Syncfusion.XForms.Expander;
 using PHR_MVVM.Theme;
 using PHR_MVVM.Views;
 using PHR_MVVM.Views.EmptyViews;

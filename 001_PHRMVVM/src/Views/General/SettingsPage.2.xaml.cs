@@ -9,6 +9,10 @@ namespace PHR_MVVM.Views.General
 {
     public partial class SettingsPage : ContentPage
     {
+        private SettingsPage Settings;
+        private SheetContainer CountryListSheet;
+        private SheetContainer LanguageListSheet;
+
         /// <summary>
         /// Both sheets are created first because the row taps pass them as command parameters, and
         /// they are added last to the root grid so they draw above the content.
@@ -84,7 +88,7 @@ namespace PHR_MVVM.Views.General
                         Setters =
                         {
                             new Setter{ Property = View.MarginProperty , Value = new Thickness(12,0) },
-                            new Setter{ Property = Layout.PaddingProperty , Value = new Thickness(10) },
+                            new Setter{ Property = Xamarin.Forms.Layout.PaddingProperty , Value = new Thickness(10) },
                             new Setter{ Property = VisualElement.BackgroundColorProperty , Value = Application.Current.Resources["White"] },
                             new Setter{ Property = Frame.BorderColorProperty , Value = Application.Current.Resources["FrameBorderOp20"] },
                             new Setter{ Property = Frame.CornerRadiusProperty , Value = 8f },

@@ -1,5 +1,3 @@
-using PHR_MVVM.Core;
-using PHR_MVVM.Models.General;
 using PHR_MVVM.ViewModels.General;
 using System;
 using Xamarin.Forms;

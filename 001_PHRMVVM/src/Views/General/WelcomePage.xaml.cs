@@ -13,6 +13,11 @@ namespace PHR_MVVM.Views.General
 {
     public partial class WelcomePage
     {
+        private WelcomePage Welcome;
+        private SheetContainer CountryListSheet;
+        private SheetContainer LanguageListSheet;
+        private SvgCachedImage imageWave;
+
         [System.CodeDom.Compiler.GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
         private void InitializeComponent()
         {

@@ -19,7 +19,7 @@ namespace PHR_MVVM.CustomComponents.Popups.XStatePopUp
             {
                 count++;
 
-                return PHR_MVVM.CustomActions.Common.DateHelper.ConvertNumberToArabic(count.ToString()) + "- " + value.ToString();
+                return CustomActions.Common.DateHelper.ConvertNumberToArabic(count.ToString()) + "- " + value.ToString();
             }
             return null;
         }

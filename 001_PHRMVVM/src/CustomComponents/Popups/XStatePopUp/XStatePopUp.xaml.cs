@@ -1,7 +1,5 @@
 using CustomActions.Common.Cache;
-using PHR_MVVM.APIs.UrlConstants;
 using PHR_MVVM.CustomControls;
-using PHR_MVVM.LocalDB.RealmTables;
 using PHR_MVVM.Theme;
 using PHR_MVVM.ViewModels;
 using Prism.Navigation;
