@@ -131,7 +131,7 @@ namespace Phone
     /// <summary>Xamarin.Forms' platform services on the phone's loop.</summary>
     sealed class PhonePlatformServices : IPlatformServices
     {
-        public const string Platform = "Phone";
+        public const string Platform = "Android";
         readonly PhoneLoop loop;
 
         public PhonePlatformServices(PhoneLoop loop) => this.loop = loop;

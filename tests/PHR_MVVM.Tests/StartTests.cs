@@ -2,6 +2,7 @@ using Phone;
 using PHR_MVVM.Views.GalteRiaTabbedPage;
 using PHR_MVVM.Views.General;
 using PHR_MVVM.Views.Onboarding;
+using PHR_MVVM.CustomComponents.Popups;
 using Xunit;
 
 namespace PHR_MVVM.Tests
@@ -60,6 +61,21 @@ namespace PHR_MVVM.Tests
             Assert.Contains("== alert: hello ==", screen);
             Assert.Contains("good day", screen);
             Assert.DoesNotContain("alert", phone.Do("tap ok"));
+        }
+    
+        [Fact]
+        public void A_newer_version_on_the_server_prompts_for_the_update()
+        {
+            Backend.Store.LiveVersion = "2.0.0";
+            try
+            {
+                var phone = Boot();
+                var screen = phone.Do("tap Skip");
+
+                Assert.IsType<Update_PopupDialog>(phone.Popups[^1]);
+                Assert.Contains(CustomActions.Common.Translation.Resx.Resource.UpdateTxt, screen);
+            }
+            finally { Backend.Store.LiveVersion = "1.0.0"; }
         }
     }
 }
