@@ -221,6 +221,10 @@ namespace Phone
                     throw new PhoneException($"no button '{what}' on the dialog");
             }
             var target = Find(what, ScreenReader.Actionable) ?? Find(what, t => true) ?? throw new PhoneException($"no '{what}' on the screen");
+            // A disabled view takes no touches, nor does anything inside it.
+            for (var a = target.Element?.Parent; a != null && !(a is Page); a = a.Parent)
+                if (a is VisualElement d && !d.IsEnabled)
+                    throw new PhoneException($"'{what}' is disabled");
             switch (target.Element)
             {
                 case VisualElement v when !v.IsEnabled:

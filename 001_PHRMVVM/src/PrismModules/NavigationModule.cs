@@ -29,6 +29,21 @@ namespace PHR_MVVM.PrismModules
             containerRegistry.RegisterForNavigation<WebViewPage, WebViewViewModel>("WebViewPage");
             containerRegistry.RegisterForNavigation<ComplainPage, ComplainPageViewModel>("ComplainPage");
             containerRegistry.RegisterForNavigation<NewUpdateAvalaiblePage, NewUpdateAvalaiblePageViewModel>("NewUpdateAvalaiblePage");
+            // MedicalRecord: the care tab's record cards, adding records, allergies, BMI, vital signs, visits.
+            containerRegistry.RegisterForNavigation<Views.MedicalHistory.CardResultPage, ViewModels.MedicalHistory.CardResultViewModel>("CardResult");
+            containerRegistry.RegisterForNavigation<Views.MedicalHistory.FilterResultPage, ViewModels.MedicalHistory.FilterResultPageViewModel>("FilterResult");
+            containerRegistry.RegisterForNavigation<Views.MedicalHistory.AddNewRecordPage, ViewModels.Modals.AddNewRecordPageViewModel>("AddNewRecord");
+            containerRegistry.RegisterForNavigation<Views.MedicalHistory.FloatingButtonPage, ViewModels.MedicalHistory.FloatingButtonViewModel>("FloatingButton");
+            containerRegistry.RegisterForNavigation<Views.MedicalHistory.AddMedicationPage, ViewModels.MedicalHistory.AddMedicationViewModel>("AddMedication");
+            containerRegistry.RegisterForNavigation<Views.MedicalHistory.MedicalConditionPage, ViewModels.MedicalHistory.MedicalConditionViewModel>("MedicalCondition");
+            containerRegistry.RegisterForNavigation<Views.MedicalHistory.ManageInnerPage, ViewModels.MedicalHistory.ManageInnerViewModel>("innerpage");
+            containerRegistry.RegisterForNavigation<Views.MedicalHistory.AllergiesChronicPage, ViewModels.MedicalHistory.AllergiesChronicPageViewModel>("AllergiesChronicPage");
+            containerRegistry.RegisterForNavigation<Views.MedicalHistory.AllergyDetailsPage, ViewModels.MedicalHistory.AllergyDetailsPageViewModel>("AllergyDetailsPage");
+            containerRegistry.RegisterForNavigation<Views.MedicalHistory.BMIDetailsPage, ViewModels.BMIDetailsPageViewModel>("BMIDetailsPage");
+            containerRegistry.RegisterForNavigation<Views.MedicalHistory.VitalSignDetailsPage, ViewModels.VitalSignDetailsPageViewModel>("VitalSignDetailsPage");
+            containerRegistry.RegisterForNavigation<Views.MedicalHistory.VisitDetailsPage, ViewModels.MedicalHistory.VisitDetailsPageViewModel>("VisitDetails");
+            containerRegistry.RegisterForNavigation<Views.MedicalHistory.ImageFullScreenPage, ViewModels.MedicalHistory.ImageFullScreenViewModel>("ImageFullScreenPage");
+            containerRegistry.RegisterForNavigation<Views.MedicalHistory.ExportRecordsPage, ViewModels.MedicalHistory.ExportRecordsPageViewModel>("ExportRecords");
         }
     }
 }

@@ -204,7 +204,7 @@ namespace PHR_MVVM.CustomComponents.XNavBar
             var item = new XNavBarItem();
             item.SetBinding(XNavBarItem.IconProperty, new Binding(itemName + "_Icon", converter: iconConverter, source: this));
             item.SetBinding(VisualElement.IsVisibleProperty, new Binding(itemName + "_IsVisible", source: this));
-            item.SetBinding(XNavBarItem.ItemEnabledProperty, new Binding(itemName + "_IsEnabled", source: this));
+            item.SetBinding(XNavBarItem.ItemEnabledProperty, new Binding(itemName + "_IsEnabled", BindingMode.OneWay, source: this));
             item.SetBinding(XNavBarItem.ShowBadgeProperty, new Binding(itemName + "_ShowBadge", source: this));
             item.SetBinding(XNavBarItem.onIconClickedCommandProperty, new Binding(itemName + "_ClickCommand", source: this));
             return item;

@@ -12,6 +12,11 @@ namespace PHR_MVVM.Views.GalteRiaTabbedPage
         public UserMedicalRecord()
         {
             InitializeComponent();
+            Resources.Add("VisitCardTemplate", CreateVisitCardTemplate());
+            Resources.Add("ManualEntryItemTemplate", CreateManualEntryItemTemplate());
+            Resources.Add("TodayActionTemplate", CreateTodayActionTemplate());
+            CareCalendarList.GroupHeaderTemplate = CreateMonthHeaderTemplate();
+            CareCalendarList.ItemTemplate = CreateReminderItemTemplate();
             if (ApplicationProperties.Language == "ar" && Device.RuntimePlatform == "iOS")
             {
                 // Mirrors the whole page horizontally so the layout reads right-to-left; this runs

@@ -47,7 +47,7 @@ namespace PHR_MVVM.Views.MedicalHistory
                     new Setter { Property = Frame.CornerRadiusProperty, Value = 10f },
                     new Setter { Property = Frame.HasShadowProperty, Value = false },
                     new Setter { Property = VisualElement.HeightRequestProperty, Value = 110d },
-                    new Setter { Property = Layout.IsClippedToBoundsProperty, Value = true },
+                    new Setter { Property = Xamarin.Forms.Layout.IsClippedToBoundsProperty, Value = true },
                 }
             };
             Resources.Add("MedicalRecordFrame", frameStyle);

@@ -1,4 +1,3 @@
-using PHR_MVVM.Services;
 using PHR_MVVM.ViewModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.Views.MedicalHistory
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class VisitDetailsPage : ContentPage
     {        
         /// <summary>
@@ -21,6 +20,7 @@ namespace PHR_MVVM.Views.MedicalHistory
 			InitializeComponent ();
             NavigationPage.SetHasNavigationBar(this, false);
             NavigationPage.SetHasBackButton(this, false);
+            ListOfRecords.ItemTemplate = new DataTemplate(LoadDataTemplate);
 		}
 	}
 }

@@ -1,6 +1,5 @@
 using CustomActions.Common.Translation;
 using PHR_MVVM.Theme;
-using Syncfusion.SfPdfViewer.XForms;
 using System;
 using System.Linq;
 using Xamarin.Forms;
@@ -8,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.Views.MedicalHistory
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class VisitDetailsPage : ContentPage
     {
         /// <summary>

@@ -1,4 +1,3 @@
-using PHR_MVVM.Infrastructure;
 using Syncfusion.DataSource.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -8,10 +7,5 @@ namespace PHR_MVVM.Views.MedicalHistory
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class VisitDetailsPage : ContentPage
     {
-        public VisitDetailsPage()
-        {
-            // Builds the controls declared in the page's XAML, which is compiled ahead of time.
-            InitializeComponent();
-        }
     }
 }
