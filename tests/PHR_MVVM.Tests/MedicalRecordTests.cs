@@ -187,6 +187,10 @@ namespace PHR_MVVM.Tests
             var record = Assert.Single(Backend.Store.MrOf(ApplicationProperties.UserID));
             Assert.Equal("Taking", record.Card["State"]!.GetValue<string>());
             Assert.Equal("Image", Assert.Single(record.Attachments).FileType);
+
+            phone.Do("tap Ibuprofen 400");
+            phone.Do("tap scan0.png");
+            Assert.Equal("scan0.png", Path.GetFileName(Assert.Single(phone.Services.Pdf.Saved)));
         }
 
         [Fact]
