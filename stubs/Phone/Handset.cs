@@ -198,6 +198,8 @@ namespace Phone
                 case "push":
                     var (title, body) = Head(rest);
                     CrossFirebasePushNotification.Current.RaiseNotificationReceived(new Dictionary<string, object> { ["title"] = title, ["body"] = body });
+                    // The user opens it from the tray: the phone's activity hands the notification (its id: none) to the app.
+                    MessagingCenter.Send<object, string>(App, "Notification", null);
                     return;
             }
             throw new PhoneException($"unknown command '{verb}' (tap, type, pick, back, link, push, show, quit)");
@@ -360,6 +362,9 @@ namespace Phone
                 case Stepper st:
                     st.Value = double.Parse(value, CultureInfo.InvariantCulture);
                     break;
+                case View v when v.GetType().GetProperty("Value")?.PropertyType == typeof(double):
+                    v.GetType().GetProperty("Value").SetValue(v, double.Parse(value, CultureInfo.InvariantCulture));
+                    break;
                 default:
                     var items = (element.GetType().GetProperty("ItemsSource").GetValue(element) as IEnumerable)?.Cast<object>() ?? Enumerable.Empty<object>();
                     element.GetType().GetProperty("SelectedItem").SetValue(element,
@@ -410,7 +415,7 @@ namespace Phone
 
         Target Find(string what, Func<Target, bool> filter)
         {
-            var targets = Read().Targets.Where(filter).ToList();
+            var targets = Read().Targets.Where(filter).OrderBy(t => t.Covered).ToList();
             return targets.FirstOrDefault(t => Same(t.Text, what)) ?? targets.FirstOrDefault(t => Same(t.Name, what))
                 ?? targets.FirstOrDefault(t => Same(t.Placeholder, what))
                 ?? targets.FirstOrDefault(t => t.Text?.IndexOf(what, StringComparison.OrdinalIgnoreCase) >= 0);

@@ -163,7 +163,7 @@ namespace Phone
 
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => Task.FromResult<Stream>(new MemoryStream());
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => null;
+        public IIsolatedStorageFile GetUserStoreForApplication() => new PhoneStorage();
 
         public void OpenUriAction(Uri uri) => Console.WriteLine("[phone] open: " + uri);
 
@@ -217,5 +217,25 @@ namespace Phone
     sealed class PhoneResources : ISystemResourcesProvider
     {
         public IResourceDictionary GetSystemResources() => new ResourceDictionary();
+    }
+
+    /// <summary>The app's own storage (Forms keeps its downloaded-image cache there): a folder under the temp folder.</summary>
+    sealed class PhoneStorage : IIsolatedStorageFile
+    {
+        static readonly string Root = Path.Combine(Path.GetTempPath(), "phr-phone-storage");
+
+        static string Full(string path) => Path.Combine(Root, path);
+
+        public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => Task.FromResult<Stream>(File.Open(Full(path), mode, access));
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(File.Open(Full(path), mode, access, share));
     }
 }

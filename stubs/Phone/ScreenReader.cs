@@ -24,6 +24,8 @@ namespace Phone
         public object Item;
         public Element List;
         public Element ItemRoot;
+        /// <summary>Lies under a layer that takes the finger (an open sheet over the page): a tap goes to what is on top first.</summary>
+        public bool Covered;
     }
 
     sealed class ScreenReader
@@ -37,14 +39,15 @@ namespace Phone
         {
             var title = string.IsNullOrEmpty(page.Title) ? page.GetType().Name : page.Title;
             Lines.Add($"== {layer}{title} ==");
-            Walk(page, null, Lines);
+            Walk(page, null, Lines, false);
         }
 
-        void Walk(Element e, Target item, List<string> output)
+        void Walk(Element e, Target item, List<string> output, bool covered)
         {
             if (e is VisualElement v && !v.IsVisible)
                 return;
-            var t = new Target { Element = e, Kind = KindOf(e), Name = e.StyleId ?? e.AutomationId, Item = item?.Item, List = item?.List, ItemRoot = item?.ItemRoot };
+            covered = covered || Under(e);
+            var t = new Target { Element = e, Kind = KindOf(e), Name = e.StyleId ?? e.AutomationId, Item = item?.Item, List = item?.List, ItemRoot = item?.ItemRoot, Covered = covered };
             Targets.Add(t);
             var line = Describe(e, t);
             if (line != null)
@@ -52,29 +55,29 @@ namespace Phone
             if (!IsList(e))
             {
                 foreach (var child in Children(e))
-                    Walk(child, item, output);
+                    Walk(child, item, output, covered);
                 return;
             }
-            Part((e as ListView)?.Header ?? (e as StructuredItemsView)?.Header, item, output);
+            Part((e as ListView)?.Header ?? (e as StructuredItemsView)?.Header, item, output, covered);
             var any = false;
             foreach (var (one, root) in Items(e))
             {
                 any = true;
                 var lines = new List<string>();
-                Walk(root, new Target { Item = one, List = e, ItemRoot = root }, lines);
+                Walk(root, new Target { Item = one, List = e, ItemRoot = root }, lines, covered);
                 if (lines.Count > 0)
                     output.Add("  - " + string.Join(" | ", lines));
             }
             if (!any)
-                Part((e as ItemsView)?.EmptyView, item, output);
-            Part((e as ListView)?.Footer ?? (e as StructuredItemsView)?.Footer, item, output);
+                Part((e as ItemsView)?.EmptyView, item, output, covered);
+            Part((e as ListView)?.Footer ?? (e as StructuredItemsView)?.Footer, item, output, covered);
         }
 
         /// <summary>A list's header, footer or empty view: a view, or a text.</summary>
-        void Part(object part, Target item, List<string> output)
+        void Part(object part, Target item, List<string> output, bool covered)
         {
             if (part is Element view)
-                Walk(view, item, output);
+                Walk(view, item, output, covered);
             else if (Clean(part?.ToString()) is string text)
                 output.Add(text);
         }
@@ -121,6 +124,8 @@ namespace Phone
                     return a.IsRunning ? "(loading)" : null;
                 case WebView w:
                     return $"[web: {(w.Source as UrlWebViewSource)?.Url}]";
+                case View view when t.Kind == TargetKind.Choice && view.GetType().GetProperty("Value")?.PropertyType == typeof(double):
+                    return $"<{Label(t)}: {view.GetType().GetProperty("Value").GetValue(view)}>";
                 case View view when !(view is Layout):
                     // Other controls (stand-ins of outside libraries): their Text, and a chosen item.
                     var type = view.GetType();
@@ -131,6 +136,14 @@ namespace Phone
             }
             return null;
         }
+
+        /// <summary>Whether a later child of the same grid, shown, taking touches and filling its cells (an open sheet), covers the element's cell.</summary>
+        static bool Under(Element e) =>
+            e is View v && v.Parent is Grid g
+            && g.Children.Skip(g.Children.IndexOf(v) + 1).Any(o => o.IsVisible && !o.InputTransparent && o.WidthRequest < 0 && o.HeightRequest < 0
+                && o.HorizontalOptions.Alignment == LayoutAlignment.Fill && o.VerticalOptions.Alignment == LayoutAlignment.Fill
+                && Grid.GetRow(o) <= Grid.GetRow(v) && Grid.GetRow(o) + Grid.GetRowSpan(o) >= Grid.GetRow(v) + Grid.GetRowSpan(v)
+                && Grid.GetColumn(o) <= Grid.GetColumn(v) && Grid.GetColumn(o) + Grid.GetColumnSpan(o) >= Grid.GetColumn(v) + Grid.GetColumnSpan(v));
 
         /// <summary>A control's name: the outermost x:Name around it that holds no other control of its kind.</summary>
         string Label(Target t)
@@ -165,6 +178,8 @@ namespace Phone
                     return TargetKind.Tap;
                 case View v when !(v is ItemsView) && !(v is ListView) && v.GetType().GetProperty("SelectedItem") != null && v.GetType().GetProperty("ItemsSource") != null:
                     return TargetKind.Choice;
+                case View v when v.GetType().GetProperty("Value")?.PropertyType == typeof(double) && v.GetType().GetProperty("ReadOnly")?.GetValue(v) is false:
+                    return TargetKind.Choice;
                 case View v when v.GestureRecognizers.OfType<TapGestureRecognizer>().Any() || (!(v is Layout) && v.GetType().GetProperty("Command")?.PropertyType == typeof(ICommand)):
                     return TargetKind.Tap;
             }
@@ -186,7 +201,7 @@ namespace Phone
             e is ViewCell cell ? (cell.View == null ? Enumerable.Empty<Element>() : new Element[] { cell.View })
             : ((IElementController)e).LogicalChildren;
 
-        /// <summary>The items of a list, each shown through its item template (kept per item, as a list keeps its cells).</summary>
+        /// <summary>The items of a list, each shown through its item template (kept per item, as a list keeps its cells); a group's header first.</summary>
         static IEnumerable<(object item, Element root)> Items(Element list)
         {
             var listView = list as ListView;
@@ -196,15 +211,17 @@ namespace Phone
             var template = listView?.ItemTemplate ?? ((ItemsView)list).ItemTemplate;
             var grouped = listView?.IsGroupingEnabled ?? (list as GroupableItemsView)?.IsGrouped ?? false;
             var views = itemViews.GetOrCreateValue(list);
+            var header = listView?.GroupHeaderTemplate ?? (list as GroupableItemsView)?.GroupHeaderTemplate;
             foreach (var entry in source)
             {
-                foreach (var one in grouped && entry is IEnumerable group && !(entry is string) ? group.Cast<object>() : new[] { entry })
+                var isGroup = grouped && entry is IEnumerable && !(entry is string);
+                foreach (var one in (isGroup && header != null ? new[] { entry } : new object[0]).Concat(isGroup ? ((IEnumerable)entry).Cast<object>() : new[] { entry }))
                 {
                     if (one == null)
                         continue;
                     if (!views.TryGetValue(one, out var root))
                     {
-                        var chosen = template is DataTemplateSelector selector ? selector.SelectTemplate(one, list) : template;
+                        var chosen = one == entry && isGroup ? header : template is DataTemplateSelector selector ? selector.SelectTemplate(one, list) : template;
                         root = chosen?.CreateContent() as Element ?? new Label { Text = one.ToString() };
                         root.BindingContext = one;
                         root.Parent = list;

@@ -2,6 +2,7 @@ using Newtonsoft.Json.Linq;
 using Plugin.Calendars;
 using PHR_MVVM.Business.Models;
 using PHR_MVVM.Converters;
+using PHR_MVVM.Features.NativeShare;
 using PHR_MVVM.Theme;
 using CustomActions.Common.Translation;
 using Prism;
@@ -14,19 +15,16 @@ using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.CustomComponents
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class RatingCard : ContentView
 	{
 		private RatingCard MainView;
 
-		public RatingCard ()
-		{
-			InitializeComponent ();
-		}
-
         private void InitializeComponent()
         {
             MainView = this;
+            var nameScope = new Xamarin.Forms.Internals.NameScope();
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, nameScope);
+            ((Xamarin.Forms.Internals.INameScope)nameScope).RegisterName("MainView", MainView);
 
             var headerLabelStyle = new Style(typeof(Label));
             headerLabelStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(0, 10, 0, 10) });
@@ -111,17 +109,6 @@ namespace PHR_MVVM.CustomComponents
                     await NativeShare.Instasnce.ShareWithText(item.Title, item.Subtitle, item.Title, item.Subtitle);
             }
 
-        }
-
-        /// <summary>
-        /// Re-centres the list on the first visible item after every scroll event, so scrolling
-        /// settles with an item aligned at the start; the call itself raises further Scrolled
-        /// events.
-        /// </summary>
-        private async void RatingCollection_Scrolled(object sender, ItemsViewScrolledEventArgs e)
-        {
-            CollectionView CurritemsResource = ((CollectionView)sender);
-            CurritemsResource.ScrollTo(e.FirstVisibleItemIndex);
         }
 
     }

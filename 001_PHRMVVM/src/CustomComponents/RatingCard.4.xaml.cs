@@ -9,20 +9,13 @@ using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.CustomComponents
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RatingCard : ContentView
     {
-        /// <summary>
-        /// Builds the card through the XAML-generated InitializeComponent; the item layout itself
-        /// is built in code by RatingItemTemplate below.
-        /// </summary>
-        public RatingCard()
-        {
-            InitializeComponent();
-        }
-
         private sealed partial class RatingItemTemplate
         {
+            internal RatingCard root;
+            internal object[] parentValues;
+
             internal object LoadDataTemplate()
             {
                 // Searches parentValues in order and returns the first match, or null when no name

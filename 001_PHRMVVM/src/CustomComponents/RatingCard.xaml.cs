@@ -1,7 +1,8 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using PHR_MVVM.Helpers;
-using CustomActions.Common;
+using CustomActions.Common.Cache;
+using CustomActions.Common.Language;
 
 namespace PHR_MVVM.CustomComponents
 {
@@ -27,7 +28,7 @@ namespace PHR_MVVM.CustomComponents
             // The language is read only once, when the card is built, so a language change
             // afterwards leaves existing cards in their old direction. Any value other than Arabic
             // keeps the inherited flow direction.
-            if (Cache.ApplicationProperties.Language == nameof(Language.ar))
+            if (ApplicationProperties.Language == nameof(Language.ar))
                 FlowDirection = FlowDirection.RightToLeft;
         }
         #endregion

@@ -29,6 +29,10 @@ namespace PHR_MVVM.PrismModules
             containerRegistry.RegisterForNavigation<WebViewPage, WebViewViewModel>("WebViewPage");
             containerRegistry.RegisterForNavigation<ComplainPage, ComplainPageViewModel>("ComplainPage");
             containerRegistry.RegisterForNavigation<NewUpdateAvalaiblePage, NewUpdateAvalaiblePageViewModel>("NewUpdateAvalaiblePage");
+            // Dashboard: notifications, rating, health points
+            containerRegistry.RegisterForNavigation<PHR_MVVM.Views.Notification.NotificationCenterPage, PHR_MVVM.ViewModels.Notification.NotificationCenterPageViewModel>("NotificationCenterPage");
+            containerRegistry.RegisterForNavigation<PHR_MVVM.Views.Rating.RatingActions, PHR_MVVM.ViewModels.RatingActionsViewModel>("RatingActions");
+            containerRegistry.RegisterForNavigation<PHR_MVVM.Views.Gamifications.HealthScorePage, PHR_MVVM.ViewModels.Gamifications.HealthScorePageViewModel>("HealthScorePage");
         }
     }
 }

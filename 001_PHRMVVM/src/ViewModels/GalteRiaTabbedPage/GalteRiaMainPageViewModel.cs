@@ -1179,6 +1179,7 @@ namespace PHR_MVVM.ViewModels.GalteRiaTabbedPage
                     LoadThreeDaysAppointments(),
                     GetHotline(),
                     GetHomeCards(),
+                    GetHealthScoreProgressValue(),
                     GetHomeCareServices(LocationHelpers.GetCountryId()),
                     GetFavoriteDoctorsPerUser(),
                     LoadHotOffer());

@@ -12,6 +12,8 @@ namespace PHR_MVVM.Views.GalteRiaTabbedPage
         public EGPDashBoard()
         {
             InitializeComponent();
+            HomeCardsList.ItemTemplate = CreateHomeCardTemplate();
+            VisitingDoctorCollection.ItemTemplate = CreateVisitingDoctorTemplate();
         }
         /// <summary>
         /// Fires on every Scrolled event, so one vertical drag records many analytics events, not

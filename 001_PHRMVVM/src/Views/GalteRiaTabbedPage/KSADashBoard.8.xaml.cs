@@ -10,7 +10,7 @@ using Xamarin.Forms.Xaml.Internals;
 namespace PHR_MVVM.Views.GalteRiaTabbedPage {
     public partial class KSADashBoard : PHR_MVVM.Views.BaseContentPage {
         private sealed partial class ArticleItemTemplate {
-            private object[] parentValues;
+            internal object[] parentValues;
 
             /// <summary>
             /// Builds one article card. Its BindingContext is the article item, so article fields

@@ -15,6 +15,14 @@ namespace PHR_MVVM.Views.GalteRiaTabbedPage
         public KSADashBoard()
         {
             InitializeComponent ();
+            HomeCardsList.ItemTemplate = CreateHomeCardTemplate();
+            BindableLayout.SetItemTemplate(AppointmentsList, new DataTemplate(LoadAppointmentTemplate));
+            HomeCareTypesList.ItemTemplate = CreateHomeCareTypeTemplate();
+            ReminderTypesList.ItemTemplate = new DataTemplate(CreateReminderTypeItemView);
+            BindableLayout.SetItemTemplate(FavoriteDoctorsList, new DataTemplate(LoadDataTemplate));
+            var articleItemTemplate = new ArticleItemTemplate();
+            ArticlesList.ItemTemplate = new DataTemplate(articleItemTemplate.LoadDataTemplate);
+            articleItemTemplate.parentValues = new object[] { ArticlesList.ItemTemplate, ArticlesList, this };
         }
 
         /// <summary>

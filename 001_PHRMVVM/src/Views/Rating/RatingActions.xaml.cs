@@ -3,7 +3,12 @@ using Xamarin.Forms;
 namespace PHR_MVVM.Views.Rating
 {
     public partial class RatingActions : ContentPage
-    {        
+    {
+        public RatingActions()
+        {
+            InitializeComponent();
+        }
+
         private void NotesText_TextChanged(object sender, TextChangedEventArgs e)
         {
             // Clears the placeholder on the first keystroke, only for Arabic on iOS; other
