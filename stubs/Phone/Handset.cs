@@ -51,6 +51,7 @@ namespace Phone
             Current = phone;
             HttpWatch.Start();
             Device.PlatformServices = new PhonePlatformServices(phone.Loop);
+            Ticker.SetDefault(null); // the animation ticker of this phone's loop, made anew
             Device.Info = new PhoneDeviceInfo();
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, PhoneResources>();
