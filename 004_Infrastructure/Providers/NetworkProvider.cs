@@ -84,6 +84,9 @@ namespace Infrastructure.Providers
 
         private static async Task<string> Send(HttpRequestMessage message, List<KeyValuePair<string, string>> headers)
         {
+            // A reply never arrives at once, as over a phone's network: the caller always gets
+            // back control before the reply (a loopback server could answer before the await).
+            await Task.Yield();
             foreach (var header in headers)
                 message.Headers.TryAddWithoutValidation(header.Key, header.Value);
             try

@@ -220,7 +220,9 @@ namespace Phone
                 case object _:
                     throw new PhoneException($"no button '{what}' on the dialog");
             }
-            var target = Find(what, ScreenReader.Actionable) ?? Find(what, t => true) ?? throw new PhoneException($"no '{what}' on the screen");
+            // A control showing the text (a button) comes before a text inside a tappable area that shows it too.
+            var target = Read().Targets.FirstOrDefault(t => ScreenReader.KindOf(t.Element) == TargetKind.Tap && Same(t.Text, what))
+                ?? Find(what, ScreenReader.Actionable) ?? Find(what, t => true) ?? throw new PhoneException($"no '{what}' on the screen");
             switch (target.Element)
             {
                 case VisualElement v when !v.IsEnabled:

@@ -163,7 +163,7 @@ namespace Phone
 
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => Task.FromResult<Stream>(new MemoryStream());
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => null;
+        public IIsolatedStorageFile GetUserStoreForApplication() => new PhoneAppStore();
 
         public void OpenUriAction(Uri uri) => Console.WriteLine("[phone] open: " + uri);
 
@@ -217,5 +217,23 @@ namespace Phone
     sealed class PhoneResources : ISystemResourcesProvider
     {
         public IResourceDictionary GetSystemResources() => new ResourceDictionary();
+    }
+
+    /// <summary>The app's own storage (the image cache of UriImageSource): a folder "store" in the phone's data folder.</summary>
+    sealed class PhoneAppStore : IIsolatedStorageFile
+    {
+        static string Full(string path) => Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, "store", path);
+
+        public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult((DateTimeOffset)File.GetLastWriteTime(Full(path)));
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => Task.FromResult<Stream>(File.Open(Full(path), mode, access));
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(File.Open(Full(path), mode, access, share));
     }
 }

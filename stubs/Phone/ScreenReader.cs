@@ -196,6 +196,14 @@ namespace Phone
             var template = listView?.ItemTemplate ?? ((ItemsView)list).ItemTemplate;
             var grouped = listView?.IsGroupingEnabled ?? (list as GroupableItemsView)?.IsGrouped ?? false;
             var views = itemViews.GetOrCreateValue(list);
+            // A carousel shows the item at its position, which it holds as its current item (the renderer's part).
+            if (list is CarouselView carousel)
+            {
+                var current = source.Cast<object>().ElementAtOrDefault(carousel.Position);
+                if (!Equals(carousel.CurrentItem, current))
+                    ((IElementController)carousel).SetValueFromRenderer(CarouselView.CurrentItemProperty, current);
+                source = current == null ? new object[0] : new[] { current };
+            }
             foreach (var entry in source)
             {
                 foreach (var one in grouped && entry is IEnumerable group && !(entry is string) ? group.Cast<object>() : new[] { entry })

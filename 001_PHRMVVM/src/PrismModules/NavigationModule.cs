@@ -29,6 +29,13 @@ namespace PHR_MVVM.PrismModules
             containerRegistry.RegisterForNavigation<WebViewPage, WebViewViewModel>("WebViewPage");
             containerRegistry.RegisterForNavigation<ComplainPage, ComplainPageViewModel>("ComplainPage");
             containerRegistry.RegisterForNavigation<NewUpdateAvalaiblePage, NewUpdateAvalaiblePageViewModel>("NewUpdateAvalaiblePage");
+            // Articles and Risk
+            containerRegistry.RegisterForNavigation<Views.Articles.ArticlesListPage, ViewModels.Articles.ArticlesListPageViewModel>("ArticlesList");
+            containerRegistry.RegisterForNavigation<Views.Articles.ArticleDetailsPage, ViewModels.Articles.ArticleDetailsPageViewModel>("ArticleDetails");
+            containerRegistry.RegisterForNavigation<Views.RiskAssessment.RiskAssessmentSpecialityPage, ViewModels.RiskAssessment.RiskAssessmentSpecialityPageViewModel>("RiskAssessmentSpeciality");
+            containerRegistry.RegisterForNavigation<Views.RiskAssessment.RiskAssessmentQuestionsPage, ViewModels.RiskAssessmentQuestionsPageViewModel>("RiskAssessmentQuestionsPage");
+            containerRegistry.RegisterForNavigation<Views.RiskAssessment.ToWhomPage, ViewModels.RiskAssessment.ToWhomPageViewModel>("ToWhomPage");
+            containerRegistry.RegisterForNavigation<Views.RiskAssessment.ResultOfAssessmentPage, ViewModels.RiskAssessment.ResultOfAssessmentPageViewModel>("ResultOfRiskAssessment");
         }
     }
 }

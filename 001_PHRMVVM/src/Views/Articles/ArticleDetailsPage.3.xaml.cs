@@ -11,6 +11,8 @@ namespace PHR_MVVM.Views.Articles
     {
         private sealed partial class CommentTemplateLoader
         {
+            internal object[] parentValues;
+
             /// <summary>
             /// Builds a fresh visual tree on each call. Column 0 holds the 40x40 picture and column
             /// 1 holds the comment bubble.

@@ -1,4 +1,3 @@
-using PHR_MVVM.CustomComponents.Xaml;
 using PHR_MVVM.CustomComponents.ContentViews;
 using PHR_MVVM.Theme;
 using Xamarin.Forms;

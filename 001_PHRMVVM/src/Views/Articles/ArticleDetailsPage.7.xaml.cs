@@ -7,14 +7,8 @@ using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.Views.Articles
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ArticleDetailsPage : ContentPage
     {
-        public ArticleDetailsPage()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateRelatedArticleTemplate()
         {
             // DataTemplate calls the factory once per displayed item. Every card therefore gets

@@ -1,5 +1,4 @@
 using PHR_MVVM.ViewModels.Articles;
-using PHR_MVVM.ViewModels.Faq;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -12,6 +11,8 @@ namespace PHR_MVVM.Views.Articles
         public ArticleDetailsPage()
         {
             InitializeComponent();
+            RelatedArticlesList.ItemTemplate = CreateRelatedArticleTemplate();
+            BindableLayout.SetItemTemplate(CommentsList, new DataTemplate(new CommentTemplateLoader { parentValues = new object[] { this } }.LoadDataTemplate));
         }
         protected override void OnAppearing()
         {

@@ -7,14 +7,8 @@ using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.Views.Articles
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ArticlesListPage : ContentPage
     {
-        public ArticlesListPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds one article card in code for use as a list item template; every binding without
         /// an explicit source resolves against the article item, while page-level flags and

@@ -14,6 +14,7 @@ namespace PHR_MVVM.Views.Articles
         public ArticlesListPage()
         {
             InitializeComponent();
+            ArticlesCollection.ItemTemplate = new DataTemplate(CreateArticleTemplateView);
         }
 
         protected override void OnBindingContextChanged()

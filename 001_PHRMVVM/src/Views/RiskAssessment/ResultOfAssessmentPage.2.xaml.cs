@@ -2,8 +2,6 @@ using CustomActions.Common.Translation;
 using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;
 using PHR_MVVM.Theme;
-using PHR_MVVM.ViewModels.Base;
-using Plugin.FacebookClient.Abstractions;
 using System;
 using System.Linq;
 using Xamarin.Forms;
@@ -11,11 +9,12 @@ using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.Views.RiskAssessment
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class ResultOfAssessmentPage : ContentPage
 	{
 		private sealed partial class ae
 		{
+			internal ResultOfAssessmentPage root;
+
 			/// <summary>
 			/// Builds one doctor card per item; the item becomes the card's BindingContext, while
 			/// page-level values are reached through root.
@@ -114,15 +113,9 @@ namespace PHR_MVVM.Views.RiskAssessment
 				};
 				hospitalsLayout.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("DoctorHospitalDataDTO"));
 
-				var hospitalTemplateLoader = new af { root = root };
 				// One template serves all hospital rows of this card; each row binds to one
 				// element of DoctorHospitalDataDTO.
-				var hospitalTemplate = new DataTemplate(hospitalTemplateLoader.LoadDataTemplate);
-				// The hospital loader gets this card's elements, innermost first, ahead of the
-				// chain received from the page, so its own lookups see the nearest parents first.
-				hospitalTemplateLoader.parentValues = new object[] { hospitalTemplate, hospitalsLayout, infoLayout, detailsGrid, cardGrid, cardFrame, doctorCard }
-					.Concat(parentValues)
-					.ToArray();
+				var hospitalTemplate = CreateHospitalTemplate();
 				BindableLayout.SetItemTemplate(hospitalsLayout, hospitalTemplate);
 				infoLayout.Children.Add(hospitalsLayout);
 				detailsGrid.Children.Add(infoLayout);

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.Views.RiskAssessment
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ResultOfAssessmentPage : ContentPage
     {
         private static DataTemplate CreateHospitalTemplate()

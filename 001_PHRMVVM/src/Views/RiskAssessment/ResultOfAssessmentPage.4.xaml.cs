@@ -6,14 +6,8 @@ using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.Views.RiskAssessment
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ResultOfAssessmentPage : ContentPage
     {
-        public ResultOfAssessmentPage()
-        {
-            InitializeComponent();
-        }
-
         private View CreateAdviceItemView()
         {
             // The 25 centre and 25 radii draw a 50 by 50 circle whose top-left corner sits at the

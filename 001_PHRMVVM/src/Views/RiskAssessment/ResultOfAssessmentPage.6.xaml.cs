@@ -4,14 +4,8 @@ using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.Views.RiskAssessment
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ResultOfAssessmentPage : ContentPage
     {
-        public ResultOfAssessmentPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Looks up a resource on this page first, then in the application-wide resources, so a
         /// page-level key overrides an app-level key of the same name. Returns null when neither
@@ -133,7 +127,7 @@ namespace PHR_MVVM.Views.RiskAssessment
             var advicesLayout = new StackLayout();
             advicesLayout.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("advices"));
             // Each advice entry is laid out by CreateAdviceItem.
-            BindableLayout.SetItemTemplate(advicesLayout, new DataTemplate(CreateAdviceItem));
+            BindableLayout.SetItemTemplate(advicesLayout, new DataTemplate(new Templates.AdviceTemplate { root = this }.LoadDataTemplate));
             detailsLayout.Children.Add(advicesLayout);
 
             sectionLayout.Children.Add(detailsLayout);

@@ -14,6 +14,9 @@ namespace PHR_MVVM.Views.RiskAssessment
         public ResultOfAssessmentPage()
         {
             InitializeComponent();
+            GeneralAdviceList.ItemTemplate = new DataTemplate(CreateAdviceItemView);
+            BindableLayout.SetItemTemplate(RecommendedDoctorsList, new DataTemplate(new ae { root = this }.LoadDataTemplate));
+            BindableLayout.SetItemTemplate(SectionsList, new DataTemplate(CreateSectionItem));
         }
 
         async void OpenRiskSheet(object sender, EventArgs e)

@@ -1,21 +1,13 @@
 using PHR_MVVM.Theme;
 using PHR_MVVM.ViewModels;
-using PHR_MVVM.ViewModels.VaccineAndAllergies;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.Views.RiskAssessment
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RiskAssessmentQuestionsPage : ContentPage
     {
-        public RiskAssessmentQuestionsPage()
-        {
-            InitializeComponent();
-            BackgroundColor = (Color)Application.Current.Resources["BackGroundColor"];
-        }
-
         /// <summary>
         /// Builds the visual for one questionnaire item. The bindings carry no source, so they
         /// resolve against the BindingContext the hosting template assigns, one question object per
@@ -85,7 +77,7 @@ namespace PHR_MVVM.Views.RiskAssessment
             // Each item in "answers" gets a CreateAnswerView instance; with a null or empty list
             // the stack stays empty and only the badge, question and note show.
             answersLayout.SetBinding(BindableLayout.ItemsSourceProperty, "answers");
-            BindableLayout.SetItemTemplate(answersLayout, new DataTemplate(CreateAnswerView));
+            BindableLayout.SetItemTemplate(answersLayout, new DataTemplate(CreateAnswerItem));
 
             var questionLayout = new StackLayout
             {

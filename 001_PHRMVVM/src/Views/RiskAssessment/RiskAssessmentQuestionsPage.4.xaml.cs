@@ -1,13 +1,11 @@
 using PHR_MVVM.Theme;
 using PHR_MVVM.ViewModels.RiskAssessment;
-using PHR_MVVM.Views.Base;
 using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.Views.RiskAssessment
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RiskAssessmentQuestionsPage : ContentPage
     {
         /// <summary>

@@ -4,9 +4,7 @@ using PHR_MVVM.ViewModels.RiskAssessment;
 using PHR_MVVM.Models.RiskAssessment;
 using Syncfusion.SfCarousel.XForms;
 using Button = Xamarin.Forms.Button;
-using PHR_MVVM.Views.Controls;
 using Syncfusion.XForms.TabView;
-using Syncfusion.XForms.Accordion;
 
 namespace PHR_MVVM.Views.RiskAssessment
 {
@@ -18,6 +16,18 @@ namespace PHR_MVVM.Views.RiskAssessment
             // Builds the controls declared in the page's XAML; named elements stay null until this
             // call returns.
             InitializeComponent();
+            BackgroundColor = (Color)Application.Current.Resources["BackGroundColor"];
+            // The question (its badge, text, note and answers) fills the middle row of each
+            // carousel item.
+            var itemTemplate = QuestionCarousel.ItemTemplate;
+            QuestionCarousel.ItemTemplate = new DataTemplate(() =>
+            {
+                var item = (Grid)itemTemplate.CreateContent();
+                var question = (View)CreateQuestionView();
+                Grid.SetRow(question, 1);
+                item.Children.Add(question);
+                return item;
+            });
         }
     }
 }
