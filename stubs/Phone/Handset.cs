@@ -223,7 +223,9 @@ namespace Phone
                 case object _:
                     throw new PhoneException($"no button '{what}' on the dialog");
             }
-            var target = Find(what, ScreenReader.Actionable) ?? Find(what, t => true) ?? throw new PhoneException($"no '{what}' on the screen");
+            // A control showing the text (a button) comes before a text inside a tappable area that shows it too.
+            var target = Read().Targets.FirstOrDefault(t => ScreenReader.KindOf(t.Element) == TargetKind.Tap && Same(t.Text, what))
+                ?? Find(what, ScreenReader.Actionable) ?? Find(what, t => true) ?? throw new PhoneException($"no '{what}' on the screen");
             // A disabled view takes no touches, nor does anything inside it.
             for (var a = target.Element?.Parent; a != null && !(a is Page); a = a.Parent)
                 if (a is VisualElement d && !d.IsEnabled)

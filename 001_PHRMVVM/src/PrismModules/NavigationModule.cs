@@ -48,6 +48,13 @@ namespace PHR_MVVM.PrismModules
             containerRegistry.RegisterForNavigation<PHR_MVVM.Views.Notification.NotificationCenterPage, PHR_MVVM.ViewModels.Notification.NotificationCenterPageViewModel>("NotificationCenterPage");
             containerRegistry.RegisterForNavigation<PHR_MVVM.Views.Rating.RatingActions, PHR_MVVM.ViewModels.RatingActionsViewModel>("RatingActions");
             containerRegistry.RegisterForNavigation<PHR_MVVM.Views.Gamifications.HealthScorePage, PHR_MVVM.ViewModels.Gamifications.HealthScorePageViewModel>("HealthScorePage");
+            // Articles and Risk
+            containerRegistry.RegisterForNavigation<Views.Articles.ArticlesListPage, ViewModels.Articles.ArticlesListPageViewModel>("ArticlesList");
+            containerRegistry.RegisterForNavigation<Views.Articles.ArticleDetailsPage, ViewModels.Articles.ArticleDetailsPageViewModel>("ArticleDetails");
+            containerRegistry.RegisterForNavigation<Views.RiskAssessment.RiskAssessmentSpecialityPage, ViewModels.RiskAssessment.RiskAssessmentSpecialityPageViewModel>("RiskAssessmentSpeciality");
+            containerRegistry.RegisterForNavigation<Views.RiskAssessment.RiskAssessmentQuestionsPage, ViewModels.RiskAssessmentQuestionsPageViewModel>("RiskAssessmentQuestionsPage");
+            containerRegistry.RegisterForNavigation<Views.RiskAssessment.ToWhomPage, ViewModels.RiskAssessment.ToWhomPageViewModel>("ToWhomPage");
+            containerRegistry.RegisterForNavigation<Views.RiskAssessment.ResultOfAssessmentPage, ViewModels.RiskAssessment.ResultOfAssessmentPageViewModel>("ResultOfRiskAssessment");
         }
     }
 }
