@@ -86,6 +86,7 @@ namespace PHR_MVVM.MappingProfile
             // inverted by ReverseMap.
             CreateMap<LookupInstanceUIModel, LookupInstanceDTOModel>();
             CreateMap<PatientInfoUIModel, PatientInfoDTOModel>().ReverseMap();
+            CreateMap<GenderUIModel, GenderDTOModel>().ReverseMap();
             CreateMap<ReservationDTOModel, ReservationUIModel>().ReverseMap();
             CreateMap<OPDReservationUIResponse, OPDReservationDTOResponse>().ReverseMap();
             CreateMap<QuotaReservationUIResponse, ReservationDTOResponse>().ReverseMap();

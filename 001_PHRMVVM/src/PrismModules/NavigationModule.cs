@@ -29,6 +29,16 @@ namespace PHR_MVVM.PrismModules
             containerRegistry.RegisterForNavigation<WebViewPage, WebViewViewModel>("WebViewPage");
             containerRegistry.RegisterForNavigation<ComplainPage, ComplainPageViewModel>("ComplainPage");
             containerRegistry.RegisterForNavigation<NewUpdateAvalaiblePage, NewUpdateAvalaiblePageViewModel>("NewUpdateAvalaiblePage");
+            // Booking: find a doctor, the profile, and the reservation flow
+            containerRegistry.RegisterForNavigation<Views.Booking.SpecialitiesPage, ViewModels.Booking.SpecialitiesViewModel>("Specialities");
+            containerRegistry.RegisterForNavigation<Views.Booking.SearchSpecialitiesPage, ViewModels.Booking.SearchSpecialitiesViewModel>("SearchSpecialities");
+            containerRegistry.RegisterForNavigation<Views.Booking.DoctorsSearchResultPage, ViewModels.Booking.DoctorsSearchResultViewModel>("DoctorsSearchResult");
+            containerRegistry.RegisterForNavigation<Views.Booking.DoctorListPage, ViewModels.Booking.DoctorListViewModel>("DoctorList");
+            containerRegistry.RegisterForNavigation<Views.Booking.DoctorProfilePage, ViewModels.Booking.DoctorProfileViewModel>("DoctorProfile");
+            containerRegistry.RegisterForNavigation<Views.Booking.VisitingDoctorsPage, ViewModels.Booking.VisitingDoctorsViewModel>("VisitingDoctorsPage");
+            containerRegistry.RegisterForNavigation<Views.Reservation.PatientDetailsPage, ViewModels.Reservation.PatientDetailsViewModel>("PatientDetaials");
+            containerRegistry.RegisterForNavigation<Views.Reservation.PaymentDetailsPage, ViewModels.Reservation.PaymentDetailsViewModel>("PaymentDetails");
+            containerRegistry.RegisterForNavigation<Views.Reservation.ConfirmationDetailsPage, ViewModels.Reservation.ConfirmationDetailsViewModel>("ConfrirmReservation");
         }
     }
 }

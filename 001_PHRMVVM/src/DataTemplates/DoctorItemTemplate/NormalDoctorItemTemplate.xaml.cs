@@ -82,7 +82,7 @@ namespace PHR_MVVM.DataTemplates.DoctorItemTemplate
           = BindableProperty.Create(nameof(HospitalPatternItemCommandParameter), typeof(object),typeof(NormalDoctorItemTemplate), null, BindingMode.OneWayToSource);
 
         public static readonly BindableProperty AddDocToFavCommandProperty
-         = BindableProperty.Create(nameof(AddDocToFavCommand), typeof(DelegateCommand<object>), typeof(NormalDoctorItemTemplate), null, BindingMode.OneWayToSource);
+         = BindableProperty.Create(nameof(AddDocToFavCommand), typeof(DelegateCommand<object>), typeof(NormalDoctorItemTemplate), null, BindingMode.OneWay);
 
 
         /// <summary>
@@ -90,10 +90,10 @@ namespace PHR_MVVM.DataTemplates.DoctorItemTemplate
         /// this runs no hook.
         /// </summary>
         public static readonly BindableProperty DT_ItemCommandProperty
-            = BindableProperty.Create(nameof(DT_ItemCommand), typeof(DelegateCommand<object>), typeof(NormalDoctorItemTemplate), null, BindingMode.OneWayToSource, null, null, null, null);
+            = BindableProperty.Create(nameof(DT_ItemCommand), typeof(DelegateCommand<object>), typeof(NormalDoctorItemTemplate), null, BindingMode.OneWay, null, null, null, null);
 
         public static readonly BindableProperty DT_ItemCommandParameterProperty
-          =BindableProperty.Create(nameof(DT_ItemCommandParameter), typeof(object), typeof(NormalDoctorItemTemplate), null, BindingMode.OneWayToSource);
+          =BindableProperty.Create(nameof(DT_ItemCommandParameter), typeof(object), typeof(NormalDoctorItemTemplate), null, BindingMode.OneWay);
 
 
         /// <summary>

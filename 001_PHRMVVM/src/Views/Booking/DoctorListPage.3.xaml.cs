@@ -29,11 +29,11 @@ namespace PHR_MVVM.Views.Booking
 
                 Frame frame = new Frame ();
                 frame.SetValue (View.MarginProperty, new Thickness (2, 0));
-                frame.SetValue (Layout.PaddingProperty, new Thickness (0));
+                frame.SetValue (Xamarin.Forms.Layout.PaddingProperty, new Thickness (0));
                 frame.SetValue (Frame.CornerRadiusProperty, 6f);
                 frame.SetValue (Frame.HasShadowProperty, false);
                 frame.SetValue (VisualElement.HeightRequestProperty, 110d);
-                frame.SetValue (Layout.IsClippedToBoundsProperty, true);
+                frame.SetValue (Xamarin.Forms.Layout.IsClippedToBoundsProperty, true);
 
                 TapGestureRecognizer tapGestureRecognizer = new TapGestureRecognizer ();
                 // The command lives on the page's view model; the parameter below passes the
@@ -46,7 +46,7 @@ namespace PHR_MVVM.Views.Booking
 
                 Grid grid = new Grid ();
                 grid.SetValue (View.MarginProperty, new Thickness (0));
-                grid.SetValue (Layout.PaddingProperty, new Thickness (0));
+                grid.SetValue (Xamarin.Forms.Layout.PaddingProperty, new Thickness (0));
                 // Logo and arrow columns size to their content; the middle text column takes
                 // whatever width remains.
                 grid.SetValue (Grid.ColumnDefinitionsProperty, new ColumnDefinitionCollectionTypeConverter ().ConvertFromInvariantString ("Auto,*,Auto"));

@@ -4,7 +4,6 @@ using Microsoft.AppCenter.Crashes;
 using PHR_MVVM.CustomComponents;
 using PHR_MVVM.Helpers;
 using PHR_MVVM.Theme;
-using PHR_MVVM.ViewModels.Main.Doctors;
 
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -12,14 +11,8 @@ using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.Views.Booking
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DoctorListPage : ContentPage
     {
-        public DoctorListPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Looks in the page's own resources first, then the application resources; the application
         /// lookup throws KeyNotFoundException when the key is in neither.
@@ -258,7 +251,7 @@ namespace PHR_MVVM.Views.Booking
             hospitalTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("BindingContext", source: doctorHospital));
             doctorHospital.GestureRecognizers.Add(hospitalTap);
 
-            BindableLayout.SetItemTemplate(doctorHospital, new DataTemplate(LoadHospitalItemTemplate));
+            BindableLayout.SetItemTemplate(doctorHospital, new DataTemplate(CreateHospitalItem));
             cardContent.Children.Add(doctorHospital);
 
             card.Content = cardContent;

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.Views.Booking
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DoctorListPage : ContentPage
     {
         /// <summary>
@@ -193,6 +192,19 @@ namespace PHR_MVVM.Views.Booking
             root.Children.Add(separator);
 
             return root;
+        }
+
+        /// <summary>
+        /// One pattern of a hospital: its nearest appointment, which books through the page's
+        /// HospitalPatternTappedCommand.
+        /// </summary>
+        private View CreatePatternItem()
+        {
+            var patternButton = new Button();
+            patternButton.SetBinding(Button.TextProperty, "NearestAppoiment");
+            patternButton.SetBinding(Button.CommandProperty, new Binding("BindingContext.HospitalPatternTappedCommand", source: this));
+            patternButton.SetBinding(Button.CommandParameterProperty, ".");
+            return patternButton;
         }
     }
 }

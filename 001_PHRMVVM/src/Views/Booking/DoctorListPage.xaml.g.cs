@@ -13,6 +13,8 @@ namespace PHR_MVVM.Views.Booking
 	{
 		private sealed partial class dy
 		{
+			internal object[] parentValues;
+
 			internal object LoadDataTemplate()
 			{
 				var placeholderColor = Color.FromRgb(232, 232, 232);
@@ -31,7 +33,7 @@ namespace PHR_MVVM.Views.Booking
 				shimmer.SetValue(SfShimmer.AnimationDurationProperty, 2500d);
 				shimmer.SetValue(View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand);
 				shimmer.SetBinding(SfShimmer.IsActiveProperty, new Binding("BindingContext.IsShimmerVisible", source: rootPage));
-				shimmer.SetValue(Layout.IsClippedToBoundsProperty, true);
+				shimmer.SetValue(Xamarin.Forms.Layout.IsClippedToBoundsProperty, true);
 				shimmer.SetValue(View.VerticalOptionsProperty, LayoutOptions.FillAndExpand);
 				shimmer.WaveColor = (Color)FindResource("PaleGrey");
 				shimmer.SetValue(SfShimmer.WaveDirectionProperty, WaveDirection.Default);

@@ -2,7 +2,6 @@ using CustomActions.Common;
 using CustomActions.Common.Cache;
 using CustomActions.Common.Translation;
 using FFImageLoading.Forms;
-using PHR_MVVM.Constants;
 using PHR_MVVM.Converters;
 using PHR_MVVM.DataTemplates;
 using PHR_MVVM.Helpers;
@@ -17,9 +16,22 @@ using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.Views.Booking
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DoctorProfilePage : CentralizedContentPage
     {
+        private DoctorProfilePage RootPage;
+        private IndicatorView indicatorView;
+        private CollectionView XItemsCarousel;
+        private Xamarin.Forms.ScrollView ScrollView;
+        private Grid MainCont;
+        private Grid AppointmentTypeContainer;
+        private Label AppointmentType_Header;
+        private SfRadioButton Clinic;
+        private SfRadioButton Econsultation;
+        private IndicatorView NormalindicatorView;
+        private StackLayout CarouselViewStack;
+        private StackLayout NormalXItemsCarousel;
+        private EmptyView NormalNoDataDiv;
+
         /// <summary>
         /// Builds the page in code: the visiting layout shows when DoctorProfile.IsVisiting is
         /// true, the scroll view only when it is "False"; both share HospitalsList.
@@ -51,7 +63,7 @@ namespace PHR_MVVM.Views.Booking
 
             RootPage = this;
 
-            var visitingDoctorHospitalItemTemplate = new DataTemplate(LoadVisitingDoctorHospitalItemTemplate);
+            var visitingDoctorHospitalItemTemplate = CreateVisitingDoctorHospitalItemTemplate();
             var resources = new ResourceDictionary
             {
                 { "CollectionViewRtlConverter", new CollectionViewRtlConverter() },
@@ -414,7 +426,7 @@ namespace PHR_MVVM.Views.Booking
             NormalXItemsCarousel.Triggers.Add(RotationTrigger(typeof(StackLayout), "en", "ar", 0));
             NormalXItemsCarousel.Triggers.Add(RotationTrigger(typeof(StackLayout), "ar", "ar", 180));
             NormalXItemsCarousel.Triggers.Add(RotationTrigger(typeof(StackLayout), "ar", "en", 180));
-            BindableLayout.SetItemTemplate(NormalXItemsCarousel, new DataTemplate(LoadHospitalItemTemplate));
+            BindableLayout.SetItemTemplate(NormalXItemsCarousel, CreateNormalDoctorHospitalItemTemplate());
 
             carouselScroll.Content = NormalXItemsCarousel;
             CarouselViewStack.Children.Add(carouselScroll);

@@ -1,4 +1,3 @@
-using CustomActions.Common.Imports;
 using CustomActions.Common.Translation;
 using PHR_MVVM.ViewModels.Booking;
 using Xamarin.Forms;

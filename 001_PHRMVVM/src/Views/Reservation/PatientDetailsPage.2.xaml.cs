@@ -1,16 +1,11 @@
-using PHR_MVVM.Controls;
 using PHR_MVVM.CustomComponents;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Shapes;
 using Xamarin.Forms.Xaml;
-using XWizardItem = PHR_MVVM.CustomComponents.XWizard.XWizardItem;
 
 namespace PHR_MVVM.Views.Reservation
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PatientDetailsPage : ContentPage
     {
         /// <summary>
@@ -18,11 +13,6 @@ namespace PHR_MVVM.Views.Reservation
         /// uses it.
         /// </summary>
         private static readonly ControlTemplate CheckTileTemplate = new ControlTemplate(CreateCheckTile);
-
-        public PatientDetailsPage()
-        {
-            InitializeComponent();
-        }
 
         private static View CreateCheckTile()
         {

@@ -8,14 +8,8 @@ using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 
 namespace PHR_MVVM.Views.Reservation
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PatientDetailsPage : ContentPage
     {
-        public PatientDetailsPage()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreatePatientOptionTemplate()
         {
             // The factory runs once per row, so each row gets its own controls and gesture.

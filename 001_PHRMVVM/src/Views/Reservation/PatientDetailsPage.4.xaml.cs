@@ -9,6 +9,8 @@ namespace PHR_MVVM.Views.Reservation
     {
         private sealed partial class ap
         {
+            internal object[] parentValues;
+
             internal object LoadDataTemplate()
             {
                 var radioButton = new SfRadioButton

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Bogus;
-using CustomActions.Common.TypeHelper;
 using CustomActions.Common.Translation.Resx;
 using PHR_MVVM.CustomComponents;
 using PHR_MVVM.CustomComponents.XWizard;
