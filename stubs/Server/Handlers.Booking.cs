@@ -22,8 +22,11 @@ namespace Server
 
         static object BkImage(int type, string? path) => new { ImageType = type, ImagePath = path };
 
+        /// <summary>A doctor's or hospital's image as the app reads it: an absolute address.</summary>
+        static string? BkUrl(Req r, string? path) => path == null ? null : r.Own + path;
+
         /// <summary>A doctor as the lists show it (DoctorDTO): per hospital, each pattern on its next day from the given day (visiting patterns on their visit dates).</summary>
-        static object? BkListDoctor(Store s, BkDoctor d, int countryId, int type, DateTime day, bool ar, List<int>? hospitalIds)
+        static object? BkListDoctor(Req r, Store s, BkDoctor d, int countryId, int type, DateTime day, bool ar, List<int>? hospitalIds)
         {
             var hospitals = s.BkPatternsIn(d, countryId, type)
                 .Where(p => hospitalIds == null || hospitalIds.Count == 0 || hospitalIds.Contains(p.HospitalID))
@@ -51,7 +54,7 @@ namespace Server
             if (hospitals.Count == 0) return null;
             return new
             {
-                DoctorID = d.ID, DoctorName = d.Name(ar), SpecialtyId = (int)d.SpecialityId, SpecialtyName = BkSpecName(s, d.SpecialityId, ar), d.Logo, IsFavorite = false,
+                DoctorID = d.ID, DoctorName = d.Name(ar), SpecialtyId = (int)d.SpecialityId, SpecialtyName = BkSpecName(s, d.SpecialityId, ar), Logo = BkUrl(r, d.Logo), IsFavorite = false,
                 IsExlusive = false, IsVisiting = d.IsVisiting, d.SupervisorLevelId, ISExclusive = false, SupervisorLevelName = d.Title(ar), d.GenderID,
                 TitleRelatedToGender = d.Title(ar), MarketingTips = ar ? d.TipsAr : d.TipsEn, Hospitals = hospitals, DoctorAverageRate = d.Rate, NoRatingUser = d.Raters.ToString(),
             };
@@ -98,7 +101,7 @@ namespace Server
                 var day = BkDay(r["Date"]);
                 var ids = r.Body?.AsObject().FirstOrDefault(p => p.Key.Equals("HospitalIds", StringComparison.OrdinalIgnoreCase)).Value?.Deserialize<List<int>>();
                 var doctors = s.BkDoctors.Where(d => d.SpecialityId == spec && (!d.IsVisiting || BkBool(r["GetVisitingDoctors"])))
-                    .Select(d => BkListDoctor(s, d, country, type, day, ar, ids));
+                    .Select(d => BkListDoctor(r, s, d, country, type, day, ar, ids));
                 var hospitals = !BkBool(r["GetHospitalsList"]) ? null : s.BkHospitals
                     .Where(h => h.CountryId == country && s.BkDoctors.Any(d => d.SpecialityId == spec && d.Patterns.Any(p => p.HospitalID == h.ID && p.ConsultationTypeID == type)))
                     .Select(h => new { h.ID, Name = h.Name(ar), ShowLogo = true, IsSelected = ids?.Contains(h.ID) == true, DefaultImagesModel = BkImage(3, h.Logo) });
@@ -109,7 +112,7 @@ namespace Server
                 var ar = BkBool(r["isArabic"]);
                 var country = BkInt(r["countryId"]);
                 // getList=False asks only for the count.
-                return Ok(BkDoctorPage(s.BkDoctors.Where(d => d.IsVisiting).Select(d => BkListDoctor(s, d, country, BkInt(r["consultaionTypeId"]), DateTime.Today, ar, null)),
+                return Ok(BkDoctorPage(s.BkDoctors.Where(d => d.IsVisiting).Select(d => BkListDoctor(r, s, d, country, BkInt(r["consultaionTypeId"]), DateTime.Today, ar, null)),
                     BkInt(r["pageNumber"]), BkInt(r["pageSize"]), DateTime.Today, null, r["getList"] == null || BkBool(r["getList"])));
             },
             // The doctor's hospitals with the pattern days of one more week: countDays 7 = the next 7 days, 14 = the 7 after them, ...
@@ -130,7 +133,7 @@ namespace Server
                     return new
                     {
                         h.ID, Name = h.Name(ar), Description = ar ? h.NeighborhoodAr : h.NeighborhoodEn, Address = h.Address(ar), BusinessUnitPhoneNumber = h.Phone,
-                        h.ForIntegration, DefaultImagesModel = BkImage(3, h.Logo),
+                        h.ForIntegration, DefaultImagesModel = BkImage(3, BkUrl(r, h.Logo)),
                         Patterns = on.OrderBy(x => x.day).ThenBy(x => x.p.StartTime).Select(x => new
                         {
                             x.p.ID, StartDate = x.p.VisitStart, EndDate = x.p.VisitEnd, x.p.StartTime, x.p.EndTime, Date = x.day, Time = $"{BkTime(x.p.StartTime)} - {BkTime(x.p.EndTime)}",
@@ -142,7 +145,7 @@ namespace Server
                 return Ok(new
                 {
                     d.ID, Name = d.Name(ar), Role = d.Title(ar), MarketingTips = ar ? d.TipsAr : d.TipsEn, MainSpeciality = BkSpecName(s, d.SpecialityId, ar),
-                    SupervisoryLevel = d.Title(ar), d.GenderID, d.IsVisiting, DefaultImagesModel = BkImage(d.GenderID == 2 ? 2 : 1, d.Logo), Hospitals = hospitals,
+                    SupervisoryLevel = d.Title(ar), d.GenderID, d.IsVisiting, DefaultImagesModel = BkImage(d.GenderID == 2 ? 2 : 1, BkUrl(r, d.Logo)), Hospitals = hospitals,
                     SpecialityId = (int)d.SpecialityId, DoctorAverageRate = d.Rate, NoRatingUser = d.Raters.ToString(),
                 });
             },
@@ -188,9 +191,9 @@ namespace Server
                 return Ok(s.BkDoctors.Where(d => s.BkPatternsIn(d, country, 0).Any() && (d.NameEn!.Contains(text, StringComparison.OrdinalIgnoreCase) || d.NameAr!.Contains(text)))
                     .Select(d => new
                     {
-                        IsFavorite = favorites.Contains(d.ID), DoctorId = d.ID, DoctorName = d.Name(ar), ImagePath = d.Logo, Title = d.Title(ar), d.GenderID,
+                        IsFavorite = favorites.Contains(d.ID), DoctorId = d.ID, DoctorName = d.Name(ar), ImagePath = BkUrl(r, d.Logo), Title = d.Title(ar), d.GenderID,
                         icon = s.BkSpecialityOf(d.SpecialityId)?.ImagePath, DoctorAverageRate = d.Rate, NoRatingUser = d.Raters.ToString(),
-                        DefaultImagesModel = BkImage(d.GenderID == 2 ? 2 : 1, d.Logo),
+                        DefaultImagesModel = BkImage(d.GenderID == 2 ? 2 : 1, BkUrl(r, d.Logo)),
                         HospitalDataList = s.BkPatternsIn(d, country, 0).Select(p => s.BkHospitalOf(p.HospitalID)!).Distinct().Select(h => new { Hospitallogo = h.Logo, HospitalName = h.Name(ar) }),
                         IsActive = true, IsDeleted = false,
                     }));

@@ -35,7 +35,7 @@ namespace Server
         }
 
         /// <summary>The booking answer (ReservationDTOResponse / OPDReservationDTOResponse): the SMS template the app fills in and the next steps.</summary>
-        static object RvAnswer(Store s, RvReservation x, RvResult result, int status)
+        static object RvAnswer(Req r, Store s, RvReservation x, RvResult result, int status)
         {
             var booked = result is RvResult.Booked or RvResult.Full;
             var d = s.BkDoctorOf(x.DoctorId);
@@ -55,7 +55,7 @@ namespace Server
                 StepsModel = result != RvResult.Booked ? null : new
                 {
                     PopUpMsg = (ar ? "رقم حجزك " : "Your reservation number is ") + x.ReservationId,
-                    Steps = steps.Select((t, i) => new { Title = t, StepOrder = i + 1, Icon = BkImage(0, $"step{i + 1}.png") }),
+                    Steps = steps.Select((t, i) => new { Title = t, StepOrder = i + 1, Icon = BkImage(0, BkUrl(r, $"step{i + 1}.png")) }),
                 },
                 State = status,
             };
@@ -121,20 +121,20 @@ namespace Server
             {
                 var m = RvModel(r);
                 var (result, x) = RvBookFrom(s, m, DateTime.TryParse(m["StartTime"], CultureInfo.InvariantCulture, DateTimeStyles.None, out var d) ? d : null);
-                return Ok(RvAnswer(s, x, result, result switch { RvResult.Booked => 2, RvResult.NoClinic => 0, RvResult.Full => 1, RvResult.Duplicate => 4, RvResult.InvalidPromo => 6, _ => 3 }));
+                return Ok(RvAnswer(r, s, x, result, result switch { RvResult.Booked => 2, RvResult.NoClinic => 0, RvResult.Full => 1, RvResult.Duplicate => 4, RvResult.InvalidPromo => 6, _ => 3 }));
             },
             // Visiting doctors: booked for the visit; 2 booked, 0 no clinic, 4 duplicate.
             ["SaveVisitingReservation"] = (r, s) =>
             {
                 var (result, x) = RvBookFrom(s, RvModel(r), null);
-                return Ok(RvAnswer(s, x, result, result switch { RvResult.Booked or RvResult.Full => 2, RvResult.NoClinic => 0, RvResult.Duplicate => 4, _ => 3 }));
+                return Ok(RvAnswer(r, s, x, result, result switch { RvResult.Booked or RvResult.Full => 2, RvResult.NoClinic => 0, RvResult.Duplicate => 4, _ => 3 }));
             },
             // Hospital-integrated booking: 0 booked, 3 slot already booked, 2 clinic full, 15 no clinic, 4 duplicate, 6 invalid promo code.
             ["SendOPDReservation"] = (r, s) =>
             {
                 var m = RvModel(r, "OnlineBookingReservationModel");
                 var (result, x) = RvBookFrom(s, m, DateTime.TryParse(m["BookingStartTime"], CultureInfo.InvariantCulture, DateTimeStyles.None, out var d) ? d : null);
-                return Ok(RvAnswer(s, x, result, result switch
+                return Ok(RvAnswer(r, s, x, result, result switch
                 {
                     RvResult.Booked => 0, RvResult.SlotTaken => 3, RvResult.Full => 2, RvResult.NoClinic => 15, RvResult.Duplicate => 4, RvResult.InvalidPromo => 6, _ => 1,
                 }));
