@@ -163,7 +163,7 @@ namespace Phone
 
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => Task.FromResult<Stream>(new MemoryStream());
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => null;
+        public IIsolatedStorageFile GetUserStoreForApplication() => new PhoneIsolatedStorage();
 
         public void OpenUriAction(Uri uri) => Console.WriteLine("[phone] open: " + uri);
 

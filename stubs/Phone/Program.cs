@@ -15,6 +15,7 @@ namespace Phone
                 Console.WriteLine("[phone] the app is not in the build yet");
                 return 1;
             }
+            Xamarin.Essentials.PhoneActions.Recorded += entry => Console.WriteLine("[phone] " + entry);
             Run(() => Handset.Boot(createApp));
             var phone = Handset.Current;
             Console.WriteLine(phone.Screen());

@@ -29,6 +29,14 @@ namespace PHR_MVVM.PrismModules
             containerRegistry.RegisterForNavigation<WebViewPage, WebViewViewModel>("WebViewPage");
             containerRegistry.RegisterForNavigation<ComplainPage, ComplainPageViewModel>("ComplainPage");
             containerRegistry.RegisterForNavigation<NewUpdateAvalaiblePage, NewUpdateAvalaiblePageViewModel>("NewUpdateAvalaiblePage");
+            // Account (issue 4): log in, register, verify, reset password, family member, profile
+            containerRegistry.RegisterForNavigation<Views.Authentication.Login, ViewModels.Authentication.LoginViewModel>("Login");
+            containerRegistry.RegisterForNavigation<Views.Authentication.Register, ViewModels.Authentication.RegisterViewModel>("Register");
+            containerRegistry.RegisterForNavigation<Views.Authentication.ForgetPass, ViewModels.Authentication.ForgetPasswordViewModel>("ForgetPass");
+            containerRegistry.RegisterForNavigation<Views.Authentication.VerificationCode, ViewModels.Authentication.VerificationCodeViewModel>("VerificationCode");
+            containerRegistry.RegisterForNavigation<Views.Authentication.ResetPassword, ViewModels.Authentication.ResetPasswordViewModel>("ResetPassword");
+            containerRegistry.RegisterForNavigation<Views.Authentication.RelatedAccountInfo, ViewModels.RelatedAccountInfoViewModel>("RelatedAccountInfo");
+            containerRegistry.RegisterForNavigation<ProfileView, ViewModels.ProfileViewViewModel>("ProfileView");
         }
     }
 }

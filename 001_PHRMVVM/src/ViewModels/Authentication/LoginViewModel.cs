@@ -28,6 +28,9 @@ using Prism.Navigation;
 using NavigationMode = Prism.Navigation.NavigationMode;
 using Xamarin.Essentials;
 using Prism.Commands;
+using PHR_MVVM.Views.Authentication;
+using PHR_MVVM.Views.GalteRiaTabbedPage;
+using PHR_MVVM.Views.General;
 
 namespace PHR_MVVM.ViewModels.Authentication
 {

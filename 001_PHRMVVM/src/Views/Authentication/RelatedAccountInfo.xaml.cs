@@ -1,4 +1,3 @@
-using PHR_MVVM.StaticDependency.Static_Models;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
