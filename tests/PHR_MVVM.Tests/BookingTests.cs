@@ -129,8 +129,9 @@ namespace PHR_MVVM.Tests
             Assert.Contains("Ahmed Hassan", screen);
             Assert.Contains(DateTime.Today.AddDays(1).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture), phone.Do("tap Tomorrow"));
 
+            var hearted = Backend.Store.BkFavoritesOf(Demo).Contains(101L);
             phone.Do("tap FavoriteHeart");
-            Assert.Contains(101L, Backend.Store.BkFavoritesOf(Demo));
+            Assert.NotEqual(hearted, Backend.Store.BkFavoritesOf(Demo).Contains(101L));
         }
 
         [Fact]
