@@ -12,9 +12,6 @@ using PHR_MVVM.Theme;
 using PHR_MVVM.ViewModels.Articles;
 using PHR_MVVM.Views.Articles;
 using PHR_MVVM.Views.RiskAssessment;
-using Prism;
-using Prism.Ioc;
-using Prism.Navigation;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
@@ -27,14 +24,6 @@ namespace PHR_MVVM.Tests
         const string Demo = "00000000-0000-0000-0000-000000000001";
 
         public ArticleRiskTests(Backend backend) : base(backend) { }
-
-        /// <summary>Stands for the Login page (another issue's): keeps what the app navigated to it with.</summary>
-        public class LoginProbe : ContentPage, INavigationAware
-        {
-            public static INavigationParameters Got;
-            public void OnNavigatedTo(INavigationParameters parameters) => Got = parameters;
-            public void OnNavigatedFrom(INavigationParameters parameters) { }
-        }
 
         /// <summary>A fresh app process (its caches empty), signed in or a guest, past the first-run choice.</summary>
         static Handset Start(bool login)
@@ -49,9 +38,14 @@ namespace PHR_MVVM.Tests
             var phone = Handset.Boot(() => new App(new PhoneInitializer()));
             foreach (var step in new[] { "tap Skip", "tap English", "tap العربية", "tap الدولة", "tap السعودية", "tap التالي" })
                 phone.Do(step);
-            ((IContainerRegistry)PrismApplicationBase.Container).RegisterForNavigation<LoginProbe>("Login");
-            LoginProbe.Got = null;
             return phone;
+        }
+
+        static string LogIn(Handset phone)
+        {
+            phone.Do($"type \"{Resource.EmailOrMobile}\" demo@example.com");
+            phone.Do($"type {Resource.Password} Demo@1234");
+            return phone.Do("tap " + Resource.Login);
         }
 
         static string OpenArticle(Handset phone, string title)
@@ -160,10 +154,11 @@ namespace PHR_MVVM.Tests
             Assert.False(phone.TopPage.FindByName<View>("FavoriteArticle").IsVisible);
 
             phone.Do("tap اترك تعليقًا");
-            Assert.IsType<LoginProbe>(phone.TopPage);
-            Assert.Equal("ArticleDetails", LoginProbe.Got["ReturnPage"]);
-            Assert.Equal(5, LoginProbe.Got["ArticleId"]);
-            Assert.Equal(true, LoginProbe.Got["ScrollToComment"]);
+            Assert.IsType<PHR_MVVM.Views.Authentication.Login>(phone.TopPage);
+            var back = LogIn(phone);
+            Assert.IsType<ArticleDetailsPage>(phone.TopPage);
+            Assert.Contains("جدول تطعيمات الأطفال", back);
+            Assert.True(phone.TopPage.FindByName<View>("FavoriteArticle").IsVisible);
         }
 
         [Fact]
@@ -245,6 +240,25 @@ namespace PHR_MVVM.Tests
         }
 
         [Fact]
+        public void The_assessment_is_taken_for_a_linked_account()
+        {
+            var son = new Server.Account { ID = Guid.NewGuid().ToString(), FirstName = "Omar", SecondName = "Demo", MobileNumber = "01112223334", CountryCodeID = 1, IsVerified = true, IsActive = true };
+            Backend.Store.Users.Add(son);
+            Backend.Store.PfLinks.Add(new Server.PfLink { Id = Backend.Store.PfLinks.Count + 1, UserId = Demo, RelatedUserId = son.ID, RelationId = 1 });
+            try
+            {
+                var phone = Start(true);
+                OpenHeartAssessment(phone);
+                AnswerHeart(phone, "لا", "معظم الأيام", new string[0], "لا");
+                Assert.Contains("OD | ابن | Omar Demo", phone.Do("tap Demo User"));
+                phone.Do("tap Omar Demo");
+                phone.Do("tap عرض النتيجة");
+                Assert.Equal(("Omar Demo", "+201112223334"), (Backend.Store.RiskLeads.Last().name, Backend.Store.RiskLeads.Last().phone));
+            }
+            finally { Backend.Store.PfLinks.RemoveAll(l => l.RelatedUserId == son.ID); }
+        }
+
+        [Fact]
         public void Cancelling_the_questions_asks_first()
         {
             var phone = Start(true);
@@ -263,9 +277,9 @@ namespace PHR_MVVM.Tests
             var phone = Start(false);
             OpenHeartAssessment(phone);
             AnswerHeart(phone, "لا", "معظم الأيام", new string[0], "لا");
-            Assert.IsType<LoginProbe>(phone.TopPage);
-            Assert.Equal("ToWhomPage", LoginProbe.Got["ReturnPage"]);
-            Assert.True(LoginProbe.Got.ContainsKey("RiskAssessment") && LoginProbe.Got.ContainsKey("QuestionListWithAnswers"));
+            Assert.IsType<PHR_MVVM.Views.Authentication.Login>(phone.TopPage);
+            Assert.Contains("Demo User", LogIn(phone));
+            Assert.IsType<ToWhomPage>(phone.TopPage);
         }
     }
 }
