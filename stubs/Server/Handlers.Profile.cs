@@ -44,7 +44,7 @@ namespace Server
             u.JwtSecurityToken ??= Store.NewToken();
             return new
             {
-                id = link?.Id ?? 0, userId = main.ID, relatedUserId = link?.RelatedUserId, relatedArName = relation?["arName"]?.GetValue<string>(),
+                id = link?.Id ?? 0, userId = main.ID, relatedUserId = link?.RelatedUserId ?? main.ID, relatedArName = relation?["arName"]?.GetValue<string>(),
                 relatedEnName = relation?["enName"]?.GetValue<string>(), firstName = u.FirstName, secondName = u.SecondName, genderId = u.GenderID,
                 photo = PfPhotoUrl(r, u.Photo), isMain = link == null, email = u.Email, mobileNumber = u.MobileNumber, language = u.Language, country = u.Country,
                 nationalId = u.NationalID, dateOfBirth = u.DateOfBirth?.ToString("yyyy-MM-dd"), countryCodeId = u.CountryCodeID, financialStateId = (int?)null,
