@@ -1,4 +1,3 @@
-using PHR_MVVM.Core;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

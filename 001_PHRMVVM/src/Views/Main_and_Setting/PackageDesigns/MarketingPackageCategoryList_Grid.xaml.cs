@@ -1,5 +1,3 @@
-using PHR_MVVM.ViewModels.Client.Payment;
-using PHR_MVVM.ViewModels.Main;
 
 
 using Xamarin.Forms;
