@@ -73,6 +73,10 @@ namespace PHR_MVVM.PrismModules
             containerRegistry.RegisterForNavigation<Views.Authentication.ResetPassword, ViewModels.Authentication.ResetPasswordViewModel>("ResetPassword");
             containerRegistry.RegisterForNavigation<Views.Authentication.RelatedAccountInfo, ViewModels.RelatedAccountInfoViewModel>("RelatedAccountInfo");
             containerRegistry.RegisterForNavigation<ProfileView, ViewModels.ProfileViewViewModel>("ProfileView");
+            // Sync: import records from a hospital (identity check with a one-time code, hospital files)
+            containerRegistry.RegisterForNavigation<Views.Sync.AccountsPage, ViewModels.Sync.AccountsPageViewModel>("AccountsPage");
+            containerRegistry.RegisterForNavigation<Views.Sync.IdentityVerificationPage, ViewModels.Sync.IdentityVerificationPageViewModel>("IdentityVerificationPage");
+            containerRegistry.RegisterForNavigation<Views.Sync.HospitalFilesPage, ViewModels.Sync.HospitalFilesPageViewModel>("HospitalFilesPage");
         }
     }
 }

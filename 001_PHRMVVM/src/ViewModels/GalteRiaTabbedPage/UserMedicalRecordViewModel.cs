@@ -854,14 +854,14 @@ namespace PHR_MVVM.ViewModels.GalteRiaTabbedPage
                 NavigationParameters parameters = new NavigationParameters();
                 parameters.Add("ReturnPage", "IdentityVerificationPage");
                 parameters.Add("title", Resource.SyncFromHospital);
-                parameters.Add("IsCareCalendar", IsCareCalendar);
+                parameters.Add("IsCareCalender", IsCareCalendar);
                 await NavigateToAsync("Login", parameters);
                 return;
             }
             else
             {
                 NavigationParameters parameters = new NavigationParameters();
-                parameters.Add("IsCareCalendar", IsCareCalendar);
+                parameters.Add("IsCareCalender", IsCareCalendar);
 
                 await NavigateToAsync("IdentityVerificationPage", parameters);
                 EventsHelper.TrackEvent("MedicalRecord_FromHospital_Clicked");

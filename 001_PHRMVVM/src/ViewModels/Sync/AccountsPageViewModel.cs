@@ -64,11 +64,11 @@ namespace PHR_MVVM.ViewModels.Sync
             : base(mapper, navigationService)
         {
             UserSelectedCommand = new BaseCommandHandler<object>(UserSelectedCommandExec,
-                error: LogUnhandledException)
+                exceptionHandler: LogUnhandledException)
                 .ObservesCanExecute(() => IsNotNavigating);
 
             GoToIdentityVerificationPageCommand = new BaseCommandHandler(GoToIdentityVerificationPageCommandExec,
-            error: LogUnhandledException)
+            exceptionHandler: LogUnhandledException)
             .ObservesCanExecute(() => IsNotNavigating);
         }
         #endregion
