@@ -205,10 +205,10 @@ namespace Phone
         static IEnumerable<(object item, Element root)> Items(Element list)
         {
             var listView = list as ListView;
-            var source = listView?.ItemsSource ?? ((ItemsView)list).ItemsSource;
+            var source = listView != null ? listView.ItemsSource : ((ItemsView)list).ItemsSource;
             if (source == null)
                 yield break;
-            var template = listView?.ItemTemplate ?? ((ItemsView)list).ItemTemplate;
+            var template = listView != null ? listView.ItemTemplate : ((ItemsView)list).ItemTemplate;
             var grouped = listView?.IsGroupingEnabled ?? (list as GroupableItemsView)?.IsGrouped ?? false;
             var views = itemViews.GetOrCreateValue(list);
             var header = listView?.GroupHeaderTemplate ?? (list as GroupableItemsView)?.GroupHeaderTemplate;

@@ -73,6 +73,12 @@ namespace PHR_MVVM.PrismModules
             containerRegistry.RegisterForNavigation<Views.Authentication.ResetPassword, ViewModels.Authentication.ResetPasswordViewModel>("ResetPassword");
             containerRegistry.RegisterForNavigation<Views.Authentication.RelatedAccountInfo, ViewModels.RelatedAccountInfoViewModel>("RelatedAccountInfo");
             containerRegistry.RegisterForNavigation<ProfileView, ViewModels.ProfileViewViewModel>("ProfileView");
+            // Home care and the hospital queue
+            containerRegistry.RegisterForNavigation<Views.HomeCare.HomeCareTypes, ViewModels.HomeCare.HomeCareTypesViewModel>("HomeCareTypes");
+            containerRegistry.RegisterForNavigation<Views.HomeCare.HomeCareReservationDetails, ViewModels.HomeCareReservationDetailsViewModel>("HomeCareReservationDetails");
+            containerRegistry.RegisterForNavigation<Views.Queue.QMSFirstPage, ViewModels.Queue.QMSFirstPageViewModel>("QMSFirstPage");
+            containerRegistry.RegisterForNavigation<Views.Queue.GetNumberPage, ViewModels.Queue.GetNumberPageViewModel>("GetNumberPage");
+            containerRegistry.RegisterForNavigation<Views.Queue.MonitorQueue, ViewModels.Queue.MonitorQueueViewModel>("MonitorQueue");
         }
     }
 }

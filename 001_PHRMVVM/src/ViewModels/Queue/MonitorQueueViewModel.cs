@@ -319,6 +319,7 @@ namespace PHR_MVVM.ViewModels.Queue
                 if (parameters != null && parameters.ContainsKey("QueuingList"))
                 {
                     QueueAppointments = parameters.GetValue<ObservableCollection<QueueAppointmentsUI>>("QueuingList");
+                    HaveAppointments = QueueAppointments.Count > 0;
                 }
                 else
                 {

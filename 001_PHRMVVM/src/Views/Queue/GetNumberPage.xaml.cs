@@ -4,7 +4,6 @@ using PHR_MVVM.ViewModels.Queue;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
-using PHR_MVVM.Helpers.Constants;
 using CustomActions.Common;
 
 namespace PHR_MVVM.Views.Queue
