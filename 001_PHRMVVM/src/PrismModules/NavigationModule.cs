@@ -77,6 +77,12 @@ namespace PHR_MVVM.PrismModules
             containerRegistry.RegisterForNavigation<Views.Sync.AccountsPage, ViewModels.Sync.AccountsPageViewModel>("AccountsPage");
             containerRegistry.RegisterForNavigation<Views.Sync.IdentityVerificationPage, ViewModels.Sync.IdentityVerificationPageViewModel>("IdentityVerificationPage");
             containerRegistry.RegisterForNavigation<Views.Sync.HospitalFilesPage, ViewModels.Sync.HospitalFilesPageViewModel>("HospitalFilesPage");
+            // Home care and the hospital queue
+            containerRegistry.RegisterForNavigation<Views.HomeCare.HomeCareTypes, ViewModels.HomeCare.HomeCareTypesViewModel>("HomeCareTypes");
+            containerRegistry.RegisterForNavigation<Views.HomeCare.HomeCareReservationDetails, ViewModels.HomeCareReservationDetailsViewModel>("HomeCareReservationDetails");
+            containerRegistry.RegisterForNavigation<Views.Queue.QMSFirstPage, ViewModels.Queue.QMSFirstPageViewModel>("QMSFirstPage");
+            containerRegistry.RegisterForNavigation<Views.Queue.GetNumberPage, ViewModels.Queue.GetNumberPageViewModel>("GetNumberPage");
+            containerRegistry.RegisterForNavigation<Views.Queue.MonitorQueue, ViewModels.Queue.MonitorQueueViewModel>("MonitorQueue");
         }
     }
 }
