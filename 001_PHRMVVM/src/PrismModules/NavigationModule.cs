@@ -73,6 +73,11 @@ namespace PHR_MVVM.PrismModules
             containerRegistry.RegisterForNavigation<Views.Authentication.ResetPassword, ViewModels.Authentication.ResetPasswordViewModel>("ResetPassword");
             containerRegistry.RegisterForNavigation<Views.Authentication.RelatedAccountInfo, ViewModels.RelatedAccountInfoViewModel>("RelatedAccountInfo");
             containerRegistry.RegisterForNavigation<ProfileView, ViewModels.ProfileViewViewModel>("ProfileView");
+            // Offers: the list by category, details, booking (customer info) and my offers
+            containerRegistry.RegisterForNavigation<Views.Offer.OfferListPage, ViewModels.Offer.OfferListPageViewModel>("OfferListPage");
+            containerRegistry.RegisterForNavigation<Views.Offer.OfferDetailsPage, ViewModels.Offer.OfferDetailsPageViewModel>("OfferDetailsPage");
+            containerRegistry.RegisterForNavigation<Views.Offer.CustomerInfoPage, ViewModels.Offer.CustomerInfoPageViewModel>("CustomerInfoPage");
+            containerRegistry.RegisterForNavigation<Views.Offer.MyOfferPage, ViewModels.Offer.MyOfferPageViewModel>("MyOfferPage");
         }
     }
 }

@@ -20,11 +20,6 @@ namespace PHR_MVVM.Views.GalteRiaTabbedPage
         private Grid MainContainer;
         private SheetContainer EmergencySheet;
 
-        public OffersTabView()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the whole view tree in code; EmergencySheet is added last so it sits above the
         /// content rows.

@@ -6,6 +6,56 @@ namespace PHR_MVVM.Views.GalteRiaTabbedPage
 {
     public partial class OffersTabView : BaseContentPage
     {
+        /// <summary>
+        /// Item template loader of the offer categories (InitializeComponent): a category card.
+        /// </summary>
+        private sealed class da
+        {
+            internal object[] parentValues;
+            internal OffersTabView root;
+
+            internal object LoadDataTemplate()
+            {
+                return root.CreateOfferItemTemplate().CreateContent();
+            }
+        }
+
+        /// <summary>
+        /// Item template loader of the hot offers (InitializeComponent): a hot offer card.
+        /// </summary>
+        private sealed class db
+        {
+            internal object[] parentValues;
+            internal OffersTabView root;
+
+            internal object LoadDataTemplate()
+            {
+                var image = new Image { Aspect = Aspect.Fill, HeightRequest = 140 };
+                image.SetBinding(Image.SourceProperty, new Binding("Image"));
+                var name = new Label { FontSize = 14, LineBreakMode = LineBreakMode.TailTruncation };
+                name.SetBinding(Label.TextProperty, new Binding("Name"));
+                var price = new Label { FontSize = 12 };
+                price.SetBinding(Label.TextProperty, new Binding("NewPrice", converter: new Converters.ZeroPriceConverter()));
+                var ends = new Label { FontSize = 12 };
+                ends.SetBinding(Label.TextProperty, new Binding("EndDate", stringFormat: Translate("Ends") + " {0}"));
+                var details = new Button { HeightRequest = 38, HorizontalOptions = LayoutOptions.Start, Text = Translate("OfferDetails") };
+                details.SetBinding(Button.CommandProperty, new Binding("BindingContext.GoToOffersDetailsCommand", source: root));
+                details.SetBinding(Button.CommandParameterProperty, new Binding("."));
+                details.SetDynamicResource(VisualElement.StyleProperty, "btnStyle");
+                var card = new Frame
+                {
+                    Margin = new Thickness(4, 0, 4, 0),
+                    Padding = 0,
+                    CornerRadius = 6,
+                    HasShadow = false,
+                    IsClippedToBounds = true,
+                    Content = new StackLayout { Spacing = 3, Children = { image, name, price, ends, details } }
+                };
+                card.SetBinding(VisualElement.WidthRequestProperty, new Binding("BindingContext.ProperHotOfferCollectionViewSize", source: root));
+                return card;
+            }
+        }
+
         private DataTemplate CreateOfferItemTemplate()
         {
             // Builds a new set of views each time an item is shown.

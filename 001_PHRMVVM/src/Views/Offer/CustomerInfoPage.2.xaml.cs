@@ -6,11 +6,6 @@ namespace PHR_MVVM.Views.Offer
 {
     public partial class CustomerInfoPage : ContentPage
     {
-        public CustomerInfoPage()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateOptionItemTemplate()
         {
             // The factory runs once per row, so each row gets its own views and tap handler bound

@@ -14,6 +14,7 @@ namespace PHR_MVVM.Views.Offer
         public CustomerInfoPage()
         {
             InitializeComponent();
+            BindableLayout.SetItemTemplate(OptionsList, CreateOptionItemTemplate());
         }
 
         /// <summary>

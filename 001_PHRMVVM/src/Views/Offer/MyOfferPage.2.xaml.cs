@@ -66,7 +66,7 @@ namespace PHR_MVVM.Views.Offer
 				HorizontalItemSpacing = 0,
 				VerticalItemSpacing = 10
 			};
-			var itemTemplateLoader = new ItemTemplateLoader
+			var itemTemplateLoader = new OfferTemplateLoader
 			{
 				parentValues = new object[] { itemTemplate, offersList, contentGrid, baseView, this },
 				root = this

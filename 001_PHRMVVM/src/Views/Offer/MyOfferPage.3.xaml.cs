@@ -9,11 +9,16 @@ using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.Views.Offer
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MyOfferPage : ContentPage
     {
+        private MyOfferPage RootPage;
+        private BaseContentPage BaseView;
+
         private sealed partial class OfferTemplateLoader
         {
+            internal object[] parentValues;
+            internal MyOfferPage root;
+
             /// <summary>
             /// Builds one offer card in code. Returns a ContentView whose Frame is registered as
             /// "ContentFrame" so sibling bindings can reach the item's BindingContext through it.
@@ -384,6 +389,14 @@ namespace PHR_MVVM.Views.Offer
                 // it.
                 deleteButton.Text = (string)new TranslateExtension { Text = "DeleteOffer" }.ProvideValue(null);
                 buttonRow.Children.Add(deleteButton);
+
+                var payButton = new Button { Padding = new Thickness(0), HeightRequest = 32, VerticalOptions = LayoutOptions.EndAndExpand };
+                payButton.SetBinding(Button.CommandProperty, new Binding("BindingContext.PayCommand", source: FindByName("RootPage")));
+                payButton.SetBinding(Button.CommandParameterProperty, new Binding("BindingContext", source: contentFrame));
+                payButton.SetBinding(VisualElement.IsVisibleProperty, new Binding("BindingContext.CanPay", source: contentFrame));
+                payButton.SetDynamicResource(VisualElement.StyleProperty, "btnStyle");
+                payButton.Text = (string)new TranslateExtension { Text = "PayWithCredit" }.ProvideValue(null);
+                buttonRow.Children.Add(payButton);
                 details.Children.Add(buttonRow);
 
                 grid.Children.Add(details);

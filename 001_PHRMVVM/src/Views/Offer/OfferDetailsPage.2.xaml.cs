@@ -8,18 +8,12 @@ using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.Views.Offer
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class OfferDetailsPage : ContentPage
 	{
 		/// <summary>
 		/// Builds the offer details page in code; the layout is built once here and nothing in this
 		/// class changes it afterwards.
 		/// </summary>
-		public OfferDetailsPage()
-		{
-			InitializeComponent();
-		}
-
 		private void InitializeComponent()
 		{
 			var zeroPriceConverter = new ZeroPriceConverter();

@@ -1,10 +1,7 @@
-using CustomActions.Common.Behaviors;
 using CustomActions.Common.Translation;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
-using PHR_MVVM.Business.Entities.General;
-using PHR_MVVM.ViewModels.Base.MasterDetail;
-using Syncfusion.SfGauge.XForms;
+using PHR_MVVM.ViewModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -13,7 +10,6 @@ using XFonts = PHR_MVVM.Theme.XFonts;
 
 namespace PHR_MVVM.Views.Offer
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OfferDetailsPage : ContentPage
     {
         /// <summary>

@@ -8,12 +8,55 @@ using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.Views.Offer
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OfferDetailsPage : ContentPage
     {
-        public OfferDetailsPage()
+        private OfferDetailsPage RootPage;
+        private BaseContentPage BaseView;
+
+        /// <summary>
+        /// Item template loader of the offer's hospitals (InitializeComponent): a name chip.
+        /// </summary>
+        private sealed class HospitalItemTemplate
         {
-            InitializeComponent();
+            internal OfferDetailsPage root;
+
+            internal object LoadDataTemplate()
+            {
+                return root.CreateOfferNameTemplate().CreateContent();
+            }
+        }
+
+        /// <summary>
+        /// Item template loader of the recommended offers (InitializeComponent): an offer card.
+        /// </summary>
+        private sealed class RecommendedOfferItemTemplate
+        {
+            internal OfferDetailsPage root;
+
+            internal object LoadDataTemplate()
+            {
+                var image = new Image { Aspect = Aspect.Fill, HeightRequest = 185 };
+                image.SetBinding(Image.SourceProperty, new Binding("Image"));
+                var name = new Label { FontSize = 16, LineBreakMode = LineBreakMode.TailTruncation };
+                name.SetBinding(Label.TextProperty, new Binding("Name"));
+                var price = new Label { FontSize = 14 };
+                price.SetBinding(Label.TextProperty, new Binding("NewPrice", converter: new Converters.ZeroPriceConverter()));
+                var details = new Button { Margin = 10, HeightRequest = 38, HorizontalOptions = LayoutOptions.Start };
+                details.Text = (string)new CustomActions.Common.Translation.TranslateExtension { Text = "OfferDetails" }.ProvideValue(null);
+                details.SetBinding(Button.CommandProperty, new Binding("BindingContext.GoToOffersDetailsCommand", source: root));
+                details.SetBinding(Button.CommandParameterProperty, new Binding("."));
+                details.SetDynamicResource(StyleProperty, "btnStyle");
+                var card = new Frame
+                {
+                    Padding = 0,
+                    CornerRadius = 6,
+                    HasShadow = false,
+                    IsClippedToBounds = true,
+                    Content = new StackLayout { Children = { image, name, price, details } }
+                };
+                card.SetBinding(WidthRequestProperty, new Binding("BindingContext.ProperRecommandedCollectionViewSize", source: root));
+                return card;
+            }
         }
 
         private DataTemplate CreateOfferNameTemplate()

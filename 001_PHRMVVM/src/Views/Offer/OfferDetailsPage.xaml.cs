@@ -1,4 +1,3 @@
-using PHR_MVVM.ViewModels.Offers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -15,6 +15,7 @@ namespace PHR_MVVM.Views.Offer
         public OfferListPage()
         {
             InitializeComponent();
+            OffersList.ItemTemplate = CreateOfferTemplate();
         }
 
         private async void BorderlessEntry_TextChanged(object sender, TextChangedEventArgs e)
