@@ -83,6 +83,11 @@ namespace PHR_MVVM.PrismModules
             containerRegistry.RegisterForNavigation<Views.Queue.QMSFirstPage, ViewModels.Queue.QMSFirstPageViewModel>("QMSFirstPage");
             containerRegistry.RegisterForNavigation<Views.Queue.GetNumberPage, ViewModels.Queue.GetNumberPageViewModel>("GetNumberPage");
             containerRegistry.RegisterForNavigation<Views.Queue.MonitorQueue, ViewModels.Queue.MonitorQueueViewModel>("MonitorQueue");
+            // Offers: the list by category, details, booking (customer info) and my offers
+            containerRegistry.RegisterForNavigation<Views.Offer.OfferListPage, ViewModels.Offer.OfferListPageViewModel>("OfferListPage");
+            containerRegistry.RegisterForNavigation<Views.Offer.OfferDetailsPage, ViewModels.Offer.OfferDetailsPageViewModel>("OfferDetailsPage");
+            containerRegistry.RegisterForNavigation<Views.Offer.CustomerInfoPage, ViewModels.Offer.CustomerInfoPageViewModel>("CustomerInfoPage");
+            containerRegistry.RegisterForNavigation<Views.Offer.MyOfferPage, ViewModels.Offer.MyOfferPageViewModel>("MyOfferPage");
         }
     }
 }
