@@ -2,6 +2,7 @@
 // user's commands (tap, type, pick, back, link, push) against the screen.
 using System;
 using System.Collections;
+using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -374,6 +375,15 @@ namespace Phone
                     break;
                 default:
                     var items = (element.GetType().GetProperty("ItemsSource").GetValue(element) as IEnumerable)?.Cast<object>() ?? Enumerable.Empty<object>();
+                    if (items.Any() && items.All(i => i is IEnumerable && !(i is string)))
+                    {
+                        // Wheels side by side (a list per column): a word for each.
+                        var words = value.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                        var columns = items.Cast<IEnumerable>().Select(c => c.Cast<object>()).ToList();
+                        element.GetType().GetProperty("SelectedItem").SetValue(element, words.Length != columns.Count ? throw new PhoneException($"'{value}': one word for each of the {columns.Count} wheels")
+                            : new ObservableCollection<object>(columns.Zip(words, (c, w) => c.FirstOrDefault(i => Same(i?.ToString(), w)) ?? throw new PhoneException($"no '{w}' in {target.Name}"))));
+                        break;
+                    }
                     element.GetType().GetProperty("SelectedItem").SetValue(element,
                         items.FirstOrDefault(i => Same(i?.ToString(), value)) ?? throw new PhoneException($"no '{value}' in {target.Name}"));
                     break;

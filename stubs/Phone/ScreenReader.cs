@@ -130,7 +130,10 @@ namespace Phone
                     // Other controls (stand-ins of outside libraries): their Text, and a chosen item.
                     var type = view.GetType();
                     if (t.Kind == TargetKind.Choice)
-                        return $"<{Label(t)}: {type.GetProperty("SelectedItem")?.GetValue(view)}>";
+                    {
+                        var chosen = type.GetProperty("SelectedItem")?.GetValue(view);
+                        return $"<{Label(t)}: {(chosen is IEnumerable wheels && !(chosen is string) ? string.Join(" ", wheels.Cast<object>()) : chosen)}>";
+                    }
                     t.Text = Clean(type.GetProperty("Text")?.GetValue(view) as string);
                     return t.Text == null ? null : type.GetProperty("Command")?.PropertyType == typeof(ICommand) ? $"({t.Text})" : t.Text;
             }

@@ -44,6 +44,9 @@ namespace PHR_MVVM.PrismModules
             containerRegistry.RegisterForNavigation<Views.MedicalHistory.VisitDetailsPage, ViewModels.MedicalHistory.VisitDetailsPageViewModel>("VisitDetails");
             containerRegistry.RegisterForNavigation<Views.MedicalHistory.ImageFullScreenPage, ViewModels.MedicalHistory.ImageFullScreenViewModel>("ImageFullScreenPage");
             containerRegistry.RegisterForNavigation<Views.MedicalHistory.ExportRecordsPage, ViewModels.MedicalHistory.ExportRecordsPageViewModel>("ExportRecords");
+            // Care calendar: reminders and treatment plans
+            containerRegistry.RegisterForNavigation<Views.CareCalendar.AddRecordPage, ViewModels.CareCalendar.AddRecordPageViewModel>("AddRecordReminder");
+            containerRegistry.RegisterForNavigation<Views.CareCalendar.ReminderDetailsPage, ViewModels.CareCalendar.ReminderDetailsPageViewModel>("ReminderDetails");
             // Dashboard: notifications, rating, health points
             containerRegistry.RegisterForNavigation<PHR_MVVM.Views.Notification.NotificationCenterPage, PHR_MVVM.ViewModels.Notification.NotificationCenterPageViewModel>("NotificationCenterPage");
             containerRegistry.RegisterForNavigation<PHR_MVVM.Views.Rating.RatingActions, PHR_MVVM.ViewModels.RatingActionsViewModel>("RatingActions");

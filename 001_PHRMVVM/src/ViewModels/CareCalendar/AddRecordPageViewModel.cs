@@ -1386,6 +1386,7 @@ using static System.Runtime.CompilerServices.RuntimeHelpers;
                 // before the lines that look up unit names in NumberUnitList, or those lookups
                 // find nothing.
                 await Task.Delay(500);
+                EnumPickerValue = ReminderPicker.ReminderBefore;
                 SetDurationUnitObject();
 
             TreatmentPlanRecordModelUI.Id = remiderDetails.Id;
@@ -1406,6 +1407,9 @@ using static System.Runtime.CompilerServices.RuntimeHelpers;
                 TreatmentPlanRecordModelUI.RemindBeforeTimeUnit = remiderDetails.RemindBeforeTimeUnit;
                     ReminderTime = DateHelper.ConvertNumberToArabic(TreatmentPlanRecordModelUI.RemindBefore.ToString()) + " " + NumberUnitList.FirstOrDefault(x => x.Id == remiderDetails.RemindBeforeTimeUnit).Name;
 
+                // Repeat every and end after are named from the other pickers' units (hours to years).
+                EnumPickerValue = ReminderPicker.RepeatEvery;
+                SetDurationUnitObject();
                 IsRepeatSwitchOn = remiderDetails.Repeat;
                 TreatmentPlanRecordModelUI.RepeatEvery = remiderDetails.RepeatEvery;
                 TreatmentPlanRecordModelUI.RepeatEveryTimeUnit = remiderDetails.RepeatEveryTimeUnit;

@@ -3,7 +3,6 @@ using FFImageLoading.Forms;
 using PHR_MVVM.CustomComponents.Popups;
 using PHR_MVVM.ViewModels.CareCalendar;
 using Syncfusion.XForms.Buttons;
-using Syncfusion.XForms.Expander;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,7 +21,8 @@ namespace PHR_MVVM.Views.CareCalendar
         public AddRecordPage()
         {
             InitializeComponent();
-
+            BindableLayout.SetItemTemplate(ImagesList, CreateImageItemTemplate());
+            BindableLayout.SetItemTemplate(DocumentsList, CreateDocumentItemTemplate());
 
 
             // The view model asks the page to close the media sheet through this message; the
