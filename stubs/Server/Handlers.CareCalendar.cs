@@ -68,6 +68,9 @@ namespace Server
                 m.Id = id;
                 m.IsManual = true;
                 m.CreateDate = DateTime.Now;
+                // The patient is the reminder's user (the account or a family member).
+                var u = s.Users.FirstOrDefault(x => x.ID == m.UserId);
+                m.PatientNameEn = m.PatientNameAr = u == null ? null : $"{u.FirstName} {u.SecondName}".Trim();
                 CcSetFiles(m, files);
                 s.CcReminders.Add(m);
                 return MrNew((long)id);
