@@ -58,7 +58,7 @@ namespace Phone
                     Walk(child, item, output, covered);
                 return;
             }
-            Part((e as ListView)?.Header ?? (e as StructuredItemsView)?.Header, item, output, covered);
+            Part((e as ListView)?.Header ?? (e as StructuredItemsView)?.Header, item, output, covered, e);
             var any = false;
             foreach (var (one, root) in Items(e))
             {
@@ -70,14 +70,18 @@ namespace Phone
             }
             if (!any)
                 Part((e as ItemsView)?.EmptyView, item, output, covered);
-            Part((e as ListView)?.Footer ?? (e as StructuredItemsView)?.Footer, item, output, covered);
+            Part((e as ListView)?.Footer ?? (e as StructuredItemsView)?.Footer, item, output, covered, e);
         }
 
-        /// <summary>A list's header, footer or empty view: a view, or a text.</summary>
-        void Part(object part, Target item, List<string> output, bool covered)
+        /// <summary>A list's header, footer or empty view: a view, or a text. A header or footer view is the list's child (the renderer's part), so it binds to the list's context.</summary>
+        void Part(object part, Target item, List<string> output, bool covered, Element list = null)
         {
             if (part is Element view)
+            {
+                if (list != null && view.Parent == null)
+                    view.Parent = list;
                 Walk(view, item, output, covered);
+            }
             else if (Clean(part?.ToString()) is string text)
                 output.Add(text);
         }

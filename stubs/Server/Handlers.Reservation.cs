@@ -72,6 +72,7 @@ namespace Server
             var before = d.IsVisiting || x.VisitType != 2 ? p.Price : p.FollowUpPrice;
             var price = Math.Round(before * (100 - x.Discount) / 100, 2);
             var online = x.ConsultationType == 2;
+            // The online meeting is opened on the visit's day (ZoomMeetingPassword); before that the app offers a call to the hospital.
             // AppointmentSheduleStatesEnum: Pending (pay by card), InProgress (paid online visit), FawryPaymentMethod; none for cash.
             int? recordState = x.PaymentMethod == 3 && !x.Paid ? 4 : x.PaymentMethod == 2 && !x.Paid ? 1 : online && x.Paid ? 3 : null;
             return new
@@ -84,7 +85,7 @@ namespace Server
                 NoteAr = x.WaitingList ? "أنت على قائمة الانتظار." : null, ColorCode = x.Cancelled ? "#e74c3c" : upcoming ? "#045dad" : "#8db93e",
                 ZoomId = online ? r.Own + "meeting/" + x.ReservationId : null, HospitalNumber = h.Phone, HospitalName = h.EnName, HospitalENName = h.EnName,
                 HospitalARName = h.ArName, HospitalLog = h.Logo, Langitude = h.Longitude, h.Latitude, ZoomMeetingId = online ? x.ReservationId.ToString() : null,
-                ZoomMeetingPassword = (string?)null, x.PatientName, StateId = x.Cancelled ? 2 : 1, x.PatternId, d.GenderID, IMG_Path = d.Logo,
+                ZoomMeetingPassword = online && x.Date == DateTime.Today ? "phr" + x.ReservationId : null, x.PatientName, StateId = x.Cancelled ? 2 : 1, x.PatternId, d.GenderID, IMG_Path = d.Logo,
                 ExceptionTypeID = (int?)null, Upcoming = upcoming, SlotStartTime = x.SlotStart == null ? null : BkTime(x.SlotStart.Value),
                 SlotEndTime = x.SlotEnd == null ? null : BkTime(x.SlotEnd.Value), SpecialityId = (int)x.SpecialityId, SpecialityArName = spec?.NameAr,
                 SpecialityEnName = spec?.NameEn, CanCancel = upcoming, DiscountPercentage = x.Discount, DiscountAmount = before - price, x.PromoCode,

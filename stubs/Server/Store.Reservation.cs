@@ -69,7 +69,7 @@ namespace Server
                 x.Date = DateTime.Today.AddDays(x.DayOffset ?? 0);
                 x.DoctorId = d.ID;
                 x.SpecialityId = d.SpecialityId;
-                x.ConsultationType = BkPatternOf(x.PatternId)!.ConsultationTypeID;
+                if (x.ConsultationType == 0) x.ConsultationType = BkPatternOf(x.PatternId)!.ConsultationTypeID;
             }
             return list;
         }

@@ -104,13 +104,13 @@ namespace PHR_MVVM.CustomComponents
 
 
         /// <summary>
-        /// Typed as Command, so the getter returns null for any other ICommand bound here.
+        /// Any ICommand (the view models bind DelegateCommands); executed with "1" or "2" for the tapped tab.
         /// </summary>
-        public Command SelectedTabCommand
+        public System.Windows.Input.ICommand SelectedTabCommand
         {
             get
             {
-                return this.GetValue(CutomTabView.SelectedTabCommandProperty) as Command;
+                return this.GetValue(CutomTabView.SelectedTabCommandProperty) as System.Windows.Input.ICommand;
             }
             set
             {
@@ -124,7 +124,7 @@ namespace PHR_MVVM.CustomComponents
 
         #region Bindable Props
         public static readonly BindableProperty SelectedTabCommandProperty = BindableProperty.Create(propertyName: "SelectedTabCommand",
-                                                                  returnType: typeof(Command),
+                                                                  returnType: typeof(System.Windows.Input.ICommand),
                                                                   declaringType: typeof(CutomTabView),
                                                                   defaultValue: null);
 

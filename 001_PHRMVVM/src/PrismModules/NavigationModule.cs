@@ -73,6 +73,11 @@ namespace PHR_MVVM.PrismModules
             containerRegistry.RegisterForNavigation<Views.Authentication.ResetPassword, ViewModels.Authentication.ResetPasswordViewModel>("ResetPassword");
             containerRegistry.RegisterForNavigation<Views.Authentication.RelatedAccountInfo, ViewModels.RelatedAccountInfoViewModel>("RelatedAccountInfo");
             containerRegistry.RegisterForNavigation<ProfileView, ViewModels.ProfileViewViewModel>("ProfileView");
+            // Appointments (issue 7): the list, the visit report, files, favourites
+            containerRegistry.RegisterForNavigation<Views.Appointement.AppointmentsPage, ViewModels.Appointement.AppointmentsViewModel>("Appointments");
+            containerRegistry.RegisterForNavigation<Views.Appointement.MedReportView, ViewModels.Appointement.MedReportViewViewModel>("AppointementReportView");
+            containerRegistry.RegisterForNavigation<Views.Appointement.UploadFilesPage, ViewModels.Appointement.UploadFilesPageViewModel>("UploadFilesPage");
+            containerRegistry.RegisterForNavigation<Views.MyFavorites.MyFavoritesPage, ViewModels.MyFavorites.MyFavoritesPageViewModel>("MyFavorite");
         }
     }
 }

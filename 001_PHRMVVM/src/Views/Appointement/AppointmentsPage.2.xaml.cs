@@ -1,7 +1,6 @@
 using CustomActions.Common;
 using CustomActions.Common.Translation;
 using FFImageLoading.Forms;
-using PHR_MVVM.Business;
 using PHR_MVVM.Converters;
 using PHR_MVVM.CustomComponents;
 using PHR_MVVM.Effects;
@@ -14,16 +13,8 @@ using Xamarin.Forms.Xaml;
 #pragma warning disable CS0618 // Type or member is obsolete
 namespace PHR_MVVM.Views.Appointement
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AppointmentsPage : ContentPage
     {
-        #region Constructors
-        public AppointmentsPage()
-        {
-            InitializeComponent();
-        }
-        #endregion
-
         #region Layout
         private void InitializeComponent()
         {
@@ -52,8 +43,8 @@ namespace PHR_MVVM.Views.Appointement
             resources.Add("DefaultImagesConverter", new DefaultImagesConverter());
             resources.Add("CollectionViewRtlConverter", new CollectionViewRtlConverter());
             resources.Add("ZeroPriceConverter", new ZeroPriceConverter());
-            resources.Add("TimeLangConverter", new TimeLangConverter());
-            resources.Add("TextAlignmentConverter", new TextAlignmentConverter());
+            resources.Add("TimeLangConverter", new EnglishTimeSpanToArabicConverter());
+            resources.Add("TextAlignmentConverter", new PHR_MVVM.Converters.TextAlignmentConverter());
 
             var appointmentTemplate = new DataTemplate();
             var appointmentTemplateLoader = new eu();

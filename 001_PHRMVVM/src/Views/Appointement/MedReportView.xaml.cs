@@ -1,4 +1,3 @@
-using PHR_MVVM.ViewModels.MedReport;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -10,9 +10,12 @@ using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.Views.MyFavorites
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MyFavoritesPage : ContentPage
     {
+        private MyFavoritesPage RootPage;
+        private StackLayout FavDoctorsList;
+        private CollectionView ArticlesList;
+        private SheetContainer EmergencySheet;
         private static readonly Color EmptyTextColor = Color.FromHex("#859BAA");
 
         /// <summary>
@@ -186,13 +189,7 @@ namespace PHR_MVVM.Views.MyFavorites
             FavDoctorsList.SetBinding(VisualElement.IsVisibleProperty,
                 new Binding("IsArticlesView", converter: (IValueConverter)resources["InverseBooleanConverter"]));
 
-            var doctorTemplate = new DataTemplate();
-            var doctorTemplateLoader = new FavoriteDoctorTemplate
-            {
-                parentValues = new object[] { doctorTemplate, FavDoctorsList, contentGrid, scrollView, rootGrid, baseContent, this },
-                root = this
-            };
-            ((IDataTemplate)doctorTemplate).LoadTemplate = doctorTemplateLoader.LoadDataTemplate;
+            var doctorTemplate = new DataTemplate(LoadFavoriteDoctorTemplate);
             BindableLayout.SetItemTemplate(FavDoctorsList, doctorTemplate);
 
             var doctorsEmptyImage = new Image
@@ -242,13 +239,7 @@ namespace PHR_MVVM.Views.MyFavorites
             ArticlesList.SetBinding(ItemsView.ItemsSourceProperty, new Binding("FavoriteArticles", BindingMode.TwoWay));
             ArticlesList.SetBinding(ItemsView.RemainingItemsThresholdReachedCommandProperty, "LoadMoreFavoriteArticlesCommand");
 
-            var articleTemplate = new DataTemplate();
-            var articleTemplateLoader = new FavoriteArticleTemplate
-            {
-                parentValues = new object[] { articleTemplate, ArticlesList, articlesGrid, contentGrid, scrollView, rootGrid, baseContent, this },
-                root = this
-            };
-            ((IDataTemplate)articleTemplate).LoadTemplate = articleTemplateLoader.LoadDataTemplate;
+            var articleTemplate = new DataTemplate(CreateFavoriteArticleView);
             ArticlesList.ItemTemplate = articleTemplate;
             articlesGrid.Children.Add(ArticlesList);
 

@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.Views.MyFavorites
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MyFavoritesPage : ContentPage
     {
         /// <summary>

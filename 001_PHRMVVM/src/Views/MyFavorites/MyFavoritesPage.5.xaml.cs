@@ -1,5 +1,4 @@
 using Prism.Ioc;
-using Prism.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
@@ -11,25 +10,8 @@ using PHR_MVVM.Views.MyFavorites;
 
 namespace PHR_MVVM.Views.MyFavorites
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-
     public partial class MyFavoritesPage : ContentPage
     {
-
-        public MyFavoritesPage()
-        {
-
-            InitializeComponent();
-        }
-
-        /// <summary>
-        /// Returning true marks the back press as handled, so the hardware back button never pops
-        /// this page.
-        /// </summary>
-        protected override bool OnBackButtonPressed()
-        {
-            return true;
-        }
 
         /// <summary>
         /// Builds one favourite-article card in code. Its bindings with no source resolve against
