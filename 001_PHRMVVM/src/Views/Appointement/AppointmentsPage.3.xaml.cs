@@ -56,6 +56,9 @@ namespace PHR_MVVM.Views.Appointement
                 buttons.Children.Add(Shown(Action(Resource.Cancel, "CancelBtnCommand"), "CanCancel"));
                 card.Children.Add(buttons);
 
+                // Past visits only: an upcoming one has nothing to rate yet.
+                var past = new StackLayout();
+                past.SetBinding(VisualElement.IsVisibleProperty, new Binding("Upcoming", converter: new InverseBooleanConverter()));
                 var rating = new StackLayout { Spacing = 4 };
                 rating.SetBinding(VisualElement.IsVisibleProperty, "IsRatingSectionVisible");
                 rating.Children.Add(Shown(Text("RatingHeadertxt", 13), "RatingHeadertxtVisible"));
@@ -64,7 +67,8 @@ namespace PHR_MVVM.Views.Appointement
                 rateButtons.Children.Add(Action(Resource.RateTheDoctor, "RateAppointmentCommand"));
                 rateButtons.Children.Add(Action(Resource.DidNotAttend, "DidNotAttendCommand"));
                 rating.Children.Add(rateButtons);
-                card.Children.Add(rating);
+                past.Children.Add(rating);
+                card.Children.Add(past);
 
                 return new Frame { Margin = new Thickness(10, 5), Padding = new Thickness(0), CornerRadius = 6, HasShadow = false, Content = card };
             }
