@@ -106,7 +106,7 @@ namespace PHR_MVVM.Tests
             Assert.Contains("Thank you", phone.Do("tap Confirm reservation"));
             Assert.Equal(1, Backend.Store.Reservations.Single(x => x.PatternId == 1010 && x.Date == DateTime.Today && x.UserId == Demo).SlotId);
 
-            Do(phone, "tap OK", "back", "back", "back", "tap " + Today);
+            Do(phone, "tap OK", "back", "tap " + Today);
             var popup = (PHR_MVVM.CustomComponents.Popups.SlotsViewPopup)phone.Popups.Last();
             Assert.False(popup.SlotsList[0].isAvailable);
             phone.Do("tap 10:00 AM - 10:20 AM");
