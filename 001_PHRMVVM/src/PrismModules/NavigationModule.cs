@@ -91,6 +91,11 @@ namespace PHR_MVVM.PrismModules
             containerRegistry.RegisterForNavigation<Views.Offer.OfferDetailsPage, ViewModels.Offer.OfferDetailsPageViewModel>("OfferDetailsPage");
             containerRegistry.RegisterForNavigation<Views.Offer.CustomerInfoPage, ViewModels.Offer.CustomerInfoPageViewModel>("CustomerInfoPage");
             containerRegistry.RegisterForNavigation<Views.Offer.MyOfferPage, ViewModels.Offer.MyOfferPageViewModel>("MyOfferPage");
+            // Appointments (issue 7): the list, the visit report, files, favourites
+            containerRegistry.RegisterForNavigation<Views.Appointement.AppointmentsPage, ViewModels.Appointement.AppointmentsViewModel>("Appointments");
+            containerRegistry.RegisterForNavigation<Views.Appointement.MedReportView, ViewModels.Appointement.MedReportViewViewModel>("AppointementReportView");
+            containerRegistry.RegisterForNavigation<Views.Appointement.UploadFilesPage, ViewModels.Appointement.UploadFilesPageViewModel>("UploadFilesPage");
+            containerRegistry.RegisterForNavigation<Views.MyFavorites.MyFavoritesPage, ViewModels.MyFavorites.MyFavoritesPageViewModel>("MyFavorite");
         }
     }
 }
