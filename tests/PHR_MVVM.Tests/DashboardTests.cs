@@ -72,6 +72,8 @@ namespace PHR_MVVM.Tests
             phone.Do("tap Home");
             phone.Do("tap Chat with us");
             Assert.Equal("opened https://api.whatsapp.com/send?phone=201000000100", PhoneActions.Entries.Last());
+            phone.Do("tap " + Resx.Tomorrow);
+            Assert.IsType<PHR_MVVM.Views.Appointement.AppointmentsPage>(phone.TopPage);
         }
 
         [Fact]
@@ -117,6 +119,7 @@ namespace PHR_MVVM.Tests
             Assert.Contains("Visit moved", screen);
             phone.Do("tap Visit moved");
             Assert.Contains("Notifications_Cards_Clicked_EGP", Microsoft.AppCenter.Analytics.Analytics.Events.Select(e => e.Key));
+            Assert.IsType<PHR_MVVM.Views.Appointement.AppointmentsPage>(phone.TopPage);
         }
 
         [Fact]
