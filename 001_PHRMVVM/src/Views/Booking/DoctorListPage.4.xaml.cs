@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.Views.Booking
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DoctorListPage : ContentPage
     {
        

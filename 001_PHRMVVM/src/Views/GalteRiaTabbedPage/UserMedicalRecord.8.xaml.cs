@@ -1,8 +1,6 @@
 using Prism.AppModel;
 using Prism.Mvvm;
 using PHR_MVVM.Business;
-using PHR_MVVM.ViewModels.MyTask;
-using PHR_MVVM.Views.MyCare;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -11,7 +9,6 @@ namespace PHR_MVVM.Views.GalteRiaTabbedPage
     /// <summary>
     /// my medical records page class.
     /// </summary>
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class UserMedicalRecord : BaseContentPage
     {
     }

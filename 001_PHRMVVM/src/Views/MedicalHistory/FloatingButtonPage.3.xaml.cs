@@ -1,5 +1,3 @@
-using PHR_MVVM.Helpers.Logging;
-using PHR_MVVM.Services;
 using PHR_MVVM.ViewModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -7,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.Views.MedicalHistory
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FloatingButtonPage : ContentPage
     {
 
