@@ -2,43 +2,12 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using CustomActions.Common.Translation;
-using PHR_MVVM.Infrastructure;
-using PHR_MVVM.Infrastructure.Pharmacy;
 using PHR_MVVM.Theme;
-using PHR_MVVM.Utils;
 
 namespace PHR_MVVM.Views.GalteRiaTabbedPage
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class KSADashBoard : BaseContentPage
 	{
-
-		public KSADashBoard ()
-		{
-
-          #region Local Variables
-
-
-            VM_Home DataContextObj;
-
-
-            #endregion
-
-            #region Constructor
-            try
-            {
-                InitializeComponent();
-                DataContextObj = (VM_Home)this.BindingContext;
-            }
-            catch (Exception ex)
-            {
-                // The error message is stored and written to the log file, so a failure while
-                // loading the XAML does not crash page construction.
-                PublicFunctions.EX_Msg = ex.Message;
-                App.WriteInLogFile(PublicFunctions.EX_Msg);
-            }
-            #endregion
-        }
 
         #region Hot Offer Template
 
@@ -319,6 +288,13 @@ namespace PHR_MVVM.Views.GalteRiaTabbedPage
             return label;
         }
 
+        private static View CreateHospitalView()
+        {
+            var hospitalLabel = CreateOfferLabel("MediumFont", "App_Dark_Main");
+            hospitalLabel.SetBinding(Label.TextProperty, "Name");
+            return hospitalLabel;
+        }
+
         /// <summary>
         /// Builds a trigger that hides the label while the bound property equals "0". When the
         /// value changes away from "0", the setter is undone and the label shows again. Each call
@@ -335,13 +311,6 @@ namespace PHR_MVVM.Views.GalteRiaTabbedPage
             // hidden.
             trigger.Setters.Add(new Setter { Property = VisualElement.IsVisibleProperty, Value = false });
             return trigger;
-        }
-
-        private static string Translate(string key)
-        {
-            // The text is looked up once, when the card is built. Labels set from it keep that
-            // text and are not rebound if the language changes later.
-            return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
         }
 
         /// <summary>

@@ -19,6 +19,7 @@ namespace PHR_MVVM.Views.GalteRiaTabbedPage
             BindableLayout.SetItemTemplate(AppointmentsList, new DataTemplate(LoadAppointmentTemplate));
             HomeCareTypesList.ItemTemplate = CreateHomeCareTypeTemplate();
             ReminderTypesList.ItemTemplate = new DataTemplate(CreateReminderTypeItemView);
+            BindableLayout.SetItemTemplate(HotOfferList, new DataTemplate(CreateHotOfferView));
             BindableLayout.SetItemTemplate(FavoriteDoctorsList, new DataTemplate(LoadDataTemplate));
             var articleItemTemplate = new ArticleItemTemplate();
             ArticlesList.ItemTemplate = new DataTemplate(articleItemTemplate.LoadDataTemplate);
