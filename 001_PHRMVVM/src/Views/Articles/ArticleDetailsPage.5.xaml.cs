@@ -1,5 +1,4 @@
 using CustomActions.Common.Translation;
-using CustomActions.Common.XDependencyService;
 using FFImageLoading.Forms;
 using PHR_MVVM.Theme;
 using System;
@@ -8,16 +7,8 @@ using Xamarin.Forms.Xaml;
 
 namespace PHR_MVVM.Views.Articles
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ArticleDetailsPage : ContentPage
     {
-        public ArticleDetailsPage()
-        {
-            InitializeComponent();
-
-            BindingContext = new Business.PagesVM.Articles.ArticleDetailsVM();
-        }
-
         /// <summary>
         /// Builds one doctor card in code: image on the left, name, specialty and hospital list on
         /// the right, with a book button under them. Returns object so it can serve as a
@@ -66,7 +57,7 @@ namespace PHR_MVVM.Views.Articles
             hospitalsLayout.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("DoctorHospitalDataDTO"));
             // Each hospital entry gets its own nested template, so the hospital list grows with
             // however many entries the item holds; an empty or null source shows no rows.
-            BindableLayout.SetItemTemplate(hospitalsLayout, new DataTemplate(LoadHospitalItemTemplate));
+            BindableLayout.SetItemTemplate(hospitalsLayout, CreateHospitalItemTemplate());
 
             var doctorInfoLayout = new StackLayout
             {

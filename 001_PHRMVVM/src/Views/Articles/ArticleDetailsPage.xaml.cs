@@ -12,6 +12,7 @@ namespace PHR_MVVM.Views.Articles
         {
             InitializeComponent();
             RelatedArticlesList.ItemTemplate = CreateRelatedArticleTemplate();
+            BindableLayout.SetItemTemplate(RecommendedDoctorsList, new DataTemplate(LoadDoctorItemTemplate));
             BindableLayout.SetItemTemplate(CommentsList, new DataTemplate(new CommentTemplateLoader { parentValues = new object[] { this } }.LoadDataTemplate));
         }
         protected override void OnAppearing()
