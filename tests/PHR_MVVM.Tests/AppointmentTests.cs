@@ -2,11 +2,8 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using AutoMapper;
-using Infrastructure.Providers;
 using Phone;
 using PHR_MVVM.Business.Interfaces;
-using PHR_MVVM.Business.Models.DTOs.Authentication;
 using PHR_MVVM.Theme;
 using PHR_MVVM.Views.Appointement;
 using PHR_MVVM.Views.Booking;
@@ -22,7 +19,6 @@ namespace PHR_MVVM.Tests
     public class AppointmentTests : PhoneTest
     {
         const string Demo = "00000000-0000-0000-0000-000000000001";
-        static readonly IMapper Mapper = new MapperConfiguration(cfg => cfg.AddMaps(typeof(PHR_MVVM.MappingProfile.BusinessProfile).Assembly)).CreateMapper();
 
         public AppointmentTests(Backend backend) : base(backend) { }
 
@@ -33,8 +29,7 @@ namespace PHR_MVVM.Tests
             if (!demo)
                 lock (Backend.Store) Backend.Store.Users.Add(user);
             userId = demo ? Demo : user.ID;
-            new LoginContext(new NetworkProvider(), Mapper).LoginAsync(demo ? new LoginDTOModel { MobilePhoneOrEmail = "demo@example.com", Password = "Demo@1234" }
-                : new LoginDTOModel { MobilePhoneOrEmail = user.Email, Password = user.Password }).GetAwaiter().GetResult();
+            if (demo) LogIn(); else LogIn(user.Email, user.Password);
             var phone = Handset.Boot(() => new App(new PhoneInitializer()));
             foreach (var step in new[] { "tap Skip", "tap English", "tap EnglishIcon", "tap Country", "tap Egypt", "tap Next", "tap Booking" })
                 phone.Do(step);

@@ -1,12 +1,9 @@
 using System;
 using System.Linq;
-using AutoMapper;
 using CustomActions.Common.Config;
 using CustomActions.Common.Translation.Resx;
-using Infrastructure.Providers;
 using Phone;
 using PHR_MVVM.Business.Interfaces;
-using PHR_MVVM.Business.Models.DTOs.Authentication;
 using PHR_MVVM.Singletons;
 using PHR_MVVM.Theme;
 using PHR_MVVM.ViewModels.Articles;
@@ -32,8 +29,7 @@ namespace PHR_MVVM.Tests
             SingletonUserInfo.CurrentInstance.SetRelatedUsersNeedUpdateValue(true);
             if (login)
             {
-                var mapper = new MapperConfiguration(cfg => cfg.AddMaps(typeof(MappingProfile.BusinessProfile).Assembly)).CreateMapper();
-                new LoginContext(new NetworkProvider(), mapper).LoginAsync(new LoginDTOModel { MobilePhoneOrEmail = "demo@example.com", Password = "Demo@1234" }).GetAwaiter().GetResult();
+                LogIn();
             }
             var phone = Handset.Boot(() => new App(new PhoneInitializer()));
             foreach (var step in new[] { "tap Skip", "tap English", "tap العربية", "tap الدولة", "tap السعودية", "tap التالي" })

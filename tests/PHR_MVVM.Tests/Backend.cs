@@ -1,8 +1,13 @@
 using System;
 using System.IO;
 using System.Linq;
+using AutoMapper;
+using Infrastructure.Providers;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
+using Phone;
+using PHR_MVVM.Business.Interfaces;
+using PHR_MVVM.Business.Models.DTOs.Authentication;
 using Xunit;
 
 namespace PHR_MVVM.Tests
@@ -38,6 +43,24 @@ namespace PHR_MVVM.Tests
             var dir = Path.Combine(Path.GetTempPath(), "phr-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             Environment.SetEnvironmentVariable("PHR_DATA_DIR", dir);
+        }
+
+        protected static readonly IMapper Mapper = new MapperConfiguration(cfg => cfg.AddMaps(typeof(MappingProfile.BusinessProfile).Assembly)).CreateMapper();
+
+        /// <summary>Logs in through the business layer (the token and user land in the phone's settings), before the app starts.</summary>
+        protected static void LogIn(string user = "demo@example.com", string password = "Demo@1234") =>
+            new LoginContext(new NetworkProvider(), Mapper).LoginAsync(new LoginDTOModel { MobilePhoneOrEmail = user, Password = password }).GetAwaiter().GetResult();
+
+        /// <summary>Runs the steps at the phone; a failing step says which, with the screen it met.</summary>
+        protected static string Do(Handset phone, params string[] steps)
+        {
+            var screen = "";
+            foreach (var step in steps)
+            {
+                try { screen = phone.Do(step); }
+                catch (PhoneException e) { throw new PhoneException($"{e.Message} (at '{step}'){Environment.NewLine}{phone.Screen()}"); }
+            }
+            return screen;
         }
     }
 }

@@ -1,11 +1,9 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using AutoMapper;
 using Infrastructure.Providers;
 using Phone;
 using PHR_MVVM.Business.Interfaces;
-using PHR_MVVM.Business.Models.DTOs.Authentication;
 using PHR_MVVM.ViewModels.GalteRiaTabbedPage;
 using PHR_MVVM.Views.Booking;
 using PHR_MVVM.Views.Reservation;
@@ -17,30 +15,19 @@ namespace PHR_MVVM.Tests
     public class BookingTests : PhoneTest
     {
         const string Demo = "00000000-0000-0000-0000-000000000001";
-        static readonly IMapper Mapper = new MapperConfiguration(cfg => cfg.AddMaps(typeof(PHR_MVVM.MappingProfile.BusinessProfile).Assembly)).CreateMapper();
         static string Today => DateTime.Today.ToString("ddd dd/MM", CultureInfo.GetCultureInfo("en-US"));
 
         public BookingTests(Backend backend) : base(backend) { }
 
-        /// <summary>Logs the demo user in through the business layer (the login page is another issue's), then boots to the booking tab in English, Egypt.</summary>
+        /// <summary>Logs the demo user in through the business layer, then boots to the booking tab in English, Egypt.</summary>
         static Handset Start(params string[] steps)
         {
-            new LoginContext(new NetworkProvider(), Mapper).LoginAsync(new LoginDTOModel { MobilePhoneOrEmail = "demo@example.com", Password = "Demo@1234" }).GetAwaiter().GetResult();
+            LogIn();
             var phone = Handset.Boot(() => new App(new PhoneInitializer()));
             Do(phone, new[] { "tap Skip", "tap English", "tap EnglishIcon", "tap Country", "tap Egypt", "tap Next", "tap Booking" }.Concat(steps).ToArray());
             return phone;
         }
 
-        static string Do(Handset phone, params string[] steps)
-        {
-            var screen = "";
-            foreach (var step in steps)
-            {
-                try { screen = phone.Do(step); }
-                catch (PhoneException e) { throw new PhoneException($"{e.Message} (at '{step}'){Environment.NewLine}{phone.Screen()}"); }
-            }
-            return screen;
-        }
 
         [Fact]
         public void In_clinic_booking_reaches_the_thank_you_and_the_users_appointments()

@@ -1,12 +1,9 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using AutoMapper;
 using CustomActions.Common.Cache;
-using Infrastructure.Providers;
 using Phone;
 using PHR_MVVM.Business.Interfaces;
-using PHR_MVVM.Business.Models.DTOs.Authentication;
 using PHR_MVVM.CustomComponents.Popups;
 using PHR_MVVM.Singletons;
 using PHR_MVVM.Theme;
@@ -32,8 +29,7 @@ namespace PHR_MVVM.Tests
         /// <summary>The demo user logged in through the business layer, then the app started on the main page of the country.</summary>
         static async Task<Handset> LoggedIn(string location = "egypt", string language = "en")
         {
-            var mapper = new MapperConfiguration(cfg => cfg.AddMaps(typeof(PHR_MVVM.MappingProfile.BusinessProfile).Assembly)).CreateMapper();
-            await new LoginContext(new NetworkProvider(), mapper).LoginAsync(new LoginDTOModel { MobilePhoneOrEmail = "demo@example.com", Password = "Demo@1234" });
+            LogIn();
             ApplicationProperties.Location = location;
             ApplicationProperties.Language = language;
             ApplicationProperties.OnboardingShown = "shown";

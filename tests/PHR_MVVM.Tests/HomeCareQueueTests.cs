@@ -2,12 +2,9 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using AutoMapper;
 using CustomActions.Common.Cache;
-using Infrastructure.Providers;
 using Phone;
 using PHR_MVVM.Business.Interfaces;
-using PHR_MVVM.Business.Models.DTOs.Authentication;
 using PHR_MVVM.Views.General;
 using PHR_MVVM.Views.Queue;
 using Server;
@@ -28,8 +25,7 @@ namespace PHR_MVVM.Tests
         /// <summary>The demo user logged in through the business layer, the app started on the booking tab of the country.</summary>
         static async Task<Handset> Booking(string location = "egypt")
         {
-            var mapper = new MapperConfiguration(cfg => cfg.AddMaps(typeof(PHR_MVVM.MappingProfile.BusinessProfile).Assembly)).CreateMapper();
-            await new LoginContext(new NetworkProvider(), mapper).LoginAsync(new LoginDTOModel { MobilePhoneOrEmail = "demo@example.com", Password = "Demo@1234" });
+            LogIn();
             ApplicationProperties.Location = location;
             ApplicationProperties.Language = "en";
             ApplicationProperties.OnboardingShown = "shown";

@@ -1,12 +1,9 @@
 using System;
 using System.Linq;
-using AutoMapper;
 using CustomActions.Common.Cache;
 using CustomActions.Common.Translation.Resx;
-using Infrastructure.Providers;
 using Phone;
 using PHR_MVVM.Business.Interfaces;
-using PHR_MVVM.Business.Models.DTOs.Authentication;
 using PHR_MVVM.Singletons;
 using PHR_MVVM.ViewModels;
 using PHR_MVVM.Views.Sync;
@@ -26,8 +23,7 @@ namespace PHR_MVVM.Tests
         {
             var email = $"u{Guid.NewGuid():N}@example.com";
             Backend.Store.Users.Add(new Account { ID = Guid.NewGuid().ToString(), Email = email, Password = "Demo@1234", FirstName = "New", IsVerified = true, IsActive = true });
-            var mapper = new MapperConfiguration(cfg => cfg.AddMaps(typeof(PHR_MVVM.MappingProfile.BusinessProfile).Assembly)).CreateMapper();
-            new LoginContext(new NetworkProvider(), mapper).LoginAsync(new LoginDTOModel { MobilePhoneOrEmail = email, Password = "Demo@1234" }).GetAwaiter().GetResult();
+            LogIn(email);
             ApplicationProperties.Language = "en";
             ApplicationProperties.Location = "egypt";
             ApplicationProperties.OnboardingShown = "shown";

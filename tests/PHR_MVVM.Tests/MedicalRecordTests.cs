@@ -2,13 +2,10 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
-using AutoMapper;
 using CustomActions.Common.Cache;
 using CustomActions.Common.Translation.Resx;
-using Infrastructure.Providers;
 using Phone;
 using PHR_MVVM.Business.Interfaces;
-using PHR_MVVM.Business.Models.DTOs.Authentication;
 using PHR_MVVM.DataTemplates;
 using PHR_MVVM.Singletons;
 using PHR_MVVM.Theme;
@@ -38,7 +35,7 @@ namespace PHR_MVVM.Tests
             Environment.SetEnvironmentVariable("PHR_MEDIA_DIR", media);
         }
 
-        /// <summary>Signs in through the business layer (the login page is another issue's), English and Egypt chosen.
+        /// <summary>Signs in through the business layer, English and Egypt chosen.
         /// No email: a new user with no records.</summary>
         string SignIn(string email = "demo@example.com")
         {
@@ -47,8 +44,7 @@ namespace PHR_MVVM.Tests
                 email = $"u{Guid.NewGuid():N}@example.com";
                 Backend.Store.Users.Add(new Account { ID = Guid.NewGuid().ToString(), Email = email, Password = "Demo@1234", FirstName = "New", IsVerified = true, IsActive = true });
             }
-            var mapper = new MapperConfiguration(cfg => cfg.AddMaps(typeof(PHR_MVVM.MappingProfile.BusinessProfile).Assembly)).CreateMapper();
-            new LoginContext(new NetworkProvider(), mapper).LoginAsync(new LoginDTOModel { MobilePhoneOrEmail = email, Password = "Demo@1234" }).GetAwaiter().GetResult();
+            LogIn(email);
             ApplicationProperties.Language = "en";
             ApplicationProperties.Location = "egypt";
             ApplicationProperties.OnboardingShown = "shown";

@@ -1,10 +1,7 @@
 using System;
 using System.Linq;
-using AutoMapper;
-using Infrastructure.Providers;
 using Phone;
 using PHR_MVVM.Business.Interfaces;
-using PHR_MVVM.Business.Models.DTOs.Authentication;
 using PHR_MVVM.Views.Authentication;
 using PHR_MVVM.Views.General;
 using PHR_MVVM.Views.Offer;
@@ -17,7 +14,6 @@ namespace PHR_MVVM.Tests
     public class OfferTests : PhoneTest
     {
         const string Demo = "00000000-0000-0000-0000-000000000001";
-        static readonly IMapper Mapper = new MapperConfiguration(cfg => cfg.AddMaps(typeof(PHR_MVVM.MappingProfile.BusinessProfile).Assembly)).CreateMapper();
 
         public OfferTests(Backend backend) : base(backend) { }
 
@@ -25,22 +21,12 @@ namespace PHR_MVVM.Tests
         static Handset Start(bool guest, params string[] steps)
         {
             if (!guest)
-                new LoginContext(new NetworkProvider(), Mapper).LoginAsync(new LoginDTOModel { MobilePhoneOrEmail = "demo@example.com", Password = "Demo@1234" }).GetAwaiter().GetResult();
+                LogIn();
             var phone = Handset.Boot(() => new App(new PhoneInitializer()));
             Do(phone, new[] { "tap Skip", "tap English", "tap EnglishIcon", "tap Country", "tap Egypt", "tap Next", "tap Offers" }.Concat(steps).ToArray());
             return phone;
         }
 
-        static string Do(Handset phone, params string[] steps)
-        {
-            var screen = "";
-            foreach (var step in steps)
-            {
-                try { screen = phone.Do(step); }
-                catch (PhoneException e) { throw new PhoneException($"{e.Message} (at '{step}'){Environment.NewLine}{phone.Screen()}"); }
-            }
-            return screen;
-        }
 
         /// <summary>The customer-info page of the first hot offer (Full body check-up: Cairo, Nile, Alexandria), for someone else.</summary>
         static Handset ForSomeoneElse() => Start(false, "tap " + R.OfferDetails, "tap " + R.GetOffer, "tap " + R.ForOther);
