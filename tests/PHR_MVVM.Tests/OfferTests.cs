@@ -66,7 +66,7 @@ namespace PHR_MVVM.Tests
             Assert.IsType<CustomerInfoPage>(phone.TopPage);
             Assert.Contains("[FirstName: Demo]", phone.Screen());
 
-            var screen = Do(phone, "tap HospitalBtn", "tap Nile", "tap " + R.Confirm, "tap " + R.Next);
+            var screen = Do(phone, "tap HospitalBtn", "tap Cairo", "tap Nile", "tap " + R.Confirm, "tap " + R.Next);
             Assert.IsType<MyOfferPage>(phone.TopPage);
             Assert.Contains("Full body check-up", screen);
             var b = Backend.Store.OfferBookings.Single(x => x.UserId == Demo && x.PatientName == "Demo User");
