@@ -102,6 +102,9 @@ namespace Phone
                     return $"[{label}: {shown}]";
                 case Button b:
                     t.Text = Clean(b.Text) ?? ImageName(b.ImageSource);
+                    // A toggle or radio button (Syncfusion's) shows its state as a radio button does.
+                    if (b.GetType().GetProperty("IsChecked")?.GetValue(b) is bool on)
+                        return $"({(on ? "o" : " ")}) {t.Text}".TrimEnd() + (b.IsEnabled ? "" : " disabled");
                     return $"({t.Text})" + (b.IsEnabled ? "" : " disabled");
                 case ImageButton ib:
                     t.Text = ImageName(ib.Source);
