@@ -23,12 +23,15 @@ namespace PHR_MVVM.Tests
         public AppointmentTests(Backend backend) : base(backend) { }
 
         /// <summary>A user of its own (so each test sees only its appointments), logged in on a fresh phone on the booking tab.</summary>
-        Handset Start(out string userId, bool demo = false)
+        Handset Start(out string userId, bool demo = false) => Start(out userId, null, demo);
+
+        Handset Start(out string userId, Action<string> beforeLogIn, bool demo = false)
         {
             var user = new Server.Account { ID = Guid.NewGuid().ToString(), Email = $"u{Guid.NewGuid():N}@example.com", Password = "Secret@123", IsVerified = true, IsActive = true, FirstName = "Sara" };
             if (!demo)
                 lock (Backend.Store) Backend.Store.Users.Add(user);
             userId = demo ? Demo : user.ID;
+            beforeLogIn?.Invoke(userId);
             if (demo) LogIn(); else LogIn(user.Email, user.Password);
             var phone = Handset.Boot(() => new App(new PhoneInitializer()));
             foreach (var step in new[] { "tap Skip", "tap English", "tap EnglishIcon", "tap Country", "tap Egypt", "tap Next", "tap Booking" })
@@ -58,6 +61,22 @@ namespace PHR_MVVM.Tests
             screen = phone.Do("tap " + R.Past);
             Assert.Contains("Ahmed Hassan | Cardiology", screen);
             Assert.DoesNotContain("Omar Khaled", screen);
+        }
+
+        [Fact]
+        public void Switching_to_a_family_member_shows_their_appointments()
+        {
+            var son = new Server.Account { ID = Guid.NewGuid().ToString(), FirstName = "Omar", SecondName = "Sami", IsVerified = true, IsActive = true };
+            var phone = Start(out _, user =>
+            {
+                lock (Backend.Store) Backend.Store.Users.Add(son);
+                Backend.Store.PfLinks.Add(new Server.PfLink { Id = Backend.Store.PfLinks.Count + 1, UserId = user, RelatedUserId = son.ID, RelationId = 1 });
+            });
+            Book(son.ID, 1004, 1, days: 1);
+            Assert.Contains(R.NoUpcomingAppointements, phone.Do("tap " + R.BookingHomeAppointmentsTxt));
+            Assert.Contains("OS | Son | Omar Sami", phone.Do("tap S"));
+            Assert.Contains("Mona Adel | Dermatology", phone.Do("tap Omar Sami"));
+            Assert.Equal(son.ID, CustomActions.Common.Cache.ApplicationProperties.ActiveUserID);
         }
 
         [Fact]

@@ -6,7 +6,6 @@ using CustomActions.Common.Cache;
 using CustomActions.Common.Translation.Resx;
 using Phone;
 using PHR_MVVM.Business.Interfaces;
-using PHR_MVVM.DataTemplates;
 using PHR_MVVM.Singletons;
 using PHR_MVVM.Theme;
 using PHR_MVVM.ViewModels;
@@ -291,11 +290,7 @@ namespace PHR_MVVM.Tests
             });
             var phone = CareTab();
             phone.Do("tap Switch account");
-            // The popup's list shows only with IsProfileSwitch, which this tab doesn't set: its row command is run as a tap on the row would.
-            var popup = Assert.IsType<RelatedAccountsPopup>(phone.Popups[^1]);
-            var row = popup.RelatedUsersList.SelectMany(g => g).Single(a => a.relatedUserId == son.ID);
-            phone.Loop.Post(() => popup.ItemSelectedCommand.Execute(row));
-            phone.RunUntilIdle();
+            phone.Do("tap Omar New");
             phone.Do("tap Home");
 
             var screen = phone.Do("tap Care");
