@@ -101,9 +101,15 @@ namespace PHR_MVVM.CustomComponents.Popups
             set { SetValue(PopupHeightProperty, value); }
         }
 
-        public PopupDialog()
+        public PopupDialog() : this(withOwnMarkup: false)
         {
-            InitializeComponent();
+        }
+
+        /// <summary>A derived dialog with markup of its own (Update_PopupDialog) loads that instead of this one's.</summary>
+        protected PopupDialog(bool withOwnMarkup)
+        {
+            if (!withOwnMarkup)
+                InitializeComponent();
             if (CustomActions.Common.Cache.ApplicationProperties.Language == "ar")
                 FlowDirection = FlowDirection.RightToLeft;
         }
