@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using AutoMapper;
+using CustomActions.Common.Cache;
 using Infrastructure.Providers;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
@@ -50,6 +51,22 @@ namespace PHR_MVVM.Tests
         /// <summary>Logs in through the business layer (the token and user land in the phone's settings), before the app starts.</summary>
         protected static void LogIn(string user = "demo@example.com", string password = "Demo@1234") =>
             new LoginContext(new NetworkProvider(), Mapper).LoginAsync(new LoginDTOModel { MobilePhoneOrEmail = user, Password = password }).GetAwaiter().GetResult();
+
+        /// <summary>Signs in through the business layer, English and Egypt chosen, the onboarding seen.
+        /// No email: a new user with no data, under the names given.</summary>
+        protected string SignIn(string email = "demo@example.com", string firstName = "New", string secondName = null)
+        {
+            if (email == null)
+            {
+                email = $"u{Guid.NewGuid():N}@example.com";
+                Backend.Store.Users.Add(new Server.Account { ID = Guid.NewGuid().ToString(), Email = email, Password = "Demo@1234", FirstName = firstName, SecondName = secondName, IsVerified = true, IsActive = true });
+            }
+            LogIn(email);
+            ApplicationProperties.Language = "en";
+            ApplicationProperties.Location = "egypt";
+            ApplicationProperties.OnboardingShown = "shown";
+            return ApplicationProperties.UserID;
+        }
 
         /// <summary>Runs the steps at the phone; a failing step says which, with the screen it met.</summary>
         protected static string Do(Handset phone, params string[] steps)

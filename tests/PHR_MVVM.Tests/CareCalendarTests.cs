@@ -22,18 +22,6 @@ namespace PHR_MVVM.Tests
 
         public CareCalendarTests(Backend backend) : base(backend) { }
 
-        /// <summary>A new user signed in through the business layer, English and Egypt chosen.</summary>
-        string SignIn()
-        {
-            var email = $"u{Guid.NewGuid():N}@example.com";
-            Backend.Store.Users.Add(new Account { ID = Guid.NewGuid().ToString(), Email = email, Password = "Demo@1234", FirstName = "Mona", SecondName = "Ali", IsVerified = true, IsActive = true });
-            LogIn(email);
-            ApplicationProperties.Language = "en";
-            ApplicationProperties.Location = "egypt";
-            ApplicationProperties.OnboardingShown = "shown";
-            return ApplicationProperties.UserID;
-        }
-
         /// <summary>The app started as a new process would (its caches empty), on the care tab's reminders.</summary>
         static Handset CareReminders()
         {
@@ -50,7 +38,7 @@ namespace PHR_MVVM.Tests
         /// <summary>A new user's phone on the add-medication-reminder page; the user's plans made before it opens.</summary>
         Handset OnAddReminder(Action<string> plans = null)
         {
-            var me = SignIn();
+            var me = SignIn(null, "Mona", "Ali");
             plans?.Invoke(me);
             var phone = CareReminders();
             phone.Do("tap " + Resource.AddRecord);
@@ -110,7 +98,7 @@ namespace PHR_MVVM.Tests
         [Fact]
         public void A_reminder_is_edited_from_its_details()
         {
-            var m = Reminder(SignIn());
+            var m = Reminder(SignIn(null, "Mona", "Ali"));
             var phone = OnReminderDetails(m);
             phone.Do(Menu);
             phone.Do("tap " + Resource.EditReminder);
@@ -125,7 +113,7 @@ namespace PHR_MVVM.Tests
         [Fact]
         public void Turning_a_reminders_notification_off_asks_first()
         {
-            var m = Reminder(SignIn());
+            var m = Reminder(SignIn(null, "Mona", "Ali"));
             var phone = OnReminderDetails(m);
             phone.Do(Menu);
             Assert.Contains(Resource.AboutToStopNotification, phone.Do("tap " + Resource.DisableNotification));
@@ -142,7 +130,7 @@ namespace PHR_MVVM.Tests
         [Fact]
         public void Deleting_a_reminder_asks_first_then_removes_it()
         {
-            var m = Reminder(SignIn());
+            var m = Reminder(SignIn(null, "Mona", "Ali"));
             var phone = OnReminderDetails(m);
             phone.Do(Menu);
             Assert.Contains(Resource.AboutToDelete, phone.Do("tap " + Resource.DeleteReminder));

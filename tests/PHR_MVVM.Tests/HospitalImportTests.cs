@@ -18,18 +18,6 @@ namespace PHR_MVVM.Tests
     {
         public HospitalImportTests(Backend backend) : base(backend) { }
 
-        /// <summary>A new user (no records) signed in through the business layer, English and Egypt chosen.</summary>
-        string SignIn()
-        {
-            var email = $"u{Guid.NewGuid():N}@example.com";
-            Backend.Store.Users.Add(new Account { ID = Guid.NewGuid().ToString(), Email = email, Password = "Demo@1234", FirstName = "New", IsVerified = true, IsActive = true });
-            LogIn(email);
-            ApplicationProperties.Language = "en";
-            ApplicationProperties.Location = "egypt";
-            ApplicationProperties.OnboardingShown = "shown";
-            return ApplicationProperties.UserID;
-        }
-
         /// <summary>From the care tab's menu: the hospital and mobile chosen, the code sent (its popup closed).</summary>
         Handset CodeSent(string hospital, string mobile)
         {
@@ -60,7 +48,7 @@ namespace PHR_MVVM.Tests
         [Fact]
         public void Records_imported_from_a_hospital_with_the_code_show_on_the_care_tab()
         {
-            var me = SignIn();
+            var me = SignIn(null);
             var phone = CodeSent("Nile Medical Center", "01001234567");
 
             TypeCode(phone, Backend.Store.LastOtp("01001234567"));
@@ -77,7 +65,7 @@ namespace PHR_MVVM.Tests
         [Fact]
         public void A_wrong_code_shows_its_message_and_keeps_the_page()
         {
-            SignIn();
+            SignIn(null);
             var phone = CodeSent("Cairo Care Hospital", "01001234567");
             var wrong = Backend.Store.LastOtp("01001234567") == "1111" ? "2222" : "1111";
 
@@ -90,7 +78,7 @@ namespace PHR_MVVM.Tests
         [Fact]
         public void A_mobile_with_no_hospital_file_shows_the_failure_and_goes_back()
         {
-            SignIn();
+            SignIn(null);
             var phone = CodeSent("Cairo Care Hospital", "01009999999");
 
             var screen = TypeCode(phone, Backend.Store.LastOtp("01009999999"));
@@ -104,7 +92,7 @@ namespace PHR_MVVM.Tests
         [Fact]
         public void A_file_the_hospital_no_longer_matches_offers_to_call_the_hospital()
         {
-            SignIn();
+            SignIn(null);
             var file = new SyncFile { patientID = 5090, patientCode = "NMC-5090", sourceID = 2, BU_ID = 2, patientMobile = "01005550000", patientNameEn = "New Patient", patientNameAr = "New Patient" };
             Backend.Store.SyncFiles.Add(file);
             var phone = CodeSent("Nile Medical Center", "01005550000");

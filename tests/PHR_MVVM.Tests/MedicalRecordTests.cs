@@ -34,22 +34,6 @@ namespace PHR_MVVM.Tests
             Environment.SetEnvironmentVariable("PHR_MEDIA_DIR", media);
         }
 
-        /// <summary>Signs in through the business layer, English and Egypt chosen.
-        /// No email: a new user with no records.</summary>
-        string SignIn(string email = "demo@example.com")
-        {
-            if (email == null)
-            {
-                email = $"u{Guid.NewGuid():N}@example.com";
-                Backend.Store.Users.Add(new Account { ID = Guid.NewGuid().ToString(), Email = email, Password = "Demo@1234", FirstName = "New", IsVerified = true, IsActive = true });
-            }
-            LogIn(email);
-            ApplicationProperties.Language = "en";
-            ApplicationProperties.Location = "egypt";
-            ApplicationProperties.OnboardingShown = "shown";
-            return ApplicationProperties.UserID;
-        }
-
         /// <summary>Starts the app as a new process would: its static caches empty.</summary>
         static Handset Boot()
         {
