@@ -50,6 +50,8 @@ namespace Phone
                 MessagingCenter.Unsubscribe<Page, PromptArguments>(Current, Page.PromptSignalName);
             }
             Current = phone;
+            if (CultureInfo.CurrentUICulture.Name == "") // a phone always reports a language: English where the machine names none
+                CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.CurrentUICulture = new CultureInfo("en");
             HttpWatch.Start();
             Device.PlatformServices = new PhonePlatformServices(phone.Loop);
             Ticker.SetDefault(null); // the animation ticker of this phone's loop, made anew

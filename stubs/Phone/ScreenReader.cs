@@ -69,11 +69,11 @@ namespace Phone
                     output.Add("  - " + string.Join(" | ", lines));
             }
             if (!any)
-                Part((e as ItemsView)?.EmptyView, item, output, covered);
+                Part((e as ItemsView)?.EmptyView, item, output, covered, e);
             Part((e as ListView)?.Footer ?? (e as StructuredItemsView)?.Footer, item, output, covered, e);
         }
 
-        /// <summary>A list's header, footer or empty view: a view, or a text. A header or footer view is the list's child (the renderer's part), so it binds to the list's context.</summary>
+        /// <summary>A list's header, footer or empty view: a view, or a text. A header, footer or empty view is the list's child (the renderer's part), so it binds to the list's context.</summary>
         void Part(object part, Target item, List<string> output, bool covered, Element list = null)
         {
             if (part is Element view)
