@@ -5,12 +5,11 @@ namespace CustomActions.Common
 
     public enum ConsultationTypeEnum
     {
-        Physical = 1, InClinic = 1, Clinic = 1,
+        Physical = 1, InClinic = 1, Clinic = 1, Reservation = 1,
         Online = 2, VideoCall = 2, TeleMedicine = 2,
         Home = 3, ScheduledConsultation = 3,
         Hospital = 4,
         Institution = 5,
-        Reservation = 6,
         HealthRecommendation = 7,
     }
 
