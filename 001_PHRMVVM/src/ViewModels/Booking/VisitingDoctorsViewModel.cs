@@ -267,6 +267,7 @@ namespace PHR_MVVM.ViewModels.Booking
             reservationParameterModel.consultationType = ConsultationType;
             reservationParameterModel.specialityID = selectedDoctor.SpecialtyId.Value;
             reservationParameterModel.specialityName = selectedDoctor.SpecialtyName;
+            reservationParameterModel.Price = pattern.Price;
 
             var reservationModel = new ReservationUIModel
             {
