@@ -92,7 +92,7 @@ namespace Server
                 MapLink = $"https://maps.google.com/?q={h.Latitude.ToString(CultureInfo.InvariantCulture)},{h.Longitude.ToString(CultureInfo.InvariantCulture)}",
                 HospitalLogmodel = BkImage(3, h.Logo), PatientPhone = x.PatientPhone, ReservationDate = x.Date + p.StartTime, PriceBeforeDiscount = before,
                 DefaultImagesModel = BkImage(d.GenderID == 2 ? 2 : 1, d.Logo), x.SlotId,
-                RateActionStatus = x.RateActionStatus ?? (!upcoming && !x.Cancelled ? 1 : 0), AverageRate = d.Rate,
+                RateActionStatus = x.RateActionStatus ?? (x.Cancelled ? 4 : upcoming ? 0 : 1), AverageRate = d.Rate, // a cancelled visit is closed for rating (4)
             };
         }
 
