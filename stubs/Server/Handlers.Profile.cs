@@ -115,7 +115,7 @@ namespace Server
             ["GetMainPersonalDataPerUser"] = (r, s) =>
             {
                 var u = s.FindById(r["userId"]);
-                if (u == null) return Env(404, null);
+                if (u == null) return Ok(new { }); // a guest: an empty profile
                 var p = s.PfProfileOf(u.ID);
                 var gender = u.GenderID is 1 or 2 ? s.PfLookup("Gender")[u.GenderID.Value - 1]!["Name_En"]!.GetValue<string>() : null;
                 return Ok(new
