@@ -102,6 +102,7 @@ namespace PHR_MVVM.Tests
             var screen = phone.Do("tap " + R.Cancel);
             Assert.True(x.Cancelled);
             Assert.Contains(R.NoUpcomingAppointements, screen);
+            Assert.DoesNotContain(R.RateTheDoctor, phone.Do("tap " + R.Past));
         }
 
         [Fact]

@@ -26,10 +26,10 @@ namespace PHR_MVVM.Tests
 
         public DashboardTests(Backend backend) : base(backend) { }
 
-        /// <summary>The demo user logged in through the business layer, then the app started on the main page of the country.</summary>
-        static async Task<Handset> LoggedIn(string location = "egypt", string language = "en")
+        /// <summary>The demo user logged in through the business layer (or a guest), then the app started on the main page of the country.</summary>
+        static async Task<Handset> LoggedIn(string location = "egypt", string language = "en", bool guest = false)
         {
-            LogIn();
+            if (!guest) LogIn();
             ApplicationProperties.Location = location;
             ApplicationProperties.Language = language;
             ApplicationProperties.OnboardingShown = "shown";
@@ -70,6 +70,8 @@ namespace PHR_MVVM.Tests
             Assert.Equal("opened https://api.whatsapp.com/send?phone=201000000100", PhoneActions.Entries.Last());
             phone.Do("tap " + Resx.Tomorrow);
             Assert.IsType<PHR_MVVM.Views.Appointement.AppointmentsPage>(phone.TopPage);
+            phone.Do("back");
+            Assert.Contains("Cairo Care Hospital", phone.Do("tap " + Resx.BookNow));
         }
 
         [Fact]
@@ -145,6 +147,7 @@ namespace PHR_MVVM.Tests
             var screen = phone.Do("tap Submit feedback");
 
             Assert.Contains(Resx.HighRateMsgPopup, screen);
+            Assert.Contains($"({Resx.RateApp})", screen);
             Assert.Equal(2, visit.RateActionStatus);
             var sent = Backend.Store.Feedbacks.Last();
             Assert.Equal(5, (int)sent["doctorRate"]);
@@ -211,6 +214,17 @@ namespace PHR_MVVM.Tests
             Assert.Equal("Waited two hours at reception", (string)sent["Reason"]);
             Assert.Equal("Demo", (string)sent["PatientFirstName"]);
             Assert.Equal(Demo, (string)sent["ActiveUserID"]);
+        }
+
+        [Fact]
+        public async Task A_guests_complaint_is_held_back_without_a_mobile()
+        {
+            var phone = await LoggedIn(guest: true);
+            OpenComplaint(phone);
+
+            var screen = Do(phone, $"type \"{Resx.EnterFirstName}\" Ahmed", $"type \"{Resx.EnterLastName}\" Ali");
+
+            Assert.Contains($"({Resx.Submit}) disabled", screen);
         }
 
         [Theory]
