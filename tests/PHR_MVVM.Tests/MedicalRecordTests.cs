@@ -274,7 +274,7 @@ namespace PHR_MVVM.Tests
             });
             var phone = CareTab();
             phone.Do("tap Switch account");
-            phone.Do("tap Omar New");
+            Assert.Contains("Chickenpox", phone.Do("tap Omar New"));
             phone.Do("tap Home");
 
             var screen = phone.Do("tap Care");

@@ -779,7 +779,8 @@ namespace PHR_MVVM.ViewModels.GalteRiaTabbedPage
         /// <summary>
         /// Switching changes ApplicationProperties.ActiveUserID to the chosen account: the user id
         /// for the main account, or the related user id for a linked one. Every cached data set is
-        /// then marked stale, so that each screen reloads for the new account.
+        /// then marked stale, so that each screen reloads for the new account, and this tab reloads
+        /// at once.
         /// </summary>
         private async void SwitchAccount(object RelatedAccountObj)
         {
@@ -816,6 +817,7 @@ namespace PHR_MVVM.ViewModels.GalteRiaTabbedPage
                 SingletonDashboardInfo.CurrentInstance.SetNearestAppointmentsNeedUpdateValue(true);
                 SingletonCareCalendar.CurrentInstance.SetRecordsNeedUpdateValue(true);
                 SingletonCareCalendar.CurrentInstance.SetTodayRemindersNeedUpdateValue(true);
+                await Loading();
                 IsBusy = false;
             }
             catch (Exception ex)
