@@ -280,6 +280,10 @@ namespace PHR_MVVM.Tests
             var screen = phone.Do("tap Care");
             Assert.Equal(son.ID, ApplicationProperties.ActiveUserID);
             Assert.Contains("Chickenpox", screen);
+
+            // Back on my own account, which has no records: the son's counts are gone.
+            phone.Do("tap Switch account");
+            Assert.DoesNotContain(Resource.ChronicDisease, phone.Do("tap New"));
         }
 
         [Fact]

@@ -1023,6 +1023,8 @@ namespace PHR_MVVM.ViewModels.GalteRiaTabbedPage
                             {
                                 IsPatientsFilesFilterMode = false;
                                 ShowEmptyView = true;
+                                ShowChronicAndAllergy = false;
+                                IsLastSyncVisible = false;
                             }
                             IsBusy = false;
                         }
