@@ -98,7 +98,10 @@ namespace PHR_MVVM.Tests
         [Fact]
         public void A_reminder_is_edited_from_its_details()
         {
-            var m = Reminder(SignIn(null, "Mona", "Ali"));
+            var me = SignIn(null, "Mona", "Ali");
+            // A user with a record: coming back, the care tab takes it from its cache, without waiting on the server.
+            Backend.Store.MrRecords.Add(new MrRecord { TableID = Backend.Store.MrNextTableId(), UserId = me, Category = "Diagnose", TitleEn = "Asthma", Date = DateTime.Today, CreationDate = DateTime.Today });
+            var m = Reminder(me);
             var phone = OnReminderDetails(m);
             phone.Do(Menu);
             phone.Do("tap " + Resource.EditReminder);

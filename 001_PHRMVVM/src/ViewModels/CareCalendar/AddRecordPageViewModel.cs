@@ -1224,9 +1224,9 @@ using static System.Runtime.CompilerServices.RuntimeHelpers;
                         await _careCalendarContext.EditRecordForReminder(model);
                         var navParam = new NavigationParameters();
                         navParam.Add("BackToCareTimeline", 1);
-                    await GoBackAsync(keyValuePairs: navParam);
                     SingletonCareCalendar.CurrentInstance.SetTodayRemindersNeedUpdateValue(true);
                     SingletonCareCalendar.CurrentInstance.SetRecordsNeedUpdateValue(true);
+                    await GoBackAsync(keyValuePairs: navParam);
                     DependencyService.Get<IKeyboardHelper>().HideKeyboard();
                     LogEventsForEditReminder();
                 }
