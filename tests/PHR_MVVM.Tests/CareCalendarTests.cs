@@ -185,6 +185,9 @@ namespace PHR_MVVM.Tests
             phone.Do("tap TreatmentPlan");
             Assert.Contains(Resource.StartDateBeforePlanStart, phone.Do("tap Next month"));
             Assert.Throws<PhoneException>(() => phone.Do(Save));
+            // A time picked again after the plan leaves Save off.
+            Do(phone, "tap StartTime", "tap " + Resource.Done);
+            Assert.Throws<PhoneException>(() => phone.Do(Save));
 
             phone.Do($"pick ReminderStartDatePicker {DateTime.Today.AddMonths(1):yyyy-MM-dd}");
             phone.Do(Save);

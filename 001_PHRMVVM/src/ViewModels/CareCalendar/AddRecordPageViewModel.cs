@@ -745,7 +745,7 @@ using static System.Runtime.CompilerServices.RuntimeHelpers;
             if (!string.IsNullOrWhiteSpace(ReminderName) && !string.IsNullOrEmpty(SelectedTreatmentPlanName)
                 && !string.IsNullOrEmpty(ReminderStartDate)
                 && !string.IsNullOrEmpty(ReminderStartTime) && !string.IsNullOrEmpty(ReminderTime)
-                && ReminderName.Length >= 3)
+                && ReminderName.Length >= 3 && !IsDateOfPlanValid)
             {
                 IsSaveRecordEnabeled = true;
 
@@ -1185,8 +1185,9 @@ using static System.Runtime.CompilerServices.RuntimeHelpers;
         {
 
             // Only the date parts are compared. A reminder starting before its plan's start date
-            // turns Save off and raises IsDateOfPlanValid, which flags the date error. This runs
-            // after validate in the StartDate setter, so it overrides a Save enable made there.
+            // turns Save off and raises IsDateOfPlanValid, which flags the date error and keeps
+            // validate from turning Save on. This runs after validate in the StartDate setter, so
+            // a date that is no longer before the plan validates again.
             if (StartDate.Date < TreatmentPlan.startDate.Date)
             {
                 IsSaveRecordEnabeled = false;
@@ -1194,6 +1195,7 @@ using static System.Runtime.CompilerServices.RuntimeHelpers;
                 return;
             }
             IsDateOfPlanValid = false;
+            validate();
 
         }
 
