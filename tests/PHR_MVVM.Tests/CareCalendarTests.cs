@@ -102,15 +102,18 @@ namespace PHR_MVVM.Tests
             // A user with a record: coming back, the care tab takes it from its cache, without waiting on the server.
             Backend.Store.MrRecords.Add(new MrRecord { TableID = Backend.Store.MrNextTableId(), UserId = me, Category = "Diagnose", TitleEn = "Asthma", Date = DateTime.Today, CreationDate = DateTime.Today });
             var m = Reminder(me);
+            m.Repeat = m.Endless = false;
             var phone = OnReminderDetails(m);
             phone.Do(Menu);
             phone.Do("tap " + Resource.EditReminder);
             Assert.IsType<AddRecordPage>(phone.TopPage);
             phone.Do("type BorderlessEntry Metformin 850");
+            Do(phone, "tap RepeatSwitch", "tap RepeatEvery", "pick BottomSheetRef 1 Days", "tap " + Resource.Done);
             var screen = phone.Do(Save);
 
             Assert.Contains("Metformin 850", screen);
             Assert.Equal("Metformin 850", Backend.Store.CcReminders.Single(r => r.Id == m.Id).RecordName);
+            Assert.True(Backend.Store.CcReminders.Single(r => r.Id == m.Id).Endless);
         }
 
         [Fact]

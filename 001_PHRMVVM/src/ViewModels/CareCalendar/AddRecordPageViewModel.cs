@@ -1425,7 +1425,8 @@ using static System.Runtime.CompilerServices.RuntimeHelpers;
                 // as the Endless label from initProperties.
                 SelectedEndAfter = remiderDetails.Repeat && remiderDetails.EndAfter != null ? ((DateHelper.ConvertNumberToArabic(remiderDetails.EndAfter.Value.ToString()) + " " + NumberUnitList.FirstOrDefault(x => x.Id == remiderDetails.EndAfterTimeUnit).Name)) : SelectedEndAfter;
                 SpecialityName = remiderDetails.Speciality;
-                TreatmentPlanRecordModelUI.Endless = remiderDetails.EndLess;
+                // A one-off reminder starts endless, as a new one does, to match that label.
+                TreatmentPlanRecordModelUI.Endless = remiderDetails.EndLess || !remiderDetails.Repeat;
                 TreatmentPlanRecordModelUI.RecordTypeId = RecordTypeId = remiderDetails.RecordTypeId;
                 TreatmentPlanRecordModelUI.SpecialtyId = remiderDetails.SpecialityId;
                 TreatmentPlanRecordModelUI.Notes = remiderDetails.PersonalNote;
