@@ -61,11 +61,11 @@ namespace Server
         public List<CcReminder> CcReminders => _ccReminders ??= Seed["CareReminders"]?.Deserialize<List<CcReminder>>(Json) ?? new();
         public JsonNode? CcRecordType(int id) => Seed["CareRecordTypes"]?.AsArray().FirstOrDefault(t => (int)t!["Id"]! == id);
 
-        /// <summary>The user's plans, the general plan ("عام", made on first use) first.</summary>
+        /// <summary>The user's plans, the general plan (id 0, "عام", made on first use) first.</summary>
         public List<CcPlan> CcPlansOf(string? userId)
         {
             if (!CcPlans.Any(p => p.UserId == userId))
-                CcPlans.Add(new CcPlan { id = CcPlans.Select(p => p.id).DefaultIfEmpty(0).Max() + 1, UserId = userId, planName = "عام" });
+                CcPlans.Add(new CcPlan { id = 0, UserId = userId, planName = "عام" });
             return CcPlans.Where(p => p.UserId == userId).ToList();
         }
 

@@ -112,6 +112,7 @@ namespace PHR_MVVM.Tests
             var screen = phone.Do(Save);
 
             Assert.Contains("Metformin 850", screen);
+            Assert.Contains(Resource.GeneralPlan, screen);
             Assert.Equal("Metformin 850", Backend.Store.CcReminders.Single(r => r.Id == m.Id).RecordName);
             Assert.True(Backend.Store.CcReminders.Single(r => r.Id == m.Id).Endless);
         }

@@ -76,7 +76,9 @@ namespace PHR_MVVM.Models.CareCalendar
         public TimeSpan startTime { get; set; }
 
         public int planId { get; set; }
-        public string planName { get; set; }
+        private string _planName;
+        // The general plan (id 0) shows its localized name, as on the reminder's details.
+        public string planName { get => planId == 0 ? Resource.GeneralPlan : _planName; set => _planName = value; }
         public bool repeat { get; set; }
         public int? repeatEvery { get; set; }
         public int? repeatEveryTimeUnit { get; set; }

@@ -314,8 +314,8 @@ namespace PHR_MVVM.ViewModels.CareCalendar
                 }
                 IsEditEnable = reminderDetails.IsManual;
                 TreatmentPlanRecordModelUI = Mapper.Map<ReminderDetailsModelUI>(reminderDetails);
-                // A PlanId of 0 means the reminder belongs to no plan, so the localized general
-                // plan name is shown instead.
+                // A PlanId of 0 is the general plan (the first of the plan list), so its localized
+                // name is shown instead of the server's.
                 if (reminderDetails.PlanId == 0)
                     TreatmentPlanRecordModelUI.PlanName = Resource.GeneralPlan;
                 TreatmentPlanRecordModelUI.StartTime = DateHelper.convertEnglishTimeToArabic(reminderDetails.StartTime.ToString());
