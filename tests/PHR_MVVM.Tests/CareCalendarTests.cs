@@ -98,16 +98,23 @@ namespace PHR_MVVM.Tests
         [Fact]
         public void A_reminder_is_edited_from_its_details()
         {
-            var m = Reminder(SignIn(null, "Mona", "Ali"));
+            var me = SignIn(null, "Mona", "Ali");
+            // A user with a record: coming back, the care tab takes it from its cache, without waiting on the server.
+            Backend.Store.MrRecords.Add(new MrRecord { TableID = Backend.Store.MrNextTableId(), UserId = me, Category = "Diagnose", TitleEn = "Asthma", Date = DateTime.Today, CreationDate = DateTime.Today });
+            var m = Reminder(me);
+            m.Repeat = m.Endless = false;
             var phone = OnReminderDetails(m);
             phone.Do(Menu);
             phone.Do("tap " + Resource.EditReminder);
             Assert.IsType<AddRecordPage>(phone.TopPage);
             phone.Do("type BorderlessEntry Metformin 850");
+            Do(phone, "tap RepeatSwitch", "tap RepeatEvery", "pick BottomSheetRef 1 Days", "tap " + Resource.Done);
             var screen = phone.Do(Save);
 
             Assert.Contains("Metformin 850", screen);
+            Assert.Contains(Resource.GeneralPlan, screen);
             Assert.Equal("Metformin 850", Backend.Store.CcReminders.Single(r => r.Id == m.Id).RecordName);
+            Assert.True(Backend.Store.CcReminders.Single(r => r.Id == m.Id).Endless);
         }
 
         [Fact]
@@ -181,6 +188,9 @@ namespace PHR_MVVM.Tests
 
             phone.Do("tap TreatmentPlan");
             Assert.Contains(Resource.StartDateBeforePlanStart, phone.Do("tap Next month"));
+            Assert.Throws<PhoneException>(() => phone.Do(Save));
+            // A time picked again after the plan leaves Save off.
+            Do(phone, "tap StartTime", "tap " + Resource.Done);
             Assert.Throws<PhoneException>(() => phone.Do(Save));
 
             phone.Do($"pick ReminderStartDatePicker {DateTime.Today.AddMonths(1):yyyy-MM-dd}");
