@@ -73,8 +73,8 @@ namespace Server
             var price = Math.Round(before * (100 - x.Discount) / 100, 2);
             var online = x.ConsultationType == 2;
             // The online meeting is opened on the visit's day (ZoomMeetingPassword); before that the app offers a call to the hospital.
-            // AppointmentSheduleStatesEnum: Pending (pay by card), InProgress (paid online visit), FawryPaymentMethod; none for cash.
-            int? recordState = x.PaymentMethod == 3 && !x.Paid ? 4 : x.PaymentMethod == 2 && !x.Paid ? 1 : online && x.Paid ? 3 : null;
+            // AppointmentSheduleStatesEnum: Pending (pay by card), InProgress (paid online visit), FawryPaymentMethod; none for cash or a cancelled visit.
+            int? recordState = x.Cancelled ? null : x.PaymentMethod == 3 && !x.Paid ? 4 : x.PaymentMethod == 2 && !x.Paid ? 1 : online && x.Paid ? 3 : null;
             return new
             {
                 x.ReservationId, DoctorName = d.NameEn, DoctorEnName = d.NameEn, DoctorId = (int)d.ID, DoctorArName = d.NameAr, AppoinmentDate = x.Date.ToString("yyyy-MM-dd"),

@@ -91,7 +91,7 @@ namespace PHR_MVVM.Tests
         public void Cancelling_asks_first_and_then_cancels_the_appointment()
         {
             var phone = Start(out var user);
-            var x = Book(user, 1004, 1, days: 1);
+            var x = Book(user, 1004, 2, days: 1);
             phone.Do("tap " + R.BookingHomeAppointmentsTxt);
 
             Assert.Contains(R.CancelAppointement, phone.Do("tap " + R.Cancel));
@@ -102,7 +102,9 @@ namespace PHR_MVVM.Tests
             var screen = phone.Do("tap " + R.Cancel);
             Assert.True(x.Cancelled);
             Assert.Contains(R.NoUpcomingAppointements, screen);
-            Assert.DoesNotContain(R.RateTheDoctor, phone.Do("tap " + R.Past));
+            var past = phone.Do("tap " + R.Past);
+            Assert.DoesNotContain(R.RateTheDoctor, past);
+            Assert.DoesNotContain(R.PayWithCredit, past);
         }
 
         [Fact]

@@ -162,7 +162,7 @@ namespace PHR_MVVM.Tests
             Assert.IsType<VisitingDoctorsPage>(phone.TopPage);
 
             Assert.Contains("Fees 1200 EGP", Do(phone, "tap Tarek El-Sayed", "back", "tap From", "pick Gender Male", "tap Next"));
-            Do(phone, "tap Credit card", "tap Next");
+            Assert.Contains("Fees 1200 EGP", Do(phone, "tap Credit card", "tap Next"));
             Assert.Contains("Thank you", phone.Do("tap Confirm reservation"));
 
             var booked = Backend.Store.Reservations.Single(x => x.PatternId == 1015 && x.UserId == Demo);

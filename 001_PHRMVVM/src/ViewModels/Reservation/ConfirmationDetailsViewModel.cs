@@ -622,11 +622,10 @@ namespace PHR_MVVM.ViewModels.Reservation
 
             if (ReservationModel != null)
             {
-                // The price is shown only for non-visiting, non-callback visits with a price above
+                // The price is shown only for non-callback visits (a visiting doctor's too) with a price above
                 // zero. IsPriceShown starts true and is only ever set false here, so once it is
                 // hidden it stays hidden for this view model.
-                bool hasPrice = !ReservationModel.IsVisitingDoctor
-                    && ReservationModel.VisitType != VisitTypeEnum.Callback
+                bool hasPrice = ReservationModel.VisitType != VisitTypeEnum.Callback
                     && ReservationModel.PatternPrice != null && ReservationModel.PatternPrice > 0;
                 if (!hasPrice)
                     IsPriceShown = false;
