@@ -47,7 +47,7 @@ namespace PHR_MVVM.Converters
             {
                 // On bad input the raw string and the error message are shown to the user, and the
                 // binding gets null.
-                App.Current.MainPage.DisplayAlert((string)value, ex.Message.ToString(), "cancel");
+                App.Current.MainPage.DisplayAlert(value?.ToString(), ex.Message.ToString(), "cancel");
                 return null;
             }
         }
