@@ -113,14 +113,14 @@ defaultBindingMode: BindingMode.TwoWay);
             if (Device.RuntimePlatform == Device.iOS)
             {
 
-                // While the flag is unset, iOS edits that would empty the field, or start it from
+                // While the flag is unset, iOS edits that would wipe a longer text, or start it from
                 // empty, are undone; the first character typed into an empty field is reverted and
                 // sets the flag instead of being kept.
                 if (!IsPasswordCleared)
                 {
-                    // An empty new value restores the previous text, so a sudden wipe of the field
-                    // is reverted rather than written to the bound value.
-                    if (e.NewTextValue == "")
+                    // An empty new value after more than one character restores the previous text,
+                    // so a sudden wipe of the field is reverted rather than written to the bound value.
+                    if (e.NewTextValue == "" && e.OldTextValue?.Length > 1)
                     {
                         PasswordValue = e.OldTextValue;
                         return;
