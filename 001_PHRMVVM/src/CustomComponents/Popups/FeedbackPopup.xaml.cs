@@ -252,7 +252,17 @@ namespace PHR_MVVM.CustomComponents.Popups
         }
         public static readonly BindableProperty SelectedHospitalProperty =
         BindableProperty.Create("SelectedHospital", typeof(string), typeof(FeedbackPopup),
-            null, BindingMode.TwoWay, null);
+            null, BindingMode.TwoWay, null, OnSelectedHospitalPropertyChanged);
+
+        static void OnSelectedHospitalPropertyChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            // With valid complaint text already entered, the hospital decides whether submit is enabled.
+            FeedbackPopup popup = (FeedbackPopup)bindable;
+            if (popup.PopupMsg == Resource.SorryFacedProblem && !string.IsNullOrWhiteSpace(popup.ReasonText) && popup.ReasonText.Length >= 3)
+            {
+                popup.IsSubmitBtnEnabled = !(popup.IsComplain && newValue == null);
+            }
+        }
         #endregion
 
         #region ProblemDate
