@@ -160,9 +160,17 @@ namespace PHR_MVVM.CustomComponents.Popups
             Hospitals_MenuSource = new ObservableCollection<GeneralHospitalModelUI>(Hospitals_MenuSource);
 
             // HospitalsIds toggles in step with the tap: a present id is removed, an absent one
-            // added. In complaint mode the ids of hospitals cleared above are not removed, so the
-            // list can hold more ids than are shown selected.
-            if (HospitalsIds.Contains(hospitalID))
+            // added. In complaint mode the list is rebuilt to hold only the tapped hospital when
+            // it is shown selected.
+            if (!IsNotComplain)
+            {
+                HospitalsIds.Clear();
+                if (item.IsSelected)
+                {
+                    HospitalsIds.Add(hospitalID);
+                }
+            }
+            else if (HospitalsIds.Contains(hospitalID))
             {
                 HospitalsIds.Remove(HospitalsIds.First(x => x == hospitalID));
             }
@@ -171,8 +179,7 @@ namespace PHR_MVVM.CustomComponents.Popups
                 HospitalsIds.Add(hospitalID);
             }
 
-            // Complaint mode reads selection from the items because HospitalsIds can keep stale
-            // ids there; filter mode trusts the id list.
+            // Complaint mode reads selection from the items; filter mode trusts the id list.
             if (!IsNotComplain)
             {
                  EnableSubmit = Hospitals_MenuSource.Any(x => x.IsSelected);
