@@ -217,6 +217,17 @@ namespace PHR_MVVM.Tests
         }
 
         [Fact]
+        public async Task After_a_complaint_the_thanks_for_a_missed_visit_still_offers_to_book()
+        {
+            Visit(-1, "Complaining patient");
+            var phone = await LoggedIn();
+            OpenComplaint(phone);
+            Do(phone, "tap " + Resx.Submit, "tap " + Resx.CloseAction, "tap Home", "tap " + Resx.DidNotAttend);
+
+            Assert.Contains($"({Resx.Book})", phone.Do("tap " + Resx.Submit));
+        }
+
+        [Fact]
         public async Task A_guests_complaint_is_held_back_without_a_mobile()
         {
             var phone = await LoggedIn(guest: true);

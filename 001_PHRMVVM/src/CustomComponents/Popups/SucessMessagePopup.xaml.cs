@@ -12,16 +12,13 @@ namespace PHR_MVVM.CustomComponents.Popups
     public partial class SucessMessagePopup : PopupPage
     {
         /// <summary>
-        /// Static, so the value is shared by every instance and carries over to the next popup
-        /// shown. Only the instance whose setter ran raises PropertyChanged, so other open
-        /// instances are not notified.
+        /// Per instance, so each popup starts with both buttons visible.
         /// </summary>
-        private static bool closeBtnVisibility = true;
-        private static bool bookingBtnVisibility = true;
+        private bool closeBtnVisibility = true;
+        private bool bookingBtnVisibility = true;
 
         /// <summary>
-        /// Setting this to false on one popup also hides the close button on every popup created
-        /// later, until it is set back to true.
+        /// Setting this to false hides the close button on this popup only.
         /// </summary>
         public bool CloseBtnVisibility
         {
