@@ -12,11 +12,11 @@ namespace PHR_MVVM.CustomComponents.Popups
     public partial class SyncConfirmationPopup : PopupPage
     {
         /// <summary>
-        /// Static, so the value is shared across all instances and persists after a popup closes.
+        /// Per instance, so each popup starts with both buttons visible.
         /// Only the instance whose setter ran raises PropertyChanged.
         /// </summary>
-        private static bool cancelBtnVisibility = true;
-        private static bool actionBtnVisibility = true;
+        private bool cancelBtnVisibility = true;
+        private bool actionBtnVisibility = true;
         /// <summary>
         /// These are plain properties without change notification, so bindings see only the value
         /// present when the binding is applied.
@@ -34,8 +34,7 @@ namespace PHR_MVVM.CustomComponents.Popups
         }
 
         /// <summary>
-        /// Hiding the action button here also hides it on later instances, until it is set back to
-        /// true.
+        /// Hiding the action button here affects only this instance.
         /// </summary>
         public bool ActionBtnVisibility
         {
