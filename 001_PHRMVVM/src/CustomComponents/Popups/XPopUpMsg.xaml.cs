@@ -17,19 +17,18 @@ namespace PHR_MVVM.CustomComponents.Popups
     {
         #region Data Members
         /// <summary>
-        /// Static, so every XPopUpMsg instance shares one value; setting it on one popup changes
-        /// what the next popup reads, though only the setting instance raises PropertyChanged.
+        /// Per instance, so setting it on one popup does not change what another popup reads.
         /// </summary>
-        private static bool buttonVisibility = false;
+        private bool buttonVisibility = false;
         /// <summary>
-        /// Static like buttonVisibility, so ShareIconVisible is shared across all popup instances.
+        /// Per instance like buttonVisibility, so ShareIconVisible is not shared across popup instances.
         /// </summary>
-        private static bool shareIconVisible = false;
+        private bool shareIconVisible = false;
         /// <summary>
-        /// Static, so IsBadgePopup set to true stays true for later popups until something sets it
-        /// back to false.
+        /// Per instance, so IsBadgePopup set to true on one popup does not carry over to later
+        /// popups.
         /// </summary>
-        private static bool _IsBadgePopup = false;
+        private bool _IsBadgePopup = false;
         private bool isAnimating;
         private bool connectedLabelVisibility;
         private bool footerLabelVisibile;
@@ -289,8 +288,7 @@ namespace PHR_MVVM.CustomComponents.Popups
                 propertyChanged: PopUpFooterLabelTextChanged);
 
         /// <summary>
-        /// This flips the label's visibility on each non-null assignment instead of setting it to
-        /// true, so assigning text twice leaves it hidden again. Assigning null leaves it as it is.
+        /// This shows the label on each non-null assignment. Assigning null leaves it as it is.
         /// </summary>
         private static void PopUpFooterLabelTextChanged(BindableObject bindable, object oldValue, object newValue)
         {
@@ -298,7 +296,7 @@ namespace PHR_MVVM.CustomComponents.Popups
 
             if (newValue != null)
             {
-                popup.PopUpFooterLabel.IsVisible = !popup.PopUpFooterLabel.IsVisible;
+                popup.PopUpFooterLabel.IsVisible = true;
             }
         }
 
@@ -317,8 +315,8 @@ namespace PHR_MVVM.CustomComponents.Popups
                 propertyChanged: PopUpFooterImageSrcChanged);
 
         /// <summary>
-        /// This toggles visibility the same way as the footer label, so only an odd number of
-        /// non-null assignments leaves the image visible.
+        /// This sets visibility the same way as the footer label, so any non-null assignment
+        /// leaves the image visible.
         /// </summary>
         private static void PopUpFooterImageSrcChanged(BindableObject bindable, object oldValue, object newValue)
         {
@@ -326,7 +324,7 @@ namespace PHR_MVVM.CustomComponents.Popups
 
             if (newValue != null)
             {
-                popup.PopUpFooterImage.IsVisible = !popup.PopUpFooterImage.IsVisible;
+                popup.PopUpFooterImage.IsVisible = true;
             }
         }
 
