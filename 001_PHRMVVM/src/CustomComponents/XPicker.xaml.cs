@@ -3,6 +3,7 @@ using Prism.Commands;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using CustomActions.Common.Translation.Resx;
@@ -200,14 +201,13 @@ namespace PHR_MVVM.CustomComponents
            null, PickerItemsSourceChenged);
 
         /// <summary>
-        /// Forwards the new source to the inner picker, so the control only works with list
-        /// sources: the cast accepts an IList or null, and any other IEnumerable makes it throw
-        /// InvalidCastException.
+        /// Forwards the new source to the inner picker: an IList or null is passed as is, and any
+        /// other IEnumerable is first copied into a list.
         /// </summary>
         private static void PickerItemsSourceChenged(BindableObject bindable, object oldValue, object newValue)
         {
             XPicker _this = bindable as XPicker;
-            _this._InnerInput.ItemsSource = (System.Collections.IList)newValue;
+            _this._InnerInput.ItemsSource = newValue as System.Collections.IList ?? (newValue as System.Collections.IEnumerable)?.Cast<object>().ToList();
 
             // Reapplies the display binding after the source is swapped, so items from a new list
             // are labelled by the same member path whichever of the two properties was set first.
