@@ -10,9 +10,9 @@ namespace PHR_MVVM.CustomControls
             base.OnPropertyChanged(propertyName);
             // Copies the list's height onto its empty view so the empty state fills the whole list
             // area.
-            if (propertyName == "Height" && EmptyView != null)
+            if (propertyName == "Height" && EmptyView is View emptyView)
             {
-                (EmptyView as View).HeightRequest = this.Height;
+                emptyView.HeightRequest = this.Height;
             }
         }
     }
