@@ -22,7 +22,8 @@ namespace PHR_MVVM.CustomControls
         }
 
         public static readonly BindableProperty ItemTemplateProperty =
-            BindableProperty.Create(nameof(ItemTemplate), typeof(DataTemplate), typeof(GridView), null, BindingMode.OneWay);
+            BindableProperty.Create(nameof(ItemTemplate), typeof(DataTemplate), typeof(GridView), null, BindingMode.OneWay, null,
+                (bindable, oldValue, newValue) => ItemsChanged(bindable, null, ((GridView)bindable).ItemsSource));
         
         public static readonly BindableProperty ItemsSourceProperty =
             BindableProperty.Create(nameof(ItemsSource), typeof(IEnumerable), typeof(GridView), null, BindingMode.OneWay, null, ItemsChanged);
@@ -153,7 +154,9 @@ namespace PHR_MVVM.CustomControls
                 var column = new ColumnDefinition();
                 column.Width = new GridLength(w, GridUnitType.Absolute);
                 grid.ColumnDefinitions.Add(column);
-                grid.Children.Add(grid.ViewFor(arrayRows.ElementAt(i)), c, r);
+                var view = grid.ViewFor(arrayRows.ElementAt(i));
+                if (view != null)
+                    grid.Children.Add(view, c, r);
                 //With next row
                 if (c + 1 >= grid.ItemsOnRow)
                 {
