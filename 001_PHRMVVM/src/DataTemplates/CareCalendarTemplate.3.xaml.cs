@@ -6,7 +6,11 @@ namespace PHR_MVVM.DataTemplates
 {
    public partial class CareCalendarTemplate : StackLayout
     {
-        public DelegateCommand<object> DT_ItemCommand { get; set; }
+        public DelegateCommand<object> DT_ItemCommand
+        {
+            get { return (DelegateCommand<object>)GetValue(DT_ItemCommandProperty); }
+            set { SetValue(DT_ItemCommandProperty, value); }
+        }
 
         /// <summary>
         /// Default is null; two-way, so the view can write a command back.
