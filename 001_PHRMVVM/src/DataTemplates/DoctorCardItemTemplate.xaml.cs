@@ -24,7 +24,7 @@ namespace PHR_MVVM.DataTemplates
         /// <summary>
         /// The default is 0.0m, not 0.0, because it must be a decimal to match the declared type.
         /// </summary>
-        public static readonly BindableProperty RateValueProperty = BindableProperty.Create("RateValue", typeof(decimal), typeof(DoctorCardItemTemplate), 0.0m, BindingMode.TwoWay);
+        public static readonly BindableProperty RateValueProperty = BindableProperty.Create("RateValue", typeof(decimal?), typeof(DoctorCardItemTemplate), 0.0m, BindingMode.TwoWay);
         public static readonly BindableProperty NumberOfRatedUsersProperty = BindableProperty.Create("NumberOfRatedUsers", typeof(string), typeof(DoctorCardItemTemplate), string.Empty, BindingMode.TwoWay);
         public static readonly BindableProperty DoctorRoleProperty = BindableProperty.Create("DoctorRole", typeof(string), typeof(DoctorCardItemTemplate), string.Empty, BindingMode.OneWay);
         public static readonly BindableProperty MarketingTipsProperty = BindableProperty.Create("MarketingTips", typeof(string), typeof(DoctorCardItemTemplate), string.Empty, BindingMode.OneWay);
