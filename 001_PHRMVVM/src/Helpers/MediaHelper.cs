@@ -438,13 +438,10 @@ namespace PHR_MVVM.Helpers
         public async Task setFilePath(FileResult file)
         {
             string newFile = Path.Combine(FileSystem.CacheDirectory, file.FileName);
-            Stream fileStream;
             using (var stream = await file.OpenReadAsync())
             {
-                // Keeps the stream after its using block has disposed it, so ImageStream holds a
-                // closed stream.
-                fileStream = stream;
-                using (var newStream = File.OpenWrite(newFile))
+                // The picked stream is closed here; ImageStream reopens the cached copy below.
+                using (var newStream = File.Create(newFile))
                 {
                     await stream.CopyToAsync(newStream);
                 }
@@ -460,7 +457,7 @@ namespace PHR_MVVM.Helpers
             }
             else
             {
-                DocsFiles?.Add(new MediaFileUIModel { Path = newFile, ImageStream = fileStream, DocName = file.FileName });
+                DocsFiles?.Add(new MediaFileUIModel { Path = newFile, ImageStream = File.OpenRead(newFile), DocName = file.FileName });
                 // Passes true so ProcessCompleted handlers can tell a PDF from an image.
                 OnProcessCompleted(true);
                 EnableAddDocs = DocsFiles?.Count != maxNumberOfDoc;
