@@ -48,7 +48,7 @@ namespace PHR_MVVM.Models.RiskAssessment
         /// </summary>
         public string SectionDegree { get => IsRisk ? Resource.Risk : IsModerate ? Resource.Moderate : Resource.Normal; }
 
-        public string SectionImage { get => IsRisk ? "HighRisk" : IsModerate ? "NormalRisk" : "ModerateRisk"; }
+        public string SectionImage { get => IsRisk ? "HighRisk" : IsModerate ? "ModerateRisk" : "NormalRisk"; }
 
         public List<AdvicesUIModel> advices { get; set; }
     }
