@@ -754,8 +754,8 @@ namespace PHR_MVVM.ViewModels.Appointement
             var reservationParameter = new ReservationParameterModel();
 
             reservationParameter.doctorID = item.DoctorId;
-            // A null consultation type would throw on this cast.
-            reservationParameter.consultationType = (ConsultationTypeEnum)item.ConsultaionType;
+            // A null consultation type is passed as an in-person hospital visit.
+            reservationParameter.consultationType = (ConsultationTypeEnum)(item.ConsultaionType ?? (int)ConsultationTypeEnum.Hospital);
             navigationParameters.Add("reservationParameterModel", reservationParameter);
 
             await NavigateToAsync("DoctorProfile", navigationParameters, true, true);
@@ -777,10 +777,16 @@ namespace PHR_MVVM.ViewModels.Appointement
             // Otherwise the user is offered a call to the hospital instead.
             if (!string.IsNullOrEmpty(userReservation.ZoomMeetingId) && !string.IsNullOrEmpty(userReservation.ZoomMeetingPassword))
             {
-                await Browser.OpenAsync(userReservation.ZoomId, BrowserLaunchMode.SystemPreferred);
-                // The join guard is released right after the browser launch, or by either button
-                // of the fallback dialog. Any other exit would leave joining blocked.
-                JoinPopVisible = false;
+                try
+                {
+                    await Browser.OpenAsync(userReservation.ZoomId, BrowserLaunchMode.SystemPreferred);
+                }
+                finally
+                {
+                    // The join guard is released right after the browser launch, or by either button
+                    // of the fallback dialog. Any other exit would leave joining blocked.
+                    JoinPopVisible = false;
+                }
             }
             else
             {
