@@ -153,9 +153,9 @@ namespace PHR_MVVM.ViewModels.Appointement
                     {
                         ReservationFiles = new ObservableCollection<ReservationFilesDTO>();
                     }
-                    // A returned path ending in "pdf" is shown with the local "pdf.png"
-                    // placeholder rather than the remote file.
-                    ReservationFiles.Add(new ReservationFilesDTO { Id = uploadResponse.ID.Value, Path = uploadResponse.Path.EndsWith("pdf") ? "pdf.png" : uploadResponse.Path, ReservationId = SelectedReservation.ReservationId });
+                    // The returned remote path is kept, as in the server list, so the helper
+                    // collections can be rebuilt from it.
+                    ReservationFiles.Add(new ReservationFilesDTO { Id = uploadResponse.ID.Value, Path = uploadResponse.Path, ReservationId = SelectedReservation.ReservationId });
                 }
             }
             catch (Exception exc)
