@@ -220,6 +220,7 @@ namespace PHR_MVVM.ViewModels.Authentication
                 userDataDelegate += async (object sender, FBEventArgs<string> e) =>
                  {
                      if (e == null) return;
+                     _facebookService.OnUserData -= userDataDelegate;
 
                      try
                      {
@@ -275,6 +276,7 @@ namespace PHR_MVVM.ViewModels.Authentication
                      catch (Exception ex)
                      {
                          _facebookService.OnUserData -= userDataDelegate;
+                         IsBusy = false;
                          LogUnhandledException(ex);
                          return;
                      }
@@ -398,58 +400,67 @@ namespace PHR_MVVM.ViewModels.Authentication
 
                     userLoginDelegate = async (object sender, GoogleClientResultEventArgs<GoogleUser> e) =>
                     {
-                        switch (e.Status)
-                        {
-                            case GoogleActionStatus.Completed:
-                                var googleUser = e.Data;
-                                if (googleUser != null)
-                                {
-                                    IsBusy = true;
-
-                                    var ellaVexDTO = new EllaVexDTOModel
-                                    {
-                                        ProviderKey = googleUser.Id ?? string.Empty,
-                                        ProviderType = UserTypesEnum.Google.ToString(),
-                                        Email = googleUser.Email ?? string.Empty,
-                                        Photo = googleUser.Picture?.AbsoluteUri ?? string.Empty,
-
-                                    };
-
-                                    HandleRelatedSignUpParameters(ellaVexDTO);
-                                    var dic = await RContext.RegisterNewSocialUser(ellaVexDTO);
-
-                                    if (dic.Count == 0)
-                                    {
-                                        IsBusy = false;
-                                        return;
-                                    }
-
-                                    if (dic.ContainsKey("error"))
-                                    {
-                                        await Application.Current.MainPage.DisplayAlert("Error", "Something Went Wronge", "Cancel");
-                                        IsBusy = false;
-                                        return;
-                                    }
-
-                                    await LoginSucceeded();
-
-                                    IsBusy = false;
-                                }
-                                break;
-
-                            case GoogleActionStatus.Canceled:
-                                await Application.Current.MainPage.DisplayAlert("Google Auth", "Canceled", "Ok");
-                                break;
-
-                            case GoogleActionStatus.Error:
-                                await Application.Current.MainPage.DisplayAlert("Google Auth", "Error", "Ok");
-                                break;
-
-                            case GoogleActionStatus.Unauthorized:
-                                await Application.Current.MainPage.DisplayAlert("Google Auth", "Unauthorized", "Ok");
-                                break;
-                        }
                         _googleService.OnLogin -= userLoginDelegate;
+                        try
+                        {
+                            switch (e.Status)
+                            {
+                                case GoogleActionStatus.Completed:
+                                    var googleUser = e.Data;
+                                    if (googleUser != null)
+                                    {
+                                        IsBusy = true;
+
+                                        var ellaVexDTO = new EllaVexDTOModel
+                                        {
+                                            ProviderKey = googleUser.Id ?? string.Empty,
+                                            ProviderType = UserTypesEnum.Google.ToString(),
+                                            Email = googleUser.Email ?? string.Empty,
+                                            Photo = googleUser.Picture?.AbsoluteUri ?? string.Empty,
+
+                                        };
+
+                                        HandleRelatedSignUpParameters(ellaVexDTO);
+                                        var dic = await RContext.RegisterNewSocialUser(ellaVexDTO);
+
+                                        if (dic.Count == 0)
+                                        {
+                                            IsBusy = false;
+                                            return;
+                                        }
+
+                                        if (dic.ContainsKey("error"))
+                                        {
+                                            await Application.Current.MainPage.DisplayAlert("Error", "Something Went Wronge", "Cancel");
+                                            IsBusy = false;
+                                            return;
+                                        }
+
+                                        await LoginSucceeded();
+
+                                        IsBusy = false;
+                                    }
+                                    break;
+
+                                case GoogleActionStatus.Canceled:
+                                    await Application.Current.MainPage.DisplayAlert("Google Auth", "Canceled", "Ok");
+                                    break;
+
+                                case GoogleActionStatus.Error:
+                                    await Application.Current.MainPage.DisplayAlert("Google Auth", "Error", "Ok");
+                                    break;
+
+                                case GoogleActionStatus.Unauthorized:
+                                    await Application.Current.MainPage.DisplayAlert("Google Auth", "Unauthorized", "Ok");
+                                    break;
+                            }
+                            _googleService.OnLogin -= userLoginDelegate;
+                        }
+                        catch (Exception ex)
+                        {
+                            IsBusy = false;
+                            LogUnhandledException(ex);
+                        }
                     };
                     _googleService.OnLogin += userLoginDelegate;
                     await _googleService.LoginAsync();
@@ -512,30 +523,36 @@ namespace PHR_MVVM.ViewModels.Authentication
             if (IsBusy)
                 return;
             IsBusy = true;
-            DependencyService.Get<IKeyboardHelper>().HideKeyboard();
-            var dic = await LoginContext.LoginAsync(new LoginDTOModel() { MobilePhoneOrEmail = EmailOrMobile, Password = Password });
-            if (dic.Count == 0)
+            try
+            {
+                DependencyService.Get<IKeyboardHelper>().HideKeyboard();
+                var dic = await LoginContext.LoginAsync(new LoginDTOModel() { MobilePhoneOrEmail = EmailOrMobile, Password = Password });
+                if (dic.Count == 0)
+                {
+                    IsBusy = false;
+                    return;
+                }
+                if (dic.ContainsKey("IsLoggedIn"))
+                {
+                    await LoginSucceeded();
+                }
+
+                else if (dic.ContainsKey("passwordError"))
+                {
+                    PasswordError = Resource.passwordErrorTxt;
+                    EmailOrMobileError = string.Empty;
+                }
+
+                else if (dic.ContainsKey("mobilePhoneOrEmailError"))
+                {
+                    EmailOrMobileError = Resource.mobilePhoneOrEmailErrorTxt;
+                    PasswordError = string.Empty;
+                }
+            }
+            finally
             {
                 IsBusy = false;
-                return;
             }
-            if (dic.ContainsKey("IsLoggedIn"))
-            {
-                await LoginSucceeded();
-            }
-
-            else if (dic.ContainsKey("passwordError"))
-            {
-                PasswordError = Resource.passwordErrorTxt;
-                EmailOrMobileError = string.Empty;
-            }
-
-            else if (dic.ContainsKey("mobilePhoneOrEmailError"))
-            {
-                EmailOrMobileError = Resource.mobilePhoneOrEmailErrorTxt;
-                PasswordError = string.Empty;
-            }
-            IsBusy = false;
         }
 
         private async Task NavigateToNeededPage()
