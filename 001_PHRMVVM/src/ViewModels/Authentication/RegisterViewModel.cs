@@ -706,87 +706,94 @@ namespace PHR_MVVM.ViewModels.Authentication
 
                     userLoginDelegate = async (object sender, GoogleClientResultEventArgs<GoogleUser> e) =>
                     {
-                        switch (e.Status)
+                        try
                         {
-                            case GoogleActionStatus.Completed:
-                                var googleUser = e.Data;
-                                if (googleUser != null)
-                                {
-                                    IsBusy = true;
-                                    var isSocialUserModel = await RegisterationContext.IsSocialUser(e.Data.Id, UserTypesEnum.Google.ToString());
-                                    IsBusy = false;
-                                    if (isSocialUserModel != null && isSocialUserModel.isSocialUser)
+                            switch (e.Status)
+                            {
+                                case GoogleActionStatus.Completed:
+                                    var googleUser = e.Data;
+                                    if (googleUser != null)
                                     {
-                                        if (IsAddingRelatedAccount)
+                                        IsBusy = true;
+                                        var isSocialUserModel = await RegisterationContext.IsSocialUser(e.Data.Id, UserTypesEnum.Google.ToString());
+                                        IsBusy = false;
+                                        if (isSocialUserModel != null && isSocialUserModel.isSocialUser)
                                         {
-                                            if (isSocialUserModel.user != null && isSocialUserModel.user.IsActive)
+                                            if (IsAddingRelatedAccount)
                                             {
-                                                await PopupNavigation.Instance.PushAsync(
-                                        new PopupDialog()
-                                        {
-                                            PopupDialogTitle = Resource.AccountAlreadtRegistered,
-                                            MsgBody = Resource.AccountAlreadyExist,
-                                            CancelButtonText = Resource.Cancel,
-                                            HasActionButton = false,
-                                            CancelButtonCommand = new DelegateCommand(async () =>
+                                                if (isSocialUserModel.user != null && isSocialUserModel.user.IsActive)
+                                                {
+                                                    await PopupNavigation.Instance.PushAsync(
+                                            new PopupDialog()
                                             {
-                                                IsBusy = false;
-                                                await PopupNavigation.Instance.PopAsync();
-                                            })
-                                        }, true);
+                                                PopupDialogTitle = Resource.AccountAlreadtRegistered,
+                                                MsgBody = Resource.AccountAlreadyExist,
+                                                CancelButtonText = Resource.Cancel,
+                                                HasActionButton = false,
+                                                CancelButtonCommand = new DelegateCommand(async () =>
+                                                {
+                                                    IsBusy = false;
+                                                    await PopupNavigation.Instance.PopAsync();
+                                                })
+                                            }, true);
+                                                }
+                                                else
+                                                {
+                                                    await RegisterGoogleUser(googleUser);
+                                                    IsBusy = false;
+                                                }
                                             }
                                             else
                                             {
-                                                await RegisterGoogleUser(googleUser);
-                                                IsBusy = false;
+                                                await PopupNavigation.Instance.PushAsync(
+                                            new PopupDialog()
+                                            {
+                                                PopupDialogTitle = Resource.AccountAlreadtRegistered,
+                                                MsgBody = Resource.AccountAlreadyExist,
+                                                ActionButtonText = Resource.Login,
+                                                CancelButtonText = Resource.Cancel,
+                                                CancelButtonCommand = new DelegateCommand(async () =>
+                                                {
+                                                    IsBusy = false;
+                                                    await PopupNavigation.Instance.PopAsync();
+                                                }),
+                                                ActionButtonCommand = new DelegateCommand(async () =>
+                                                {
+                                                    await RegisterGoogleUser(googleUser);
+                                                    IsBusy = false;
+                                                    await PopupNavigation.Instance.PopAsync();
+                                                }).ObservesCanExecute(() => IsNotNavigating)
+                                            }, true);
                                             }
                                         }
                                         else
                                         {
-                                            await PopupNavigation.Instance.PushAsync(
-                                        new PopupDialog()
-                                        {
-                                            PopupDialogTitle = Resource.AccountAlreadtRegistered,
-                                            MsgBody = Resource.AccountAlreadyExist,
-                                            ActionButtonText = Resource.Login,
-                                            CancelButtonText = Resource.Cancel,
-                                            CancelButtonCommand = new DelegateCommand(async () =>
-                                            {
-                                                IsBusy = false;
-                                                await PopupNavigation.Instance.PopAsync();
-                                            }),
-                                            ActionButtonCommand = new DelegateCommand(async () =>
-                                            {
-                                                await RegisterGoogleUser(googleUser);
-                                                IsBusy = false;
-                                                await PopupNavigation.Instance.PopAsync();
-                                            }).ObservesCanExecute(() => IsNotNavigating)
-                                        }, true);
+                                            await RegisterGoogleUser(googleUser);
+                                            IsBusy = false;
                                         }
-                                    }
-                                    else
-                                    {
-                                        await RegisterGoogleUser(googleUser);
                                         IsBusy = false;
                                     }
-                                    IsBusy = false;
-                                }
-                                break;
-                            case GoogleActionStatus.Canceled:
-                                await Application.Current.MainPage.DisplayAlert("Google Auth", "Canceled", "Ok");
-                                break;
-                            case GoogleActionStatus.Error:
-                                await Application.Current.MainPage.DisplayAlert("Google Auth", "Error", "Ok");
-                                break;
-                            case GoogleActionStatus.Unauthorized:
-                                await Application.Current.MainPage.DisplayAlert("Google Auth", "Unauthorized", "Ok");
-                                break;
-                            default:
-                                break;
+                                    break;
+                                case GoogleActionStatus.Canceled:
+                                    await Application.Current.MainPage.DisplayAlert("Google Auth", "Canceled", "Ok");
+                                    break;
+                                case GoogleActionStatus.Error:
+                                    await Application.Current.MainPage.DisplayAlert("Google Auth", "Error", "Ok");
+                                    break;
+                                case GoogleActionStatus.Unauthorized:
+                                    await Application.Current.MainPage.DisplayAlert("Google Auth", "Unauthorized", "Ok");
+                                    break;
+                                default:
+                                    break;
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            LogUnhandledException(ex);
                         }
 
-                        // Unsubscribes after every status. There is no try/catch here, so an
-                        // exception above skips the removal and the handler stays attached.
+                        // Unsubscribes after every status, including when an exception was
+                        // caught above.
                         _googleService.OnLogin -= userLoginDelegate;
                     };
 
