@@ -209,6 +209,21 @@ namespace PHR_MVVM.Tests
         }
 
         [Fact]
+        public void A_new_password_may_be_confirmed_before_it_is_typed()
+        {
+            var user = NewUser();
+            var phone = Start();
+            Do(phone, "tap " + R.Login, "tap " + R.ForgetPassword, $"type \"{R.EmailOrMobile}\" {user.Email}", "tap " + R.Next);
+            TypeCode(phone, user.Email);
+
+            phone.Do($"type \"{R.ConfirmNewPassword}\" New@12345");
+            Assert.DoesNotContain($"({R.Submit}) disabled", phone.Do($"type \"{R.NewPassword}\" New@12345"));
+            phone.Do("tap " + R.Submit);
+
+            Assert.Equal("New@12345", user.Password);
+        }
+
+        [Fact]
         public void Facebook_sign_in_through_the_stand_in_logs_in()
         {
             var id = Guid.NewGuid().ToString("N");

@@ -105,7 +105,11 @@ namespace PHR_MVVM.ViewModels.Authentication
         {
             // Both sides must pass their own rules before the two values are compared; otherwise
             // the overall flag stays false.
-            if (NewPassword.Validate() && ConfirmNewPassword.IsValid)
+            if (ConfirmNewPassword.Validations.FirstOrDefault(v => v is IsConfirmPassword) is IsConfirmPassword confirmPasswordValidations)
+            {
+                confirmPasswordValidations.Password = NewPassword.Value;
+            }
+            if (NewPassword.Validate() && (string.IsNullOrEmpty(ConfirmNewPassword.Value) ? ConfirmNewPassword.IsValid : ConfirmNewPassword.Validate()))
             {
                 if (!ConfirmNewPassword.Value.Equals(NewPassword.Value))
                 {
@@ -163,22 +167,28 @@ namespace PHR_MVVM.ViewModels.Authentication
 
             DependencyService.Get<IKeyboardHelper>().HideKeyboard();
             IsBusy = true;
-            if (await loginContext.ResetPassword(NewPassword.Value))
+            try
             {
-                // The overlay is shown for half a second before navigating so it can be seen. It
-                // is hidden again only after navigation returns.
-                ShowAnimationOverlay = true;
-                await Task.Delay(500);
-                // Adds to the parameters this page received and forwards them all to Login.
-                NavigationParams.Add("IsForgetPasswordMode", true);
-                await NavigateToAsync("Login", NavigationParams);
-                ShowAnimationOverlay = false;
+                if (await loginContext.ResetPassword(NewPassword.Value))
+                {
+                    // The overlay is shown for half a second before navigating so it can be seen. It
+                    // is hidden again only after navigation returns.
+                    ShowAnimationOverlay = true;
+                    await Task.Delay(500);
+                    // Adds to the parameters this page received and forwards them all to Login.
+                    NavigationParams.Add("IsForgetPasswordMode", true);
+                    await NavigateToAsync("Login", NavigationParams);
+                    ShowAnimationOverlay = false;
+                }
+                else
+                {
+                    IsValidPassword = true;
+                }
             }
-            else
+            finally
             {
-                IsValidPassword = true;
+                IsBusy = false;
             }
-            IsBusy = false;
         }
         public async override void OnNavigatedTo(INavigationParameters parameters)
         {
