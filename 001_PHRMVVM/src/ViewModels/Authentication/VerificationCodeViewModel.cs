@@ -508,6 +508,7 @@ namespace PHR_MVVM.ViewModels.Authentication
             }
             catch (Exception ex)
             {
+                IsBusy = false;
                 LogUnhandledException(ex);
                 return string.Empty;
             }
