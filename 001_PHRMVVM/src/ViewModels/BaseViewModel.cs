@@ -414,7 +414,7 @@ namespace PHR_MVVM.ViewModels
             ShowEmptyView = false;
             // The clinic queue is hidden only for the "ksa" location; the comparison ignores case.
             IsClinicQueueVisible = (ApplicationProperties.Location.ToLower() == "ksa") ? false : true;
-            // Every instance subscribes to the static connectivity event and no code here removes
+            // Every instance subscribes to the static connectivity event until Destroy removes
             // the handler, so each live view model reacts to network changes.
             Connectivity.ConnectivityChanged += Connectivity_ConnectivityChanged;
 
@@ -519,6 +519,7 @@ namespace PHR_MVVM.ViewModels
         public void UpdateRelatedUsersSelection()
         {
             string SelectedId = ApplicationProperties.ActiveUserID;
+            if (RelatedAccounts == null) return;
 
             // Every account is reset first so only one entry ends up marked active with the
             // highlight border.
@@ -538,10 +539,13 @@ namespace PHR_MVVM.ViewModels
             }
             else
             {
-                // This assumes the active id is present in RelatedAccounts; if no entry matches,
-                // FirstOrDefault returns null and the assignment throws.
-                RelatedAccounts.FirstOrDefault(r => r?.relatedUserId == SelectedId).IsActiveUser = true;
-                RelatedAccounts.FirstOrDefault(r => r?.relatedUserId == SelectedId).DisplayingFrameBorderColor = "#045dad";
+                // If no entry matches the active id, no account is marked.
+                var selectedAccount = RelatedAccounts.FirstOrDefault(r => r?.relatedUserId == SelectedId);
+                if (selectedAccount != null)
+                {
+                    selectedAccount.IsActiveUser = true;
+                    selectedAccount.DisplayingFrameBorderColor = "#045dad";
+                }
             }
 
             // The active account is moved to the front so lists bound to RelatedAccounts show it
@@ -728,12 +732,11 @@ namespace PHR_MVVM.ViewModels
                 // means it is too old. With minimum 2.3.0 and installed 2.4.1, the second part (3
                 // < 4) settles it as usable.
                 int canIncreaseI = 0;
-                // The minimum version drives the loop, so the installed version must have at least
-                // as many parts; an installed "2.4" against a minimum "2.4.1" indexes past the end
-                // of currentVersionItems.
+                // The minimum version drives the loop; installed parts missing at the end count
+                // as 0, so an installed "2.4" compares like "2.4.0" against a minimum "2.4.1".
                 foreach (var variable in minimumSupportedVersionItems)
                 {
-                    if (variable < currentVersionItems[i])
+                    if (variable < PartAt(currentVersionItems, i))
                     {
                         canUse = true;
                         break;
@@ -741,7 +744,7 @@ namespace PHR_MVVM.ViewModels
                     // The index is advanced here, after the comparison, so the right-hand check
                     // compares canIncreaseI with the index of the part just read; every earlier
                     // part must have been equal for the loop to reach this point.
-                    if (variable > currentVersionItems[i++] && canIncreaseI >= i - 1)
+                    if (variable > PartAt(currentVersionItems, i++) && canIncreaseI >= i - 1)
                     {
                         canUse = false;
                         break;
@@ -881,6 +884,7 @@ namespace PHR_MVVM.ViewModels
 
         public virtual void Destroy()
         {
+            Connectivity.ConnectivityChanged -= Connectivity_ConnectivityChanged;
         }
 
         /// <summary>
@@ -1290,12 +1294,12 @@ namespace PHR_MVVM.ViewModels
                 // live part means an update is available.
                 foreach (var variable in liveVersionItems)
                 {
-                    if (variable < currentVersionItems[i])
+                    if (variable < PartAt(currentVersionItems, i))
                     {
                         canUpdate = false;
                         break;
                     }
-                    if (variable > currentVersionItems[i++] && canIncreaseI >= i - 1)
+                    if (variable > PartAt(currentVersionItems, i++) && canIncreaseI >= i - 1)
                     {
                         canUpdate = true;
                         break;
@@ -1323,12 +1327,12 @@ namespace PHR_MVVM.ViewModels
                 int canIncreaseI = 0;
                 foreach (var variable in liveVersionItems)
                 {
-                    if (variable < currentVersionItems[i])
+                    if (variable < PartAt(currentVersionItems, i))
                     {
                         canUpdate = false;
                         break;
                     }
-                    if (variable > currentVersionItems[i++] && canIncreaseI >= i - 1)
+                    if (variable > PartAt(currentVersionItems, i++) && canIncreaseI >= i - 1)
                     {
                         canUpdate = true;
                         break;
@@ -1338,6 +1342,14 @@ namespace PHR_MVVM.ViewModels
                 return canUpdate;
             }
             return canUpdate;
+        }
+
+        /// <summary>
+        /// A version part missing at the end reads as 0.
+        /// </summary>
+        private static int PartAt(int[] parts, int index)
+        {
+            return index < parts.Length ? parts[index] : 0;
         }
 
         /// <summary>
