@@ -303,9 +303,9 @@ namespace PHR_MVVM.ViewModels.Booking
             {
                 try
                 {
-                    IsBusy = true;
                     if (!CheckNetworkConnection())
                         return;
+                    IsBusy = true;
                     // The favourite state is toggled. The local flag changes only after the server
                     // accepts the update, and only in NormalDoctorsList.
                     var tobeadded = !SelectedDoctor.IsFavorite;
@@ -1127,9 +1127,9 @@ namespace PHR_MVVM.ViewModels.Booking
                 { "reservationParameterModel", reservationParameterModel }
             };
 
-            // This needs IsVisiting to have a value. The call from a pattern tap always sets it
-            // through "?? false".
-            if (((DoctorDTO)obj).IsVisiting.Value == true)
+            // A missing IsVisiting counts as a regular doctor. The call from a pattern tap always
+            // sets it through "?? false".
+            if (((DoctorDTO)obj).IsVisiting == true)
             {
                 EventsHelper.TrackEvent("Dr_List_VisitDr_Profile_Clicked");
                 if (ConsultationType == ConsultationTypeEnum.InClinic)
