@@ -43,6 +43,7 @@ namespace PHR_MVVM.ViewModels.Booking
         private double _ProperCollectionViewSize;
         private string radioButtonSelectedIndex;
         private ReservationUIModel reservationModel = new ReservationUIModel();
+        private int profileRequestVersion;
         /// <summary>
         /// Get or set doctorID.
         /// </summary>
@@ -201,6 +202,7 @@ namespace PHR_MVVM.ViewModels.Booking
                 // Clears the hospitals, the day window and the profile before reloading.
                 // GetDoctorProfile then treats the next call as a first load and starts again from
                 // a 7-day window.
+                profileRequestVersion++;
                 HospitalsList?.Clear();
                 CountDays = 0;
                 DoctorProfile = null;
@@ -251,7 +253,7 @@ namespace PHR_MVVM.ViewModels.Booking
                     // pattern is looked up again by both ID and date, because the same pattern ID
                     // repeats on different days.
                     DoctorHospitalUIModel myHosptial = DoctorProfile.Hospitals.Where(h => h.Patterns.Count > 0 ? h.Patterns.FirstOrDefault(p => p.ID == patternUIModel.ID) != null : false).FirstOrDefault();
-                    DoctorHospitalPatternUIModel patternUIModel1 = myHosptial.Patterns?.FirstOrDefault(pat => pat.ID == patternUIModel.ID && pat.Date.Date == patternUIModel.Date.Date);
+                    DoctorHospitalPatternUIModel patternUIModel1 = myHosptial?.Patterns?.FirstOrDefault(pat => pat.ID == patternUIModel.ID && pat.Date.Date == patternUIModel.Date.Date);
                     if (patternUIModel1 != null && myHosptial != null)
                     {
                         // The pattern is checked with the server before continuing. If it is fully
@@ -488,9 +490,11 @@ namespace PHR_MVVM.ViewModels.Booking
             CountDays += 7;
             bool isArabicLanguage = ApplicationProperties.Language == "ar";
             int consultationType = (int)ConsultationType ;
+            int requestVersion = profileRequestVersion;
             // A SpecailtyID of 0 is sent as null, so 0 and "no specialty" reach the service the
             // same way.
             DoctorProfileDTOModel NextWeek = await BookingContext.GetDoctorProfile(doctorID, CountDays, LocationHelpers.GetCountryId(), consultationType, isArabicLanguage, SpecailtyID ==0 ? null : SpecailtyID);
+            if (requestVersion != profileRequestVersion) return;
             DoctorProfileUIModel toBeAddedNextWeek = null;
             if (DoctorProfile == null)
             {
@@ -510,10 +514,15 @@ namespace PHR_MVVM.ViewModels.Booking
             else
             {
                 toBeAddedNextWeek = Mapper.Map<DoctorProfileUIModel>(NextWeek);
-                // On later loads, all patterns from the response are appended to the first
-                // hospital's Patterns only. The day lists of the other hospitals are rebuilt
+                // On later loads, each hospital's patterns from the response are appended to the
+                // Patterns of the hospital with the same ID. The day lists are rebuilt
                 // separately in PrepareDayListOfPattern from toBeAddedNextWeek.
-                DoctorProfile.Hospitals.FirstOrDefault().Patterns.AddRange(toBeAddedNextWeek.Hospitals.FirstOrDefault().Patterns);
+                foreach (DoctorHospitalUIModel existingHospital in DoctorProfile.Hospitals)
+                {
+                    DoctorHospitalUIModel addedHospital = toBeAddedNextWeek.Hospitals.FirstOrDefault(c => c.ID == existingHospital.ID);
+                    if (addedHospital?.Patterns != null)
+                        existingHospital.Patterns.AddRange(addedHospital.Patterns);
+                }
             }
             // Non-visiting doctors are shown as per-day schedules built from patterns. Visiting
             // doctors are shown as a list of hospital cards.
