@@ -90,9 +90,10 @@ namespace PHR_MVVM.ViewModels.Booking
             // The shown list is updated only after the server call returns, so a failed call
             // leaves the heart unchanged.
             await userFavoritesContext.UpdateUserFavoriteDoctors(updatefavModel);
-            // This throws if the doctor is no longer in the list, for example when a new search
-            // replaced it while the call was running.
-            searchDoctors.FirstOrDefault(x => x.DoctorId == updatefavModel.DoctorId).IsFavorite = updatefavModel.IsFavorite;
+            // Nothing is updated if the doctor is no longer in the list, for example when a new
+            // search replaced it while the call was running.
+            var shownDoctor = searchDoctors.FirstOrDefault(x => x.DoctorId == updatefavModel.DoctorId);
+            if (shownDoctor != null) shownDoctor.IsFavorite = updatefavModel.IsFavorite;
         }
 
         public async Task SearchDoctorCommandExt()
