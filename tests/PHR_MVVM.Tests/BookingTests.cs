@@ -138,6 +138,17 @@ namespace PHR_MVVM.Tests
         }
 
         [Fact]
+        public void A_speciality_search_after_one_that_found_nothing_shows_its_results_alone()
+        {
+            var phone = Start("tap In clinic", "type Search x", "type searchByName zz");
+
+            var screen = phone.Do("type searchByName ca");
+
+            Assert.Contains("Cardiology", screen);
+            Assert.DoesNotContain("No specialties found", screen);
+        }
+
+        [Fact]
         public void Doctor_profile_switches_to_online_and_a_time_opens_patient_details()
         {
             var phone = Start("tap In clinic", "tap Cardiology");

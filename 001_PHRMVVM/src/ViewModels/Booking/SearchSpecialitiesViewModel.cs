@@ -33,6 +33,7 @@ namespace PHR_MVVM.ViewModels.Booking
         private string _EmptyViewText;
         public List<SearchSpecialtyUIModel> SearchResult { get; set; } = new List<SearchSpecialtyUIModel>();
         List<SearchSpecialtyDTOReturnModel> result { get; set; }
+        string _resultPrefix;
         ObservableCollection<SearchSpecialtyUIModel> _searchSpecialty;
         ConsultationTypeEnum ConsultaionType { get; set; }
 
@@ -115,8 +116,10 @@ namespace PHR_MVVM.ViewModels.Booking
                 }
                 // The result is kept in the field so later keystrokes can filter it without
                 // another request.
+                _resultPrefix = SearchText;
                 result = await SearchContext.getSearchSpecialty(Helpers.LocationHelpers.GetCountryId(), SearchText);
                 searchSpecialty.Clear();
+                ShowEmptyView = false;
                 foreach (var item in result)
                 {
                     searchSpecialty.Add(new SearchSpecialtyUIModel
@@ -135,6 +138,15 @@ namespace PHR_MVVM.ViewModels.Booking
             }
 
             /// Search to Filter results if SearchText Length > 2
+            if (SearchText.Length > 2 && result != null && !SearchText.StartsWith(_resultPrefix ?? string.Empty, StringComparison.Ordinal))
+            {
+                if (!CheckNetworkConnection())
+                {
+                    return;
+                }
+                _resultPrefix = SearchText.Substring(0, 2);
+                result = await SearchContext.getSearchSpecialty(Helpers.LocationHelpers.GetCountryId(), _resultPrefix);
+            }
             if (SearchText.Length > 2 && result != null)
             {
                 // Arabic letter forms are mapped to one form on both sides before matching, while
