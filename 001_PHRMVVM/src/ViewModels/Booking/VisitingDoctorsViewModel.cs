@@ -154,11 +154,11 @@ namespace PHR_MVVM.ViewModels.Booking
                 if (result != null)
                 {
                     var hospitalPatterns = new List<DoctorDTO>();
-                    // A null List or a null Hospitals throws here; the catch logs it and the
+                    // A null List throws here; the catch logs it and the
                     // screen keeps its previous data.
                     foreach (var doctor in result?.List)
                     {
-                        foreach (var hospital in doctor?.Hospitals)
+                        foreach (var hospital in doctor?.Hospitals ?? Enumerable.Empty<HospitalsDTO>())
                         {
                             if (hospital.Patterns != null)
                             {
@@ -244,7 +244,7 @@ namespace PHR_MVVM.ViewModels.Booking
                 // The doctor is matched by pattern ID through each hospital's first pattern, so
                 // the first doctor sharing that pattern ID wins, not necessarily the owner of the
                 // tapped card.
-                var tempHospitals = doctor.Hospitals.FirstOrDefault(hosp => hosp.Patterns[0].PatternID == patternID);
+                var tempHospitals = doctor.Hospitals?.FirstOrDefault(hosp => hosp.Patterns?[0].PatternID == patternID);
                 if (tempHospitals != null)
                 {
                     foreach (var pat in tempHospitals.Patterns)
@@ -447,14 +447,15 @@ namespace PHR_MVVM.ViewModels.Booking
                     {
                         foreach (var pattern in doc.Hospitals)
                         {
-                            pattern.DisplayingCurrency = pattern.Patterns[0]?.Currency;
+                            pattern.DisplayingCurrency = pattern.Patterns?[0]?.Currency;
                             // Price is kept as text only for display; the online tab reads the
                             // numeric Price again.
-                            pattern.DisplayingPrice = pattern.Patterns[0]?.Price?.ToString();
+                            pattern.DisplayingPrice = pattern.Patterns?[0]?.Price?.ToString();
                             // Dates are read through .Value, so this relies on the dateless filter
-                            // having run first; a hospital with a null pattern list or missing
-                            // dates throws and stops formatting for every remaining doctor.
-                            pattern.DisplayingAppointmentDates = $"{Resource.From} {DateHelper.ConvertDateToString(pattern.Patterns[0].StartDate.Value.Date)} {Resource.To} {DateHelper.ConvertDateToString(pattern.Patterns[0].EndDate.Value.Date)}";
+                            // having run first; a hospital with missing dates throws and stops
+                            // formatting for every remaining doctor.
+                            if (pattern.Patterns != null)
+                                pattern.DisplayingAppointmentDates = $"{Resource.From} {DateHelper.ConvertDateToString(pattern.Patterns[0].StartDate.Value.Date)} {Resource.To} {DateHelper.ConvertDateToString(pattern.Patterns[0].EndDate.Value.Date)}";
                             // A non-empty logo is turned into a full address under the online
                             // booking domain, so running this twice on the same list would prefix
                             // it twice.
@@ -500,7 +501,7 @@ namespace PHR_MVVM.ViewModels.Booking
                         List<DoctorDTO> removeList = new List<DoctorDTO>();
                         foreach (var doctor in response?.List)
                         {
-                            foreach (var hospital in doctor?.Hospitals)
+                            foreach (var hospital in doctor?.Hospitals ?? Enumerable.Empty<HospitalsDTO>())
                             {
                                 if (hospital.Patterns != null)
                                 {
