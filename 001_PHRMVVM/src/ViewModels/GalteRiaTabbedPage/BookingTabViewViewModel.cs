@@ -47,8 +47,8 @@ namespace PHR_MVVM.ViewModels.GalteRiaTabbedPage
         /// </summary>
         private ObservableCollection<QMSHospitalUI> _QMSBusinessUnitsList = new ObservableCollection<QMSHospitalUI>();
         /// <summary>
-        /// Replaced as a whole by GetQueuingAppointements. It keeps the last successful result when
-        /// a fetch returns null or fails.
+        /// Replaced as a whole by GetQueuingAppointements. It is reset to empty before each
+        /// hospital's fetch, so it stays empty when that fetch is skipped, returns null or fails.
         /// </summary>
         private ObservableCollection<QueueAppointmentsUI> _QueueAppointments = new ObservableCollection<QueueAppointmentsUI>();
         public ObservableCollection<QMSHospitalUI> QMSBusinessUnitsList
@@ -144,6 +144,7 @@ namespace PHR_MVVM.ViewModels.GalteRiaTabbedPage
                     IsBusy = false;
                     // Appointments are loaded before navigating because the list is passed as a
                     // parameter, not fetched by the target page.
+                    QueueAppointments = new ObservableCollection<QueueAppointmentsUI>();
                     await GetQueuingAppointements(BussinessUnit.Id);
                     var parameter = new NavigationParameters();
                     parameter.Add("QueuingList", QueueAppointments);
