@@ -173,9 +173,12 @@ namespace PHR_MVVM.ViewModels.GalteRiaTabbedPage
                         OfferCategoryItems = Mapper.Map<List<OfferCategoriesUIModel>>(offerCategoryData).ToObservableCollection();
                     }
                 }
+                else
+                {
+                    // When no fetch is needed, the cached categories are shown, as hot offers are.
+                    OfferCategoryItems = Mapper.Map<List<OfferCategoriesUIModel>>(SingletonOffer.CurrentInstance.GetOfferCategories()).ToObservableCollection();
+                }
 
-                // When no fetch is needed, the current collection is kept as is; the cached
-                // categories are not re-read here, unlike hot offers.
                 OfferCategoryItemsEmpty = OfferCategoryItems.Count > 0 ? false : true;
             }
             catch (Exception ex)
