@@ -361,6 +361,7 @@ namespace PHR_MVVM.ViewModels.GalteRiaTabbedPage
         private void handleFilterOnMedicalRecords()
         {
             List<string> selectedNamesList = ListOfPatients?.Where(x => x.IsPatientChecked).Select(c => c.Name).ToList();
+            List<string> selectedTypesList = MedicalRecordTypesForFilter?.Where(x => x.IsRecordChecked).Select(a => a.EntityName).ToList();
             if (selectedNamesList?.Count > 0)
             {
                 ObservableCollection<TimelineGroupListUIModel> newFilteredList = new ObservableCollection<TimelineGroupListUIModel>();
@@ -369,7 +370,7 @@ namespace PHR_MVVM.ViewModels.GalteRiaTabbedPage
                     TimelineGroupListUIModel selectedParent = new TimelineGroupListUIModel();
                     foreach (var child in parent)
                     {
-                        if (selectedNamesList.Contains(child.PatientName) || (selectedNamesList.Contains(Resource.ManualEntries) && child.isManualAdd))
+                        if ((selectedTypesList == null || selectedTypesList.Count == 0 || selectedTypesList.Contains(child.Category)) && (selectedNamesList.Contains(child.PatientName) || (selectedNamesList.Contains(Resource.ManualEntries) && child.isManualAdd)))
                         {
                             selectedParent.Groups.Add(child);
                         }
@@ -1026,8 +1027,8 @@ namespace PHR_MVVM.ViewModels.GalteRiaTabbedPage
                                 ShowChronicAndAllergy = false;
                                 IsLastSyncVisible = false;
                             }
-                            IsBusy = false;
                         }
+                        IsBusy = false;
                     }
                 }
                 else
