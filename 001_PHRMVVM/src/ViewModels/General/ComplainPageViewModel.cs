@@ -440,8 +440,20 @@ namespace PHR_MVVM.ViewModels.General
 			IsBusy = true;
 			// IsBusy is set around the profile call, so a tap on the country-code picker during
 			// loading returns early instead of opening a second popup.
-			PatientInfoDTOModel res = await _profileContext.GetMainPersonalDataPerUser(5);
-			IsBusy = false;
+			PatientInfoDTOModel res;
+			try
+			{
+				res = await _profileContext.GetMainPersonalDataPerUser(5);
+			}
+			catch (Exception e)
+			{
+				LogUnhandledException(e);
+				return;
+			}
+			finally
+			{
+				IsBusy = false;
+			}
 			PatientInfoUIModel data = Mapper.Map<PatientInfoUIModel>(res);
 			if (data != null)
 			{
