@@ -99,6 +99,8 @@ namespace PHR_MVVM.ViewModels.General
                 {
                     int.TryParse(NewVersion[i], out NewVersionNumber[i]);
                 }
+                if (CurrentVersionNumber.Length < NewVersionNumber.Length)
+                    Array.Resize(ref CurrentVersionNumber, NewVersionNumber.Length);
 
                 int CurrentIndex = 0;
                 int EvenValueIndex = 0;
@@ -120,7 +122,7 @@ namespace PHR_MVVM.ViewModels.General
                         EvenValueIndex++;
                 }
             }
-            else if (Device.RuntimePlatform == "iOS" && !string.IsNullOrEmpty(ApplicationProperties.LiveIOSVersion))
+            else if (Device.RuntimePlatform == "iOS" && !string.IsNullOrEmpty(ApplicationProperties.MinimumIOSSupportedVersion))
             {
                 var CurrentVersion = VersionTracking.CurrentVersion.Split('.');
                 int[] CurrentVersionNumber = new int[CurrentVersion.Length];
@@ -135,6 +137,8 @@ namespace PHR_MVVM.ViewModels.General
                 {
                     int.TryParse(NewVersion[i], out NewVersionNumber[i]);
                 }
+                if (CurrentVersionNumber.Length < NewVersionNumber.Length)
+                    Array.Resize(ref CurrentVersionNumber, NewVersionNumber.Length);
 
                 int CurrentIndex = 0;
                 int EvenValueIndex = 0;
