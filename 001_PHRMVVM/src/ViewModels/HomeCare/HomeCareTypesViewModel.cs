@@ -72,8 +72,8 @@ namespace PHR_MVVM.ViewModels.HomeCare
         }
         /// <summary>
         /// Looks up the hotline for the current city and falls back to "19999" when the lookup
-        /// returns null. If the call throws, the number from the previous lookup is kept, and it
-        /// may still be null.
+        /// returns null. If the call throws, the number from the previous lookup is kept, or
+        /// "19999" is used when none has been loaded yet.
         /// </summary>
         private async Task GetHotline()
         {
@@ -90,6 +90,8 @@ namespace PHR_MVVM.ViewModels.HomeCare
             catch (Exception ex)
             {
                 IsBusy = false;
+                if (PhoneNumberByCity == null)
+                    PhoneNumberByCity = "19999";
                 LogUnhandledException(ex);
             }
         }
