@@ -354,10 +354,18 @@ namespace PHR_MVVM.ViewModels
 
         private async Task GetShiftsList()
         {
-            IsBusy = true;
-            var shiftPeriods = await _HomeCareContext.GetHomeCareShiftPeriodAsync();
-            HomeCareShifts = Mapper.Map<List<HomeCareShiftPeriodUIModel>>(shiftPeriods);
-            IsBusy = false;
+            try
+            {
+                IsBusy = true;
+                var shiftPeriods = await _HomeCareContext.GetHomeCareShiftPeriodAsync();
+                HomeCareShifts = Mapper.Map<List<HomeCareShiftPeriodUIModel>>(shiftPeriods);
+                IsBusy = false;
+            }
+            catch (Exception ex)
+            {
+                IsBusy = false;
+                LogUnhandledException(ex);
+            }
         }
 
         /// <summary>
