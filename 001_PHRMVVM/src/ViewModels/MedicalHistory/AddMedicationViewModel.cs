@@ -254,17 +254,16 @@ namespace PHR_MVVM.ViewModels.MedicalHistory
             _MediaHelper.SetCollections(MedicationRecord.MediaFiles, MedicationRecord.DocsFiles);
 
             EndDate = !MedicationRecord.EndDate.HasValue ? DateTime.Now : MedicationRecord.EndDate.Value;
-            // The stored state is compared with the localized labels, so a stored English value
-            // only matches when the labels are the same.
-            if (MedicationRecord.State == Resource.Taking)
+            // The stored English state value is mapped to the matching localized label.
+            if (MedicationRecord.State == "Taking")
             {
                 State = Resource.Taking;
             }
-            if (MedicationRecord.State == Resource.Finished)
+            if (MedicationRecord.State == "Finished")
             {
                 State = Resource.Finished;
             }
-            if (MedicationRecord.State == Resource.Discontinued)
+            if (MedicationRecord.State == "Discontinued")
             {
                 State = Resource.Discontinued;
             }
