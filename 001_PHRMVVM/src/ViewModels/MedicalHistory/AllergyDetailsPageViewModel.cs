@@ -149,7 +149,8 @@ namespace PHR_MVVM.ViewModels.MedicalHistory
                     }
                     catch (Exception ex)
                     {
-                        // IsBusy is not reset on this path.
+                        // IsBusy is reset on this path too.
+                        IsBusy = false;
                         LogUnhandledException(ex);
 
                     }
