@@ -940,6 +940,7 @@ namespace PHR_MVVM.ViewModels.MedicalHistory
                 }
                 catch (Exception exc)
                 {
+                    IsBusy = false;
                     LogUnhandledException(exc);
                 }
             }
