@@ -314,6 +314,7 @@ namespace PHR_MVVM.ViewModels.MyFavorites
                 // pages are discarded.
                 var foo = await _articlesContext.GetFavoriteArticles(1, GetUserId());
                 FavoriteArticles = Mapper.Map<ObservableCollection<FavoriteArticleUI>>(foo);
+                articlePageNumber = 1;
                 // HasFav_Article drives the empty state. A null or empty mapping counts as no
                 // favourites.
                 if (FavoriteArticles != null && FavoriteArticles.Count > 0)
@@ -418,9 +419,9 @@ namespace PHR_MVVM.ViewModels.MyFavorites
 
                             try
                             {
-                                IsBusy = true;
                                 if (!CheckNetworkConnection())
                                     return;
+                                IsBusy = true;
                                 // The active profile's ID is used when one is set. Otherwise the
                                 // signed-in user's ID is used.
                                 var UserId = string.IsNullOrEmpty(ApplicationProperties.ActiveUserID) ? ApplicationProperties.UserID : ApplicationProperties.ActiveUserID;
