@@ -118,6 +118,7 @@ namespace PHR_MVVM.ViewModels.Notification
                 }
                 else
                 {
+                    IsEmptyViewVisible = false;
                     // The lists are cleared in place before being replaced; a group built on an
                     // earlier load still references these same list objects.
                     if (NewNotifications != null)
