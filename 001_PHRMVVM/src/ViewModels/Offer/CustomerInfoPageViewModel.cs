@@ -542,6 +542,7 @@ namespace PHR_MVVM.ViewModels.Offer
                 }
                 catch (Exception ex)
                 {
+                    IsBusy = false;
                     LogUnhandledException(ex);
                 }
             }
