@@ -29,8 +29,7 @@ namespace PHR_MVVM.ViewModels.Offer
         #region Variables
         private OfferContext _offerContext;
         /// <summary>
-        /// Set to true only when a load returns nothing, and nothing in this class sets it back to
-        /// false.
+        /// Set to true when a load returns nothing, and back to false when a load returns offers.
         /// </summary>
         private bool _isEmpty = false;
         private ObservableCollection<MyOfferUIModel> _MyOfferListItems;
@@ -270,6 +269,7 @@ namespace PHR_MVVM.ViewModels.Offer
             if (MyOfferList != null && MyOfferList.Count > 0)
             {
                 MyOfferListItems = Mapper.Map<List<MyOfferUIModel>>(MyOfferList).ToObservableCollection();
+                IsEmpty = false;
             }
             else
             {
