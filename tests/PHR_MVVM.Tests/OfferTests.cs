@@ -57,6 +57,18 @@ namespace PHR_MVVM.Tests
         }
 
         [Fact]
+        public void A_shorter_search_brings_back_the_offers_a_longer_one_hid()
+        {
+            var phone = Start(false, "tap Check-ups");
+            Assert.DoesNotContain("Full body check-up", phone.Do("type Search Heart"));
+
+            var screen = phone.Do("type Search He");
+
+            Assert.Contains("Full body check-up", screen);
+            Assert.Contains("Heart check-up", screen);
+        }
+
+        [Fact]
         public void A_guest_who_books_logs_in_comes_back_and_books_the_offer_for_self()
         {
             var phone = Start(true, "tap " + R.OfferDetails, "tap " + R.GetOffer);

@@ -192,9 +192,12 @@ namespace PHR_MVVM.ViewModels.Offer
             // the name, discount, prices and both category names.
             var keywordLower = keyword.ToLower();
 
-            // The search runs over the current filtered list, not the full one, so it narrows the
-            // hospital filter and any earlier search result.
-            var list = FilterOfferListItems.Where(x => x.Name.ToLower().Contains(keywordLower)
+            // The search runs over the full list with the current hospital filter applied, so a
+            // shorter or empty keyword brings earlier results back.
+            var hospitalsIds = FilterByHospitalsPopup?.HospitalsIds;
+            var source = OfferListItems.Where(x => hospitalsIds == null || hospitalsIds.Count < 1
+                                                    || x.Hospitals.Select(h => h.Id).Intersect(hospitalsIds).Any());
+            var list = source.Where(x => x.Name.ToLower().Contains(keywordLower)
                                                     || x.Discount.ToLower().Contains(keywordLower)
                                                     || x.DiscountPercentage.ToString().ToLower().Contains(keywordLower)
                                                     || x.NewPrice.ToString().ToLower().Contains(keywordLower)
