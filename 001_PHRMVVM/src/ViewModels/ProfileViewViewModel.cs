@@ -663,7 +663,7 @@ namespace PHR_MVVM.ViewModels
             // empty mobile number is never saved.
             if (string.IsNullOrWhiteSpace(obj))
             {
-                MobileNumber = new ValidatableObject<string>();
+                MobileNumber.Value = string.Empty;
                 MobileViewMode = true;
                 return;
             }
@@ -1016,9 +1016,9 @@ namespace PHR_MVVM.ViewModels
                     // Setting -1 clears the gender picker before the switch. It is set again only
                     // when UserGender is known.
                     SelectedGender = -1;
-                    // Execute does not wait for the async load, so the UserGender read below may
-                    // still hold the previous account's value.
-                    SwitchActiveAccountCommand.Execute(obj);
+                    // The async load is awaited, so the UserGender read below holds the new
+                    // account's value.
+                    await SwitchActiveAccountCommandExecute(obj);
                     if (!string.IsNullOrEmpty(UserGender))
                     {
                         SelectedGender = Resource.Male == UserGender ? 0 : 1;
