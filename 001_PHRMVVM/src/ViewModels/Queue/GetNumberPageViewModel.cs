@@ -30,6 +30,7 @@ namespace PHR_MVVM.ViewModels.Queue
         ObservableCollection<NumbersQueueAppointmentUI> upcomingQueueAppointments = new ObservableCollection<NumbersQueueAppointmentUI>();
         QueueContext _queueContext;
         bool isEmptyViewVisible;
+        bool lastPullSucceeded;
         ObservableCollection<QueueAppointmentsUI> _QueueAppointments = new ObservableCollection<QueueAppointmentsUI>();
         public ObservableCollection<NumbersQueueAppointmentUI> RuningQueueAppointments
         {
@@ -86,9 +87,9 @@ namespace PHR_MVVM.ViewModels.Queue
             // null passes the cast and PullNumber returns early.
             var parm = (NumbersQueueAppointmentUI)obj;
             await PullNumber(obj);
-            // The item is removed from the running list after PullNumber returns, whatever its
-            // outcome.
-            DeleteItem(parm);
+            // The item is removed from the running list only when a number was pulled.
+            if (lastPullSucceeded)
+                DeleteItem(parm);
         }
         private void DeleteItem(NumbersQueueAppointmentUI Item)
         {
@@ -118,6 +119,7 @@ namespace PHR_MVVM.ViewModels.Queue
         /// </summary>
         private async Task PullNumber(object obj)
         {
+            lastPullSucceeded = false;
             if (!CheckNetworkConnection())
                 return;
 
@@ -134,6 +136,7 @@ namespace PHR_MVVM.ViewModels.Queue
                 // here.
                 if (response.IsSuccess)
                 {
+                    lastPullSucceeded = true;
                     var pulledItemInfo = Mapper.Map<PulledNumberClass>(response.Data);
                     await ShowNumberPopUp(pulledItemInfo.IsServed, pulledItemInfo.PulledNumber, Model.PatientName);
                 }
@@ -249,6 +252,14 @@ namespace PHR_MVVM.ViewModels.Queue
 
                 IsBusy = true;
 
+                // MobileNumberWithoutCode is read only when HospitalId is present; otherwise
+                // MobileNumber keeps its previous value.
+                if (parameters != null && parameters.ContainsKey("HospitalId"))
+                {
+                    HospitalId = parameters.GetValue<int>("HospitalId");
+                    MobileNumber = parameters.GetValue<string>("MobileNumberWithoutCode");
+                }
+
                 // A list passed in by the previous page is split locally and no server call is
                 // made.
                 if (parameters != null && parameters.ContainsKey("QueuingList"))
@@ -266,18 +277,9 @@ namespace PHR_MVVM.ViewModels.Queue
                 }
                 else
                 {
-                    // This fetch runs before HospitalId and MobileNumber are read from the
-                    // parameters below, so it uses the values they held before this navigation (0
-                    // and null on a fresh instance).
+                    // This fetch runs after HospitalId and MobileNumber are read from the
+                    // parameters above.
                     await GetNumbersQueuingAppointements();
-                }
-
-                // MobileNumberWithoutCode is read only when HospitalId is present; otherwise
-                // MobileNumber keeps its previous value.
-                if (parameters != null && parameters.ContainsKey("HospitalId"))
-                {
-                    HospitalId = parameters.GetValue<int>("HospitalId");
-                    MobileNumber = parameters.GetValue<string>("MobileNumberWithoutCode");
                 }
 
                 IsBusy = false;
