@@ -40,6 +40,7 @@ namespace PHR_MVVM.ViewModels.Queue
         int HospitalId;
         int elapsedTime = 30;
         bool haveAppointments;
+        int timerGeneration;
         #endregion
         #region Properties
         public ObservableCollection<QueueAppointmentsUI> QueueAppointments
@@ -90,18 +91,19 @@ namespace PHR_MVVM.ViewModels.Queue
             await NavigateToHomePage();
         }
         /// <summary>
-        /// Each call starts a new timer and resets the countdown to 30, so several timers can tick
-        /// on ElapsedTime at once.
+        /// Each call starts a new timer and resets the countdown to 30; any earlier timer ends on
+        /// its next tick.
         /// </summary>
         private void TimerToRefresh()
         {
             ElapsedTime = 30;
+            var generation = ++timerGeneration;
             // Returning true keeps the timer alive, and returning false stops it. When the count
             // reaches 0 the refresh runs and this timer stops. The refresh itself starts the next
             // timer.
             Device.StartTimer(TimeSpan.FromSeconds(1), () =>
             {
-                if (!stop)
+                if (!stop && generation == timerGeneration)
                 {
                     if (ElapsedTime != 0)
                     {
@@ -154,7 +156,7 @@ namespace PHR_MVVM.ViewModels.Queue
         }
         /// <summary>
         /// Patient is set by GetPatientInfoData. If that returned nothing or has not finished,
-        /// reading the name here throws.
+        /// the name shown here is left blank.
         /// </summary>
         private async Task ShowNumberPopUp(bool IsServed, string PulledNumber)
         {
@@ -162,7 +164,7 @@ namespace PHR_MVVM.ViewModels.Queue
             {
                 PopUpImageSrc = "MontorQueue",
                 IsServed = IsServed,
-                PopUpTitle = Patient.PersonalDataModel.firstName + " " + Patient.PersonalDataModel.secondName,
+                PopUpTitle = Patient?.PersonalDataModel?.firstName + " " + Patient?.PersonalDataModel?.secondName,
                 PopUpMsg = PulledNumber,
                 ViewQueueBtnText = Resource.ViewQueue,
                 CloseBtnText = Resource.Done,
@@ -296,10 +298,9 @@ namespace PHR_MVVM.ViewModels.Queue
         {
             try
             {
-                // This calls the base OnNavigatedTo rather than OnNavigatedFrom.
-                base.OnNavigatedTo(parameters);
-                // Stops the countdown when leaving the page. Nothing in this class sets it back to
-                // false, so returning to the page ends any new timer on its first tick.
+                base.OnNavigatedFrom(parameters);
+                // Stops the countdown when leaving the page; OnNavigatedTo clears it again on
+                // return.
                 stop = true;
             }
             catch (Exception e) { LogUnhandledException(e); }
@@ -309,6 +310,7 @@ namespace PHR_MVVM.ViewModels.Queue
             try
             {
                 base.OnNavigatedTo(parameters);
+                stop = false;
                 // HospitalId must be read before the fetch below, because the fetch sends it.
                 if (parameters != null && parameters.ContainsKey("HospitalId"))
                 {
@@ -327,8 +329,8 @@ namespace PHR_MVVM.ViewModels.Queue
                 }
 
                 await GetPatientInfoData();
-                // A fetch that ran above has already started a timer, so this adds a second one
-                // counting down the same ElapsedTime.
+                // A fetch that ran above has already started a timer; this call replaces it with a
+                // new one.
                 TimerToRefresh();
             }
             catch (Exception e) { LogUnhandledException(e); }
