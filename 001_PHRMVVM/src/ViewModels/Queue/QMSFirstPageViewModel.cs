@@ -140,6 +140,8 @@ namespace PHR_MVVM.ViewModels.Queue
         {
             // Takes the first hospital marked selected in the sheet's list.
             var selectedHospital = QMSBusinessUnitsList.Where(x => x.IsSelected).FirstOrDefault();
+            if (selectedHospital == null)
+                return;
             SelectedBussinessUnitName = selectedHospital.Name;
             SelectedEntity = selectedHospital;
             MonitorQueueSheet.CloseSheet();
