@@ -315,11 +315,6 @@ namespace PHR_MVVM.ViewModels
 
                 await _ratingContext.SubmitFeedBack(obj);
             }
-
-            catch (Exception ex)
-            {
-                LogUnhandledException(ex);
-            }
             finally
             {
                 IsBusy = false;
@@ -357,7 +352,8 @@ namespace PHR_MVVM.ViewModels
             if (!CheckNetworkConnection())
                 return;
             // The thanks popup is shown even when sending returns early for a lost connection or a
-            // busy flag, or when the send fails, because SendFeedBack catches its own errors.
+            // busy flag; a failed send throws to the command, which logs it, so the popup is not
+            // shown.
             await SendFeedBack(BuildSubmitRateDTO());
             await ShowSuccessPopUp();
         }
