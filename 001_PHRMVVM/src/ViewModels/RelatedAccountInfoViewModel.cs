@@ -284,8 +284,13 @@ namespace PHR_MVVM.ViewModels
                 // The account list is replaced only when the request succeeded and returned more
                 // than one account.
                 HandleCreateRelatedResponse(createRelateddAccReponse);
-                // Related users are marked for refresh and the app goes home whatever the response
-                // status was.
+                // Related users are marked for refresh and the app goes home only when the request
+                // succeeded.
+                if (createRelateddAccReponse == null || createRelateddAccReponse.statusCode != System.Net.HttpStatusCode.OK)
+                {
+                    IsBusy = false;
+                    return;
+                }
                 SingletonUserInfo.CurrentInstance.SetRelatedUsersNeedUpdateValue(true);
                 await NavigateToHomePage();
                 IsBusy = false;
