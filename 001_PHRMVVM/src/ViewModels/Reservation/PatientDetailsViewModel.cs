@@ -724,6 +724,10 @@ namespace PHR_MVVM.ViewModels.Reservation
                 IsBusy = true;
                 result = await BookingContext.GetCitiesByCountryId(countryId);
                 IsBusy = false;
+                if (result == null)
+                {
+                    HomeCarePopVisible = false;
+                }
                 if (result != null)
                 {
                     // convert dto into ui
