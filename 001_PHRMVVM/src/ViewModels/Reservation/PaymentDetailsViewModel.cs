@@ -397,7 +397,6 @@ namespace PHR_MVVM.ViewModels.Reservation
                         // The reservation model calls back into validation when it changes,
                         // keeping the Next button in step with it.
                         ReservationModel.callBack = ValidateReservationModel;
-                        HandlePaymentMethodListforInsured(ReservationModel.IsInsured);
                         // Insurance state and card photos are prefilled from the last stored
                         // reservation only for the patient's own first visit, never for someone
                         // else or for institution bookings.
@@ -450,6 +449,7 @@ namespace PHR_MVVM.ViewModels.Reservation
                             ReservationModel.IsInsured = false;
                             ReservationModel.PaymentType = PaymentTypeEnum.Cash;
                         }
+                        HandlePaymentMethodListforInsured(ReservationModel.IsInsured);
                     }
                 }
                 // Price comes from the parameter model on every navigation that carries one, not
@@ -623,11 +623,14 @@ namespace PHR_MVVM.ViewModels.Reservation
                             TempInsuredCardImages.Clear();
                         }
                         a.IsEnable = false;
+                        a.IsSelected = false;
                     }
                     else
                     {
                         a.IsEnable = true;
                         a.IsSelected = true;
+                        ReservationModel.PaymentMethod = a.PaymentMethodId;
+                        ReservationModel.DispalyingPaymentMethod = a.DisplayingName;
                     }
 
                     return true;
