@@ -392,11 +392,12 @@ namespace PHR_MVVM.ViewModels.RiskAssessment
                 // Advices are numbered 1, 2, 3… in list order, so three advices get the ids 1, 2
                 // and 3.
                 int advicesCounter = 0;
-                foreach (UIMRModel.AdviceUI r in RiskAssessmentModel.advices)
-                {
-                    advicesCounter++;
-                    r.AdviceId = advicesCounter;
-                }
+                if (RiskAssessmentModel.advices != null)
+                    foreach (UIMRModel.AdviceUI r in RiskAssessmentModel.advices)
+                    {
+                        advicesCounter++;
+                        r.AdviceId = advicesCounter;
+                    }
                 if (RiskAssessmentModel.advices != null)
                 {
                     AdvicesCollection = new ObservableCollection<UIMRModel.AdviceUI>(RiskAssessmentModel.advices);
