@@ -67,10 +67,9 @@ namespace PHR_MVVM.ViewModels.RiskAssessment
             set
             {
                 SetProperty(ref selectedSpecialty, value);
-                // Setting the selection immediately runs the tap command with this view model as
-                // the argument, not the selected speciality, so the command receives an object
-                // that is not a SpecialitiesUIModel.
-                TapSpecialityCommand.Execute(this);
+                // Setting the selection immediately runs the tap command with the selected
+                // speciality as the argument.
+                TapSpecialityCommand.Execute(value);
             }
         }
 
