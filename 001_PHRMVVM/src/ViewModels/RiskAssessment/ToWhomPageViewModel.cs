@@ -184,9 +184,9 @@ namespace PHR_MVVM.ViewModels.RiskAssessment
             {
                 CheckMobileValid();
             }
-            // Recomputed on every code change, so Next follows the number's validity under the new
+            // Recomputed on every code change, so Next follows the full validation under the new
             // code even when the number field is empty.
-            EnableNextButton = CheckMobileValid();
+            CheckValidations();
             // Only "+2" gets the generic mobile placeholder. Every other code, "+966" included,
             // gets the Saudi one.
             Placeholder = CountryCode == "+2" ? Resource.MobilePlaceholder : Resource.SuadiNumberPlaceholder;
@@ -564,7 +564,7 @@ namespace PHR_MVVM.ViewModels.RiskAssessment
                     CheckValidations();
                 }
             })
-            { Value = SelectedUser.mobileNumber };
+            { Value = SelectedUser?.mobileNumber };
 
             MobileNumber.Validations.Add(new IsMaxLength15NumberRule());
             MobileNumber.Validations.Add(new IsMobileRule());
