@@ -106,9 +106,8 @@ namespace PHR_MVVM.ViewModels.Sync
             else
                 Users.FirstOrDefault(a => a.isMain).DisplayingFrameBorderColor = "#045dad";
 
-            // This only looks at IsActiveUser, so when no account is active, SelectedUser is null
-            // even though the main account is highlighted.
-            SelectedUser = Users.FirstOrDefault(u => u.IsActiveUser);
+            // When no account is active, the highlighted main account becomes SelectedUser.
+            SelectedUser = tmpSelectedUsr ?? Users.FirstOrDefault(a => a.isMain);
         }
         #endregion
 
@@ -148,8 +147,8 @@ namespace PHR_MVVM.ViewModels.Sync
         }
 
         /// <summary>
-        /// Passes the current SelectedUser, which can be null if nothing was picked and no account
-        /// is active.
+        /// Passes the current SelectedUser, which defaults to the highlighted account if nothing was
+        /// picked.
         /// </summary>
         private async Task GoToIdentityVerificationPageCommandExec()
         {
