@@ -52,6 +52,7 @@ namespace PHR_MVVM.ViewModels.Sync
         private double _resendOpacity = 0.3;
         private bool _resend;
         private int resendBTNClicked = 0;
+        private int _countdownRun = 0;
         private bool _isVerificationSectionVisible = false;
         private bool _isPhoneVerified = false;
 
@@ -600,8 +601,12 @@ namespace PHR_MVVM.ViewModels.Sync
         private void Countdown()
         {
             ElapsedTime = 10;
+            var run = ++_countdownRun;
             Device.StartTimer(TimeSpan.FromSeconds(1), () =>
             {
+                // A newer countdown replaces this one, so only the latest timer keeps ticking.
+                if (run != _countdownRun)
+                    return false;
                 // Each timer tick lowers ElapsedTime by one and returns true, which keeps
                 // Device.StartTimer running. The while never loops more than once. Starting at 10,
                 // ten ticks reach 0, and the eleventh tick sets the final opacity and returns
@@ -625,8 +630,8 @@ namespace PHR_MVVM.ViewModels.Sync
 
         private async Task<bool> ResendCode()
         {
-            // Countdown is also called inside OrderOTP. Every call starts a separate timer, and
-            // all of them decrement the same ElapsedTime.
+            // Countdown is also called inside OrderOTP. Every call starts a new timer, and only
+            // the latest one decrements ElapsedTime.
             Countdown();
             if (!CheckNetworkConnection())
                 return false;
