@@ -93,7 +93,7 @@ namespace PHR_MVVM.Views.Articles
                 j -= 1;
             for ( ; i <= j; i++)
             {
-                Button b = new Button() {CommandParameter= colors, 
+                Button b = new Button() {CommandParameter= colors[i], 
                                         Text = colors[i],
                                         TextColor = Color.White,
                                         CornerRadius = 10,
