@@ -150,9 +150,11 @@ namespace PHR_MVVM.Views.Booking
             titleLabel.SetBinding(Label.TextProperty, new Binding("TitleRelatedToGender"));
             header.Children.Add(titleLabel);
 
-            // The rating bar is added with no row or column set, so it lands in row 0, column 0
-            // under the photo.
-            header.Children.Add(new RatingBar());
+            // The rating bar sits in the third row, in the name and title column.
+            var ratingBar = new RatingBar();
+            Grid.SetRow(ratingBar, 2);
+            Grid.SetColumn(ratingBar, 1);
+            header.Children.Add(ratingBar);
 
             var actions = new StackLayout
             {
