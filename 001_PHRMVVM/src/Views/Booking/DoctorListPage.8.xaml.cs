@@ -81,6 +81,15 @@ namespace PHR_MVVM.Views.Booking
 
 
 
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+
+            // Subscribes again once visible; removing first keeps a single subscription.
+            t -= Q;
+            t += Q;
+        }
+
         protected override void OnDisappearing()
         {
 
