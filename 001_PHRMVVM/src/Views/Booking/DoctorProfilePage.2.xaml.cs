@@ -104,7 +104,7 @@ namespace PHR_MVVM.Views.Booking
             visitingDoctorCard.SetBinding(DoctorCardItemTemplate.DoctorImageProperty, "DoctorProfile.DefaultImagesModel");
             visitingDoctorCard.SetBinding(DoctorCardItemTemplate.DoctorNameProperty, "DoctorProfile.Name");
             visitingDoctorCard.SetBinding(DoctorCardItemTemplate.DoctorRoleProperty, "DoctorProfile.Role");
-            visitingDoctorCard.SetBinding(DoctorCardItemTemplate.IsRatingSectionVisibleProperty, "DoctorProfile.IsVisiting");
+            visitingDoctorCard.SetBinding(DoctorCardItemTemplate.IsRatingSectionVisibleProperty, new Binding("DoctorProfile.IsVisiting", converter: (IValueConverter)resources["InverseBooleanConverter"]));
             visitingDoctorCard.SetBinding(DoctorCardItemTemplate.MarketingTipsProperty, "DoctorProfile.MarketingTips");
             visitingDoctorCard.SetBinding(DoctorCardItemTemplate.ShowExpandIconProperty, "ShowExpandIcon");
             visitingGrid.Children.Add(visitingDoctorCard);
