@@ -128,6 +128,8 @@ namespace PHR_MVVM.Views.CareCalendar
                 // displayed text; if the name has been replaced by another plural form and no
                 // longer matches, unitSelected is null.
                 var unitSelected = vm.NumberUnitList.FirstOrDefault(x => x.Name == selection[1].ToString());
+                if (unitSelected == null)
+                    return;
                 if (unitSelected.Id == 1)
                 {
                     // The number column is rebuilt only when its first entry is not already 15, so
