@@ -20,6 +20,18 @@ namespace PHR_MVVM.Views.Sync
             // Must follow InitializeComponent so that a BindingContext set in the XAML is already
             // in place; the direct cast throws if it is another type.
             vm = (IdentityVerificationPageViewModel)BindingContext;
+        }
+
+        protected override void OnDisappearing()
+        {
+            if (Device.RuntimePlatform == Device.Android)
+                MessagingCenter.Unsubscribe<string>(this, "RecievedOtp");
+            base.OnDisappearing();
+        }
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            // OnDisappearing unsubscribes, so the subscription is made again on every appearance.
             if (Device.RuntimePlatform == Device.Android)
             {
                 // Subscribe to the MessagingCenter
@@ -40,17 +52,6 @@ namespace PHR_MVVM.Views.Sync
                     vm.VerifyCodeCommand.Execute();
                 });
             }
-        }
-
-        protected override void OnDisappearing()
-        {
-            if (Device.RuntimePlatform == Device.Android)
-                MessagingCenter.Unsubscribe<string>(this, "RecievedOtp");
-            base.OnDisappearing();
-        }
-        protected override void OnAppearing()
-        {
-            base.OnAppearing();
 
             // The two wizard steps are rebuilt on every appearance.
             Wizard.ItemsSource = new System.Collections.Generic.List<XWizardItemModel>
