@@ -101,6 +101,18 @@ namespace PHR_MVVM.Tests
         }
 
         [Fact]
+        public void A_comment_with_an_ampersand_or_a_plus_is_stored_whole()
+        {
+            var phone = Start(true);
+            OpenArticle(phone, Backend.Store.Articles.Single(a => a.id == 3).title);
+
+            phone.Do("type اترك تعليقًا ملح & سكر + ماء");
+            phone.Do("tap SendBtn");
+
+            Assert.Contains(Backend.Store.ArticleComments, c => c.article_id == 3 && c.content == "ملح & سكر + ماء");
+        }
+
+        [Fact]
         public void The_send_button_needs_text_and_more_comments_load_on_demand()
         {
             var phone = Start(true);

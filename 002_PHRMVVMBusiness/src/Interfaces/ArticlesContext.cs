@@ -80,9 +80,9 @@ namespace PHR_MVVM.Business.Interfaces
 
         public async Task<CommentAddedModel> AddCommentToArticle(int articleId, string userId, string content)
         {
-            // The comment content is placed into the URL template as it is, with no escaping here,
+            // The comment content is escaped before it is placed into the URL template,
             // so special characters reach the server as typed.
-            var request = new HttpPostRequest(string.Format(URI.AddCommentsToArticle, articleId, "ar", userId, content,AppConfiguration.ValueOfSource));
+            var request = new HttpPostRequest(string.Format(URI.AddCommentsToArticle, articleId, "ar", userId, System.Uri.EscapeDataString(content ?? string.Empty),AppConfiguration.ValueOfSource));
             var result = await NetworkProvider.PLainPost(request);
             var resultModel = JsonConvert.DeserializeObject<CommentAddedModel>(result);
             return resultModel;
