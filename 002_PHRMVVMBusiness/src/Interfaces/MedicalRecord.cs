@@ -241,7 +241,11 @@ namespace PHR_MVVM.Business.Interfaces
         {
             HttpGetRequest httpGetRequest = new HttpGetRequest(string.Format(URI.GetAllergiesById, Id));
 
-            return JsonConvert.DeserializeObject<BaseResponse<DetailsOfAllergyModel>>(await NetworkProvider.PlainGet<BaseResponse<DetailsOfAllergyModel>>(httpGetRequest)).Result;
+            var allergyJson = await NetworkProvider.PlainGet<BaseResponse<DetailsOfAllergyModel>>(httpGetRequest);
+            if (string.IsNullOrEmpty(allergyJson))
+                return null;
+
+            return JsonConvert.DeserializeObject<BaseResponse<DetailsOfAllergyModel>>(allergyJson)?.Result;
         }
 
         public async Task<DetailsOfBMIModel> GetDetailsOfBMI(long Id)
@@ -302,8 +306,12 @@ namespace PHR_MVVM.Business.Interfaces
         {
             var httpGetRequest = new HttpGetRequest(string.Format(URI.ViewVisit, userID , isManual));
 
+            var vistsJson = await NetworkProvider.PlainGet<NewBaseResponse<ObservableCollection<VistsAndManualResponseModel>>>(httpGetRequest);
+            if (string.IsNullOrEmpty(vistsJson))
+                return null;
+
             var response = JsonConvert.DeserializeObject<NewBaseResponse<ObservableCollection<VistsAndManualResponseModel>>>
-                                         (await NetworkProvider.PlainGet<NewBaseResponse<ObservableCollection<VistsAndManualResponseModel>>>(httpGetRequest));
+                                         (vistsJson);
 
 
             return response?.Data;
@@ -388,11 +396,15 @@ namespace PHR_MVVM.Business.Interfaces
         {
             HttpGetRequest httpGetRequest = new HttpGetRequest(string.Format(URI.GetAllergiesURL, userID));
 
-            var response = JsonConvert.DeserializeObject<BaseResponse<TimelineAllergyModelList>>
-                                                            (await NetworkProvider.PlainGet<BaseResponse<TimelineAllergyModelList>>(httpGetRequest));
+            var allergiesJson = await NetworkProvider.PlainGet<BaseResponse<TimelineAllergyModelList>>(httpGetRequest);
+            if (string.IsNullOrEmpty(allergiesJson))
+                return null;
 
-            // Only the response is null-checked; a null Result throws NullReferenceException.
-            return response?.Result.allergiesHistoryList;
+            var response = JsonConvert.DeserializeObject<BaseResponse<TimelineAllergyModelList>>
+                                                            (allergiesJson);
+
+            // A missing response or Result yields null.
+            return response?.Result?.allergiesHistoryList;
         }
         #endregion
 
