@@ -38,7 +38,12 @@ namespace PHR_MVVM.Business.Interfaces
 
             //************ Check For Existing User **************//
             string resultStr = await NetworkProvider.PLainPost(request);
-            // A null response leaves result null, and the status check below then throws.
+            // A null response is reported as an error before deserializing.
+            if (resultStr == null)
+            {
+                output.Add("error", "SomethingWentWrong");
+                return output;
+            }
             BaseResponse<bool> result = JsonConvert.DeserializeObject<BaseResponse<bool>>(resultStr);
 
             // Only an OK status with true means the user exists. Any other reply goes on to create
