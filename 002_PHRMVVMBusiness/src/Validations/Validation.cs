@@ -279,7 +279,7 @@ namespace PHR_MVVM.Business.Validations
 
         public bool Check(string value)
         {
-            if (value.Length != 150)
+            if (value == null || value.Length <= 150)
             {
                 return true;
             }
@@ -376,7 +376,7 @@ namespace PHR_MVVM.Business.Validations
 
         public bool Check(string value)
         {
-            if (value.Length != 50)
+            if (value == null || value.Length <= 50)
             {
                 return true;
             }
@@ -598,7 +598,7 @@ namespace PHR_MVVM.Business.Validations
             // Allows ASCII letters, digits, underscore, whitespace and hyphens in any amount,
             // including none, so empty text passes.
             Regex r = new Regex(@"^([0-9a-zA-Z_\s\-]*)$");
-            return r.IsMatch(value.ToString());
+            return value == null || r.IsMatch(value.ToString());
         }
 
         public void UpdateMessage(string msg)
