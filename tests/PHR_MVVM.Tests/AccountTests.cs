@@ -12,7 +12,7 @@ using R = CustomActions.Common.Translation.Resx.Resource;
 
 namespace PHR_MVVM.Tests
 {
-    /// <summary>The account (issue 4): register, verify, log in, reset the password, social sign-in, family members, profile, log out.</summary>
+    /// <summary>The account: register, verify, log in, reset the password, social sign-in, family members, profile, log out.</summary>
     public class AccountTests : PhoneTest
     {
         public AccountTests(Backend backend) : base(backend) { }

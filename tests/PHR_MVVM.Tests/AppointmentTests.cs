@@ -15,7 +15,7 @@ using R = CustomActions.Common.Translation.Resx.Resource;
 
 namespace PHR_MVVM.Tests
 {
-    /// <summary>Appointments (issue 7): upcoming and past, cancel, Fawry, the visit report, files, favourites.</summary>
+    /// <summary>Appointments: upcoming and past, cancel, Fawry, the visit report, files, favourites.</summary>
     public class AppointmentTests : PhoneTest
     {
         const string Demo = "00000000-0000-0000-0000-000000000001";

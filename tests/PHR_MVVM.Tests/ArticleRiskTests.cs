@@ -15,7 +15,7 @@ using Xunit;
 
 namespace PHR_MVVM.Tests
 {
-    /// <summary>Articles and the health risk assessment (issue 13), in Arabic on a KSA phone (articles are Arabic only).</summary>
+    /// <summary>Articles and the health risk assessment, in Arabic on a KSA phone (articles are Arabic only).</summary>
     public class ArticleRiskTests : PhoneTest
     {
         const string Demo = "00000000-0000-0000-0000-000000000001";

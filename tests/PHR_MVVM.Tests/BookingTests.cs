@@ -11,7 +11,7 @@ using Xunit;
 
 namespace PHR_MVVM.Tests
 {
-    /// <summary>Booking (issue 6): find a doctor, the profile, a slot, patient details, payment, confirmation.</summary>
+    /// <summary>Booking: find a doctor, the profile, a slot, patient details, payment, confirmation.</summary>
     public class BookingTests : PhoneTest
     {
         const string Demo = "00000000-0000-0000-0000-000000000001";

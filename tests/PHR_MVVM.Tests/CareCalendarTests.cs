@@ -14,7 +14,7 @@ using Xunit;
 
 namespace PHR_MVVM.Tests
 {
-    /// <summary>The care calendar (issue 10): reminders and treatment plans, today's reminders and the calendar timeline.</summary>
+    /// <summary>The care calendar: reminders and treatment plans, today's reminders and the calendar timeline.</summary>
     public class CareCalendarTests : PhoneTest
     {
         static readonly string Save = "tap " + FACodes.Check;

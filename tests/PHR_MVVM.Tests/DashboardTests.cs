@@ -19,7 +19,7 @@ using Resx = CustomActions.Common.Translation.Resx.Resource;
 
 namespace PHR_MVVM.Tests
 {
-    /// <summary>The home tab and what it leads to (issue 5): dashboard, emergency, notifications, rating, complaints, health points.</summary>
+    /// <summary>The home tab and what it leads to: dashboard, emergency, notifications, rating, complaints, health points.</summary>
     public class DashboardTests : PhoneTest
     {
         const string Demo = "00000000-0000-0000-0000-000000000001";

@@ -14,7 +14,7 @@ using Resx = CustomActions.Common.Translation.Resx.Resource;
 
 namespace PHR_MVVM.Tests
 {
-    /// <summary>Home care requests and the hospital queue (issue 8), from the booking tab.</summary>
+    /// <summary>Home care requests and the hospital queue, from the booking tab.</summary>
     public class HomeCareQueueTests : PhoneTest
     {
         const string Demo = "00000000-0000-0000-0000-000000000001";

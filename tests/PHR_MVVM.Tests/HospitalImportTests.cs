@@ -13,7 +13,7 @@ using Xunit;
 
 namespace PHR_MVVM.Tests
 {
-    /// <summary>Importing records from a hospital (issue 11): the identity check with a one-time code, then the hospital files.</summary>
+    /// <summary>Importing records from a hospital: the identity check with a one-time code, then the hospital files.</summary>
     public class HospitalImportTests : PhoneTest
     {
         public HospitalImportTests(Backend backend) : base(backend) { }

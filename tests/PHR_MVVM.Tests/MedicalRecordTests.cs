@@ -15,7 +15,7 @@ using Xunit;
 
 namespace PHR_MVVM.Tests
 {
-    /// <summary>The care tab (issue 9): timeline and visits, cards, adding records, allergies, BMI, vital signs, visits.</summary>
+    /// <summary>The care tab: timeline and visits, cards, adding records, allergies, BMI, vital signs, visits.</summary>
     public class MedicalRecordTests : PhoneTest, IDisposable
     {
         const string Demo = "00000000-0000-0000-0000-000000000001";

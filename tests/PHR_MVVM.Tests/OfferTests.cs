@@ -10,7 +10,7 @@ using R = CustomActions.Common.Translation.Resx.Resource;
 
 namespace PHR_MVVM.Tests
 {
-    /// <summary>Offers (issue 12): browse by category and hospital, book for me or someone else, my offers, pay, delete.</summary>
+    /// <summary>Offers: browse by category and hospital, book for me or someone else, my offers, pay, delete.</summary>
     public class OfferTests : PhoneTest
     {
         const string Demo = "00000000-0000-0000-0000-000000000001";

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace PHR_MVVM.Tests
 {
-    /// <summary>The start (issue 3): onboarding, the welcome choice, the main page, app links.</summary>
+    /// <summary>The start: onboarding, the welcome choice, the main page, app links.</summary>
     public class StartTests : PhoneTest
     {
         public StartTests(Backend backend) : base(backend) { }

@@ -68,7 +68,7 @@ namespace PHR_MVVM.PrismModules
             containerRegistry.RegisterForNavigation<Views.Reservation.PatientDetailsPage, ViewModels.Reservation.PatientDetailsViewModel>("PatientDetaials");
             containerRegistry.RegisterForNavigation<Views.Reservation.PaymentDetailsPage, ViewModels.Reservation.PaymentDetailsViewModel>("PaymentDetails");
             containerRegistry.RegisterForNavigation<Views.Reservation.ConfirmationDetailsPage, ViewModels.Reservation.ConfirmationDetailsViewModel>("ConfrirmReservation");
-            // Account (issue 4): log in, register, verify, reset password, family member, profile
+            // Account: log in, register, verify, reset password, family member, profile
             containerRegistry.RegisterForNavigation<Views.Authentication.Login, ViewModels.Authentication.LoginViewModel>("Login");
             containerRegistry.RegisterForNavigation<Views.Authentication.Register, ViewModels.Authentication.RegisterViewModel>("Register");
             containerRegistry.RegisterForNavigation<Views.Authentication.ForgetPass, ViewModels.Authentication.ForgetPasswordViewModel>("ForgetPass");
@@ -91,7 +91,7 @@ namespace PHR_MVVM.PrismModules
             containerRegistry.RegisterForNavigation<Views.Offer.OfferDetailsPage, ViewModels.Offer.OfferDetailsPageViewModel>("OfferDetailsPage");
             containerRegistry.RegisterForNavigation<Views.Offer.CustomerInfoPage, ViewModels.Offer.CustomerInfoPageViewModel>("CustomerInfoPage");
             containerRegistry.RegisterForNavigation<Views.Offer.MyOfferPage, ViewModels.Offer.MyOfferPageViewModel>("MyOfferPage");
-            // Appointments (issue 7): the list, the visit report, files, favourites
+            // Appointments: the list, the visit report, files, favourites
             containerRegistry.RegisterForNavigation<Views.Appointement.AppointmentsPage, ViewModels.Appointement.AppointmentsViewModel>("Appointments");
             containerRegistry.RegisterForNavigation<Views.Appointement.MedReportView, ViewModels.Appointement.MedReportViewViewModel>("AppointementReportView");
             containerRegistry.RegisterForNavigation<Views.Appointement.UploadFilesPage, ViewModels.Appointement.UploadFilesPageViewModel>("UploadFilesPage");
