@@ -312,8 +312,8 @@ namespace PHR_MVVM.ViewModels.MyFavorites
             {
                 // This always requests page 1 and replaces the whole collection, so any appended
                 // pages are discarded.
-                var foo = await _articlesContext.GetFavoriteArticles(1, GetUserId());
-                FavoriteArticles = Mapper.Map<ObservableCollection<FavoriteArticleUI>>(foo);
+                var articles = await _articlesContext.GetFavoriteArticles(1, GetUserId());
+                FavoriteArticles = Mapper.Map<ObservableCollection<FavoriteArticleUI>>(articles);
                 articlePageNumber = 1;
                 // HasFav_Article drives the empty state. A null or empty mapping counts as no
                 // favourites.
@@ -344,8 +344,8 @@ namespace PHR_MVVM.ViewModels.MyFavorites
                 IsBusy = true;
                 // The pre-increment advances the page before the request. Each call therefore asks
                 // for the next page, and new items are appended to the existing collection.
-                var foo = await _articlesContext.GetFavoriteArticles(++articlePageNumber, GetUserId());
-                foreach (FavoriteArticleUI item in Mapper.Map<ObservableCollection<FavoriteArticleUI>>(foo))
+                var articles = await _articlesContext.GetFavoriteArticles(++articlePageNumber, GetUserId());
+                foreach (FavoriteArticleUI item in Mapper.Map<ObservableCollection<FavoriteArticleUI>>(articles))
                 {
                     this.FavoriteArticles.Add(item);
                 }
