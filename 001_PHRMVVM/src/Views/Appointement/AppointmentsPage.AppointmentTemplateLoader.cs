@@ -13,7 +13,7 @@ namespace PHR_MVVM.Views.Appointement
         /// Loads the appointment card (a UserReservationUIModel) that InitializeComponent's
         /// "AppointmentTemplate" uses; its buttons run the page view model's commands with the item.
         /// </summary>
-        private class eu
+        private class AppointmentTemplateLoader
         {
             internal object[] parentValues;
             internal AppointmentsPage root;

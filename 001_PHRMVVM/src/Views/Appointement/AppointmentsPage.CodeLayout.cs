@@ -47,7 +47,7 @@ namespace PHR_MVVM.Views.Appointement
             resources.Add("TextAlignmentConverter", new PHR_MVVM.Converters.TextAlignmentConverter());
 
             var appointmentTemplate = new DataTemplate();
-            var appointmentTemplateLoader = new eu();
+            var appointmentTemplateLoader = new AppointmentTemplateLoader();
             appointmentTemplateLoader.parentValues = new object[] { appointmentTemplate, resources, this };
             appointmentTemplateLoader.root = this;
             ((Xamarin.Forms.Internals.IDataTemplate)appointmentTemplate).LoadTemplate = appointmentTemplateLoader.LoadDataTemplate;

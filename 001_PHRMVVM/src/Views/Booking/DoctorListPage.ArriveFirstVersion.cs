@@ -18,9 +18,9 @@ namespace PHR_MVVM.Views.Booking
         public DoctorListPage()
         {
             
-            // Subscribes to a static event, so Test3 reaches whichever page instances are
+            // Subscribes to a static event, so RequestOrderedReload reaches whichever page instances are
             // subscribed at the time.
-            t += Q;
+            ReloadRequested += OnReloadRequested;
 
             InitializeComponent();
 
@@ -32,11 +32,11 @@ namespace PHR_MVVM.Views.Booking
         }
 
 
-        public delegate void TestController1(int i);
+        public delegate void ReloadRequestedHandler(int i);
 
-        static event TestController1 t;
+        static event ReloadRequestedHandler ReloadRequested;
 
-        public static void Test3()
+        public static void RequestOrderedReload()
         {
             // Blocks the calling thread, polling every 500 ms, until loading is false.
             while (loading)
@@ -47,18 +47,18 @@ namespace PHR_MVVM.Views.Booking
             loading = true;
 
             // Does nothing when no page is subscribed.
-            t?.Invoke(1);       //passing the parameter(s)
+            ReloadRequested?.Invoke(1);       //passing the parameter(s)
         }
 
-        static int found = 0;
+        static int reloadSignal = 0;
 
-        void Q(int i)
+        void OnReloadRequested(int i)
         {
-            found = i;
-            if (found >= 1)
+            reloadSignal = i;
+            if (reloadSignal >= 1)
             {
                 // Unsubscribes before reloading, so one subscription triggers at most one reload.
-                t -= Q;
+                ReloadRequested -= OnReloadRequested;
 
                 ICModelPS structfilters = ModelController.GetService<ModelCollector>().GetService<ICModelPS>("$filter");
 
@@ -74,7 +74,7 @@ namespace PHR_MVVM.Views.Booking
                 // A null field is still passed on; nothing happens if the view model was never
                 // created.
                 myVm?.GetMoreAndOrderdData(a);
-                found = 0;
+                reloadSignal = 0;
             }
 
         }
@@ -86,17 +86,17 @@ namespace PHR_MVVM.Views.Booking
             base.OnAppearing();
 
             // Subscribes again once visible; removing first keeps a single subscription.
-            t -= Q;
-            t += Q;
+            ReloadRequested -= OnReloadRequested;
+            ReloadRequested += OnReloadRequested;
         }
 
         protected override void OnDisappearing()
         {
 
             // Clears the static event so a page that has disappeared is no longer held or invoked.
-            t -= Q;
+            ReloadRequested -= OnReloadRequested;
 
-            t = null;
+            ReloadRequested = null;
 
             base.OnDisappearing();
         }

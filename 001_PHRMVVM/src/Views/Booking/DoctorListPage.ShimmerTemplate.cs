@@ -11,7 +11,7 @@ namespace PHR_MVVM.Views.Booking
 {
 	public partial class DoctorListPage : global::Xamarin.Forms.ContentPage
 	{
-		private sealed partial class dy
+		private sealed partial class ShimmerTemplateLoader
 		{
 			internal object[] parentValues;
 

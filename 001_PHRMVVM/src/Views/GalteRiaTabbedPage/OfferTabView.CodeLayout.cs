@@ -172,7 +172,7 @@ namespace PHR_MVVM.Views.GalteRiaTabbedPage
                 VerticalItemSpacing = 0
             };
             var offerCategoryTemplate = new DataTemplate();
-            var offerCategoryTemplateLoader = new da();
+            var offerCategoryTemplateLoader = new OfferCategoryTemplateLoader();
             offerCategoryTemplateLoader.parentValues = new object[] { offerCategoryTemplate, offerCategoryCollection, contentGrid, scrollGrid, scrollView, MainContainer, this };
             offerCategoryTemplateLoader.root = this;
             ((IDataTemplate)offerCategoryTemplate).LoadTemplate = offerCategoryTemplateLoader.LoadDataTemplate;
@@ -228,7 +228,7 @@ namespace PHR_MVVM.Views.GalteRiaTabbedPage
                 VerticalItemSpacing = 0
             };
             var hotOfferTemplate = new DataTemplate();
-            var hotOfferTemplateLoader = new db();
+            var hotOfferTemplateLoader = new HotOfferTemplateLoader();
             hotOfferTemplateLoader.parentValues = new object[] { hotOfferTemplate, hotOfferCollection, contentGrid, scrollGrid, scrollView, MainContainer, this };
             hotOfferTemplateLoader.root = this;
             ((IDataTemplate)hotOfferTemplate).LoadTemplate = hotOfferTemplateLoader.LoadDataTemplate;

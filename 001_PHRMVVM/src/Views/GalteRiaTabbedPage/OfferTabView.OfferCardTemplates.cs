@@ -9,7 +9,7 @@ namespace PHR_MVVM.Views.GalteRiaTabbedPage
         /// <summary>
         /// Item template loader of the offer categories (InitializeComponent): a category card.
         /// </summary>
-        private sealed class da
+        private sealed class OfferCategoryTemplateLoader
         {
             internal object[] parentValues;
             internal OffersTabView root;
@@ -23,7 +23,7 @@ namespace PHR_MVVM.Views.GalteRiaTabbedPage
         /// <summary>
         /// Item template loader of the hot offers (InitializeComponent): a hot offer card.
         /// </summary>
-        private sealed class db
+        private sealed class HotOfferTemplateLoader
         {
             internal object[] parentValues;
             internal OffersTabView root;

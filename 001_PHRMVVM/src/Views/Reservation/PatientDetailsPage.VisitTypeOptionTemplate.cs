@@ -7,7 +7,7 @@ namespace PHR_MVVM.Views.Reservation
 {
     public partial class PatientDetailsPage : global::Xamarin.Forms.ContentPage
     {
-        private sealed partial class ap
+        private sealed partial class VisitTypeOptionTemplateLoader
         {
             internal object[] parentValues;
 

@@ -11,7 +11,7 @@ namespace PHR_MVVM.Views.RiskAssessment
 {
 	public partial class ResultOfAssessmentPage : ContentPage
 	{
-		private sealed partial class ae
+		private sealed partial class DoctorCardTemplateLoader
 		{
 			internal ResultOfAssessmentPage root;
 

@@ -15,7 +15,7 @@ namespace PHR_MVVM.Views.RiskAssessment
         {
             InitializeComponent();
             GeneralAdviceList.ItemTemplate = new DataTemplate(CreateAdviceItemView);
-            BindableLayout.SetItemTemplate(RecommendedDoctorsList, new DataTemplate(new ae { root = this }.LoadDataTemplate));
+            BindableLayout.SetItemTemplate(RecommendedDoctorsList, new DataTemplate(new DoctorCardTemplateLoader { root = this }.LoadDataTemplate));
             BindableLayout.SetItemTemplate(SectionsList, new DataTemplate(CreateSectionItem));
         }
 
