@@ -30,7 +30,6 @@ namespace PHR_MVVM.ViewModels.Queue
         ObservableCollection<NumbersQueueAppointmentUI> upcomingQueueAppointments = new ObservableCollection<NumbersQueueAppointmentUI>();
         QueueContext _queueContext;
         bool isEmptyViewVisible;
-        bool lastPullSucceeded;
         ObservableCollection<QueueAppointmentsUI> _QueueAppointments = new ObservableCollection<QueueAppointmentsUI>();
         public ObservableCollection<NumbersQueueAppointmentUI> RuningQueueAppointments
         {
@@ -86,9 +85,8 @@ namespace PHR_MVVM.ViewModels.Queue
             // Throws InvalidCastException if the parameter is not a NumbersQueueAppointmentUI; a
             // null passes the cast and PullNumber returns early.
             var parm = (NumbersQueueAppointmentUI)obj;
-            await PullNumber(obj);
             // The item is removed from the running list only when a number was pulled.
-            if (lastPullSucceeded)
+            if (await PullNumber(obj))
                 DeleteItem(parm);
         }
         private void DeleteItem(NumbersQueueAppointmentUI Item)
@@ -115,17 +113,17 @@ namespace PHR_MVVM.ViewModels.Queue
 
         /// <summary>
         /// Connectivity is checked before the null check, so a null item with no network still goes
-        /// through CheckNetworkConnection.
+        /// through CheckNetworkConnection. Returns whether a number was pulled.
         /// </summary>
-        private async Task PullNumber(object obj)
+        private async Task<bool> PullNumber(object obj)
         {
-            lastPullSucceeded = false;
             if (!CheckNetworkConnection())
-                return;
+                return false;
 
             if (obj == null)
-                return;
+                return false;
 
+            bool pulled = false;
             try
             {
                 IsBusy = true;
@@ -136,7 +134,7 @@ namespace PHR_MVVM.ViewModels.Queue
                 // here.
                 if (response.IsSuccess)
                 {
-                    lastPullSucceeded = true;
+                    pulled = true;
                     var pulledItemInfo = Mapper.Map<PulledNumberClass>(response.Data);
                     await ShowNumberPopUp(pulledItemInfo.IsServed, pulledItemInfo.PulledNumber, Model.PatientName);
                 }
@@ -151,6 +149,7 @@ namespace PHR_MVVM.ViewModels.Queue
                 // alike.
                 IsBusy = false;
             }
+            return pulled;
         }
 
         /// <summary>
