@@ -105,10 +105,7 @@ namespace PHR_MVVM.ViewModels.Authentication
         {
             // Both sides must pass their own rules before the two values are compared; otherwise
             // the overall flag stays false.
-            if (ConfirmNewPassword.Validations.FirstOrDefault(v => v is IsConfirmPassword) is IsConfirmPassword confirmPasswordValidations)
-            {
-                confirmPasswordValidations.Password = NewPassword.Value;
-            }
+            RefreshConfirmPasswordRule();
             if (NewPassword.Validate() && (string.IsNullOrEmpty(ConfirmNewPassword.Value) ? ConfirmNewPassword.IsValid : ConfirmNewPassword.Validate()))
             {
                 if (!ConfirmNewPassword.Value.Equals(NewPassword.Value))
@@ -134,13 +131,7 @@ namespace PHR_MVVM.ViewModels.Authentication
         /// </summary>
         private void CheckConfrimPasswordValidations()
         {
-            // The IsConfirmPassword rule holds its own copy of the password to compare against. It
-            // is refreshed from the current new password before validating, so edits to the first
-            // field are taken into account.
-            if (ConfirmNewPassword.Validations.FirstOrDefault(v => v is IsConfirmPassword) is IsConfirmPassword confirmPasswordValidations)
-            {
-                confirmPasswordValidations.Password = NewPassword.Value;
-            }
+            RefreshConfirmPasswordRule();
             if (ConfirmNewPassword.Validate() && NewPassword.IsValid)
             {
                 IsValidPassword = true;
@@ -150,6 +141,19 @@ namespace PHR_MVVM.ViewModels.Authentication
                 IsValidPassword = false;
                 IsValidConfirmationPassword = false;
 
+            }
+        }
+
+        /// <summary>
+        /// The IsConfirmPassword rule holds its own copy of the password to compare against. It
+        /// is refreshed from the current new password before validating, so edits to the first
+        /// field are taken into account.
+        /// </summary>
+        private void RefreshConfirmPasswordRule()
+        {
+            if (ConfirmNewPassword.Validations.FirstOrDefault(v => v is IsConfirmPassword) is IsConfirmPassword confirmPasswordValidations)
+            {
+                confirmPasswordValidations.Password = NewPassword.Value;
             }
         }
 
