@@ -271,16 +271,12 @@ namespace PHR_MVVM.ViewModels.Authentication
                              case FacebookActionStatus.Canceled:
                                  break;
                          }
-                         _facebookService.OnUserData -= userDataDelegate;
                      }
                      catch (Exception ex)
                      {
-                         _facebookService.OnUserData -= userDataDelegate;
                          IsBusy = false;
                          LogUnhandledException(ex);
-                         return;
                      }
-                     _facebookService.OnUserData -= userDataDelegate;
                  };
 
                 _facebookService.OnUserData += userDataDelegate;
@@ -454,7 +450,6 @@ namespace PHR_MVVM.ViewModels.Authentication
                                     await Application.Current.MainPage.DisplayAlert("Google Auth", "Unauthorized", "Ok");
                                     break;
                             }
-                            _googleService.OnLogin -= userLoginDelegate;
                         }
                         catch (Exception ex)
                         {
