@@ -1,6 +1,7 @@
 // Stands in for Plugin.Calendars: the device calendar kept in memory, one calendar "Default" holding the events added.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Plugin.Calendars.Abstractions;
 
@@ -42,6 +43,13 @@ namespace Plugin.Calendars
         }
 
         public Task<IList<Calendar>> GetCalendarsAsync() => Task.FromResult<IList<Calendar>>(calendars.ToArray());
+
+        /// <summary>The calendar's events that overlap start..end.</summary>
+        public Task<IList<CalendarEvent>> GetEventsAsync(Calendar calendar, DateTime start, DateTime end)
+        {
+            lock (events)
+                return Task.FromResult<IList<CalendarEvent>>(events.Where(e => e.Key == calendar && e.Value.Start <= end && e.Value.End >= start).Select(e => e.Value).ToList());
+        }
 
         /// <summary>An event without an ExternalID is added (and given one); otherwise the event with that id is replaced.</summary>
         public Task AddOrUpdateEventAsync(Calendar calendar, CalendarEvent calendarEvent)

@@ -106,6 +106,20 @@ namespace PHR_MVVM.Tests
         }
 
         [Fact]
+        public void A_second_booking_numbers_its_steps_from_one()
+        {
+            var phone = Start("tap In clinic", "tap Dentistry");
+            foreach (var name in new[] { "Hoda", "Nour" })
+            {
+                var screen = Do(phone, "tap " + Today, "tap For someone else", "type FirstName " + name, "type SecondName Ali", "type Mobile 01011112222",
+                    "pick Gender Female", "tap Next", "tap Cash at the hospital", "tap Next", "tap Confirm reservation");
+                Assert.Contains("1- Arrive 15 minutes before your appointment", screen);
+                Assert.Contains("2- Show the reservation SMS at the reception", screen);
+                Do(phone, "tap OK", "back");
+            }
+        }
+
+        [Fact]
         public void Doctor_list_filters_by_hospital_changes_day_and_hearts_a_favourite()
         {
             var phone = Start("tap In clinic", "tap Cardiology");

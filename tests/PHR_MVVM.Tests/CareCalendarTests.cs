@@ -118,6 +118,36 @@ namespace PHR_MVVM.Tests
         }
 
         [Fact]
+        public void A_one_off_reminder_keeps_one_calendar_event_reminding_the_days_chosen()
+        {
+            var phone = OnAddReminder();
+            phone.Do("type BorderlessEntry Aspirin 75");
+            Do(phone, "tap ReminderBefore", "pick BottomSheetRef 15 " + Resource.Day, "tap " + Resource.Done);
+            Do(phone, "tap StartTime", "tap " + Resource.Done);
+            Assert.Contains(Resource.ReminderSaved, phone.Do(Save));
+            var added = Assert.Single(CrossCalendars.Current.Events, e => e.Value.Name == "Aspirin 75").Value;
+            Assert.Equal(TimeSpan.FromDays(15), added.Reminders[0].TimeBefore);
+
+            Do(phone, "tap " + Resource.ViewDetails, Menu, "tap " + Resource.EditReminder, "type BorderlessEntry Aspirin 100");
+            phone.Do(Save);
+
+            Assert.Equal("Aspirin 100", Assert.Single(CrossCalendars.Current.Events, e => e.Value.Name.StartsWith("Aspirin")).Value.Name);
+        }
+
+        [Fact]
+        public void A_reminder_whose_photo_cannot_be_fetched_still_opens_for_editing()
+        {
+            var m = Reminder(SignIn(null, "Mona", "Ali"));
+            m.Images.Add("gone.jpg");
+            var phone = OnReminderDetails(m);
+            phone.Do(Menu);
+            phone.Do("tap " + Resource.EditReminder);
+
+            Assert.IsType<AddRecordPage>(phone.TopPage);
+            Assert.Contains("Metformin 500", phone.Do("show"));
+        }
+
+        [Fact]
         public void Turning_a_reminders_notification_off_asks_first()
         {
             var m = Reminder(SignIn(null, "Mona", "Ali"));

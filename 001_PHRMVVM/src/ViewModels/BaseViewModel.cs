@@ -754,7 +754,7 @@ namespace PHR_MVVM.ViewModels
                 return canUse;
             }
             else if (Device.RuntimePlatform == Device.iOS &&
-                   !string.IsNullOrEmpty(ApplicationProperties.LiveIOSVersion))
+                   !string.IsNullOrEmpty(ApplicationProperties.MinimumIOSSupportedVersion))
             {
                 var currentVersionNumbers = VersionTracking.CurrentVersion.Split('.');
                 var currentVersionItems = new int[currentVersionNumbers.Length];
@@ -762,8 +762,6 @@ namespace PHR_MVVM.ViewModels
                 {
                     int.TryParse(currentVersionNumbers[j], out currentVersionItems[j]);
                 }
-                // This branch is entered only when LiveIOSVersion is set, but it compares against
-                // MinimumIOSSupportedVersion, so the two settings have to be filled together.
                 var liveVersionNumbers = ApplicationProperties.MinimumIOSSupportedVersion.Split('.');
                 var liveVersionItems = new int[liveVersionNumbers.Length];
                 for (int j = 0; j < liveVersionNumbers.Length; j++)
@@ -774,12 +772,12 @@ namespace PHR_MVVM.ViewModels
                 int canIncreaseI = 0;
                 foreach (var variable in liveVersionItems)
                 {
-                    if (variable < currentVersionItems[i])
+                    if (variable < PartAt(currentVersionItems, i))
                     {
                         canUse = true;
                         break;
                     }
-                    if (variable > currentVersionItems[i++] && canIncreaseI >= i - 1)
+                    if (variable > PartAt(currentVersionItems, i++) && canIncreaseI >= i - 1)
                     {
                         canUse = false;
                         break;

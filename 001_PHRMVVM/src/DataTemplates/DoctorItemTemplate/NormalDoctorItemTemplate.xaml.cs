@@ -71,15 +71,11 @@ namespace PHR_MVVM.DataTemplates.DoctorItemTemplate
             set { SetValue(DT_ItemCommandParameterProperty, value); }
         }
 
-        /// <summary>
-        /// All command properties default to OneWayToSource, so a binding pushes this control's
-        /// value out to the source instead of reading the view model's command in.
-        /// </summary>
         public static readonly BindableProperty HospitalPatternItemCommandProperty
-          =BindableProperty.Create(nameof(HospitalPatternItemCommand),typeof(DelegateCommand<object>),typeof(NormalDoctorItemTemplate),null,BindingMode.OneWayToSource);
+          =BindableProperty.Create(nameof(HospitalPatternItemCommand),typeof(DelegateCommand<object>),typeof(NormalDoctorItemTemplate),null,BindingMode.OneWay);
 
         public static readonly BindableProperty HospitalPatternItemCommandParameterProperty
-          = BindableProperty.Create(nameof(HospitalPatternItemCommandParameter), typeof(object),typeof(NormalDoctorItemTemplate), null, BindingMode.OneWayToSource);
+          = BindableProperty.Create(nameof(HospitalPatternItemCommandParameter), typeof(object),typeof(NormalDoctorItemTemplate), null, BindingMode.OneWay);
 
         public static readonly BindableProperty AddDocToFavCommandProperty
          = BindableProperty.Create(nameof(AddDocToFavCommand), typeof(DelegateCommand<object>), typeof(NormalDoctorItemTemplate), null, BindingMode.OneWay);

@@ -347,6 +347,8 @@ using static System.Runtime.CompilerServices.RuntimeHelpers;
             private readonly CareCalendarContext _careCalendarContext;
             public int RecordTypeId;
             public TreatmentPlanModelUI TreatmentPlan = new TreatmentPlanModelUI();
+            private Task plansLoading;
+            private ReminderDetailsModel editedReminder;
             private readonly BookingContext _BookingContext;
             public bool IsClicked { get; private set; }
             public IMediaHelper _MediaHelper { get; set; }
@@ -382,7 +384,7 @@ using static System.Runtime.CompilerServices.RuntimeHelpers;
             {
                 BackButtonCommand = new Abstractions.BaseCommandHandler<object>(BackButtonCommandExt, null, LogUnhandledException)
                     .ObservesCanExecute(() => IsNotNavigating);
-                LoadingCommand = new Abstractions.BaseCommandHandler(GetPlans, null, LogUnhandledException)
+                LoadingCommand = new Abstractions.BaseCommandHandler(() => plansLoading = GetPlans(), null, LogUnhandledException)
                     .ObservesCanExecute(() => IsNotNavigating);
                 ShowMediaSheetCommand = new Abstractions.BaseCommandHandler<object>(ShowMediaSheetCommandExecute, null, LogUnhandledException)
                     .ObservesCanExecute(() => IsNotNavigating);
@@ -443,9 +445,9 @@ using static System.Runtime.CompilerServices.RuntimeHelpers;
 
                     TimeSpan span = new TimeSpan();
                     // The unit ids match SetDurationUnitObject. Unit 1 means RemindBefore counts
-                    // minutes and unit 2 means it counts hours. Any other unit id, including 3, is
-                    // also read as minutes. For example, RemindBefore 2 with unit 2 gives a span
-                    // of 2 hours, and RemindBefore 2 with unit 3 gives 2 minutes.
+                    // minutes, unit 2 hours and unit 3 days. Any other unit id is read as minutes.
+                    // For example, RemindBefore 2 with unit 2 gives a span of 2 hours, and
+                    // RemindBefore 2 with unit 3 gives 2 days.
                     switch (TreatmentPlanRecordModelUI.RemindBeforeTimeUnit)
                     {
                         case 1:
@@ -453,6 +455,9 @@ using static System.Runtime.CompilerServices.RuntimeHelpers;
                             break;
                         case 2:
                             span = new TimeSpan(TreatmentPlanRecordModelUI.RemindBefore, 0, 0);
+                            break;
+                        case 3:
+                            span = new TimeSpan(TreatmentPlanRecordModelUI.RemindBefore, 0, 0, 0);
                             break;
 
 
@@ -479,6 +484,13 @@ using static System.Runtime.CompilerServices.RuntimeHelpers;
                     // only a calendar whose AccountName is "Default" is picked, and calendar is
                     // null when there is none.
                     var calendar = Device.RuntimePlatform == "Android" ? calendars.FirstOrDefault() : calendars.FirstOrDefault(x => x.AccountName == "Default");
+                    // An edited reminder updates the event that its last save added, found by that
+                    // save's name and start.
+                    if (editedReminder != null)
+                    {
+                        var editedStart = editedReminder.StartDate.Date + editedReminder.StartTime;
+                        cevent.ExternalID = (await CrossCalendars.Current.GetEventsAsync(calendar, editedStart, editedStart)).FirstOrDefault(e => e.Name == editedReminder.ReminderName && e.Start == editedStart)?.ExternalID;
+                    }
                     await CrossCalendars.Current.AddOrUpdateEventAsync(calendar, cevent);
 
                 }
@@ -1384,10 +1396,11 @@ using static System.Runtime.CompilerServices.RuntimeHelpers;
             {
                 
                 IsBusy = true;
-                // This waits half a second before filling the form. SetDurationUnitObject must run
-                // before the lines that look up unit names in NumberUnitList, or those lookups
-                // find nothing.
-                await Task.Delay(500);
+                editedReminder = remiderDetails;
+                // This waits for the plan list before filling the form, as the plan is matched in
+                // it. SetDurationUnitObject must run before the lines that look up unit names in
+                // NumberUnitList, or those lookups find nothing.
+                await plansLoading;
                 EnumPickerValue = ReminderPicker.ReminderBefore;
                 SetDurationUnitObject();
 
@@ -1431,15 +1444,23 @@ using static System.Runtime.CompilerServices.RuntimeHelpers;
                 TreatmentPlanRecordModelUI.SpecialtyId = remiderDetails.SpecialityId;
                 TreatmentPlanRecordModelUI.Notes = remiderDetails.PersonalNote;
 
-            // Each attachment is downloaded synchronously through GetImageBytes while the form is
-            // filled, and each one is added to the UI model's collections.
-            foreach (var item in remiderDetails.ImagesFullPath)
+            // Each attachment is downloaded through GetImageBytes while the form is filled, and
+            // each one is added to the UI model's collections. A failed download is logged, and the
+            // attachments loaded before it are kept.
+            try
             {
-                ConvertImagetoMediaFile(item);
+                foreach (var item in remiderDetails.ImagesFullPath)
+                {
+                    await ConvertImagetoMediaFile(item);
+                }
+                if (remiderDetails.PdfFullPath != null)
+                {
+                    await ConvertFiletoMediaFile(remiderDetails.PdfFullPath);
+                }
             }
-            if (remiderDetails.PdfFullPath != null)
+            catch (Exception ex)
             {
-                ConvertFiletoMediaFile(remiderDetails.PdfFullPath);
+                LogUnhandledException(ex);
             }
 
             // The loaded files are handed to the media helper so the delete commands and
@@ -1452,9 +1473,9 @@ using static System.Runtime.CompilerServices.RuntimeHelpers;
 
         }
         
-        private void ConvertImagetoMediaFile(string path)
+        private async Task ConvertImagetoMediaFile(string path)
         {
-            var imagebytes = GetImageBytes(path);
+            var imagebytes = await GetImageBytes(path);
             var stream = new MemoryStream(imagebytes);
             TreatmentPlanRecordModelUI.Files?.Add(new MediaFileUIModel
             {
@@ -1464,9 +1485,9 @@ using static System.Runtime.CompilerServices.RuntimeHelpers;
                 ImagesBytes = imagebytes
             });
         }
-        private void ConvertFiletoMediaFile(string path)
+        private async Task ConvertFiletoMediaFile(string path)
         {
-            var fileBytes = GetImageBytes(path);
+            var fileBytes = await GetImageBytes(path);
             var stream = new MemoryStream(fileBytes);
             TreatmentPlanRecordModelUI.Documents?.Add(new MediaFileUIModel
             {
@@ -1478,10 +1499,10 @@ using static System.Runtime.CompilerServices.RuntimeHelpers;
                 ImagesBytes = fileBytes
             });
         }
-        private byte[] GetImageBytes(string path)
+        private Task<byte[]> GetImageBytes(string path)
         {
             WebClient client = new WebClient();
-            return client.DownloadData(path);
+            return client.DownloadDataTaskAsync(path);
 
         }
 

@@ -187,6 +187,7 @@ namespace PHR_MVVM.ViewModels.General
             }
             catch (Exception e)
             {
+                IsBusy = false;
                 LogUnhandledException(e);
                 await App.Current.MainPage.DisplayAlert("Error", "Something Went Wrong!", "TryAgain");
             }
@@ -241,7 +242,9 @@ namespace PHR_MVVM.ViewModels.General
             }
             catch (Exception e)
             {
+                IsBusy = false;
                 LogUnhandledException(e);
+                await App.Current.MainPage.DisplayAlert("Error", "Something Went Wrong!", "TryAgain");
             }
         }
 
@@ -259,39 +262,47 @@ namespace PHR_MVVM.ViewModels.General
                 return;
 
             IsBusy = true;
-            string WebLink = obj as string;
-            if (string.IsNullOrEmpty(WebLink))
+            try
+            {
+                string WebLink = obj as string;
+                if (string.IsNullOrEmpty(WebLink))
+                {
+                    IsBusy = false;
+                    return;
+                }
+
+                NavigationParameters parms = new NavigationParameters();
+                if (WebLink == "Terms")
+                {
+                    string _termsLink = await TermsPrivacyContext.GetTermsURL();
+                    if (String.IsNullOrEmpty(_termsLink))
+                    {
+                        IsBusy = false;
+                        return;
+                    }
+                    parms.Add("Title", Resource.TermsAndConditions);
+                    parms.Add("PageURL", _termsLink);
+                }
+                else if (WebLink == "Privacy")
+                {
+                    string _privacyLink = await TermsPrivacyContext.GetPrivacyURL();
+                    if (String.IsNullOrEmpty(_privacyLink))
+                    {
+                        IsBusy = false;
+                        return;
+                    }
+                    parms.Add("Title", Resource.PrivacyPolicy);
+                    parms.Add("PageURL", _privacyLink);
+                }
+                // Any other non-empty string still navigates, with no title or URL parameters.
+                await NavigateToAsync("WebViewPage", parms);
+                IsBusy = false;
+            }
+            catch (Exception e)
             {
                 IsBusy = false;
-                return;
+                LogUnhandledException(e);
             }
-
-            NavigationParameters parms = new NavigationParameters();
-            if (WebLink == "Terms")
-            {
-                string _termsLink = await TermsPrivacyContext.GetTermsURL();
-                if (String.IsNullOrEmpty(_termsLink))
-                {
-                    IsBusy = false;
-                    return;
-                }
-                parms.Add("Title", Resource.TermsAndConditions);
-                parms.Add("PageURL", _termsLink);
-            }
-            else if (WebLink == "Privacy")
-            {
-                string _privacyLink = await TermsPrivacyContext.GetPrivacyURL();
-                if (String.IsNullOrEmpty(_privacyLink))
-                {
-                    IsBusy = false;
-                    return;
-                }
-                parms.Add("Title", Resource.PrivacyPolicy);
-                parms.Add("PageURL", _privacyLink);
-            }
-            // Any other non-empty string still navigates, with no title or URL parameters.
-            await NavigateToAsync("WebViewPage", parms);
-            IsBusy = false;
         }
 
         public override void OnNavigatedTo(INavigationParameters parameters)

@@ -45,6 +45,7 @@ namespace PHR_MVVM.ViewModels.MedicalHistory
 
             try
             {
+                ManualMedicalRecordTypes = _medicalRecordContext.GetManualRecordTypesList();
                 // Assigning a new collection through the setter raises the change notification, so
                 // the bound list refreshes as a whole.
                 MedicalRecordTypes = Mapper.Map<ObservableCollection<MedicalRecordTypesUIModel>>(ManualMedicalRecordTypes);

@@ -290,11 +290,10 @@ namespace PHR_MVVM.ViewModels.Sync
                                 CancelButtonCommand = new DelegateCommand(async () => { await BackToDashboardAsync(); }).ObservesCanExecute(() => IsNotNavigating),
                                 ActionButtonCommand = new DelegateCommand(async () =>
                                 {
-                                    // The app navigates to the dashboard first and then switches
-                                    // the active user. SwitchAccount only updates ids and cache
-                                    // flags, and the page being shown afterwards picks those up.
-                                    await BackToDashboardAsync();
+                                    // The active user is switched before the dashboard opens,
+                                    // so the dashboard loads that user's data.
                                     SwitchAccount();
+                                    await BackToDashboardAsync();
                                 }).ObservesCanExecute(() => IsNotNavigating),
                             }, false);
                             // This return skips the navigation below, because each popup button

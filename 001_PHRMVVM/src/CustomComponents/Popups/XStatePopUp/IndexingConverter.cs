@@ -3,23 +3,16 @@ using Xamarin.Forms;
 namespace PHR_MVVM.CustomComponents.Popups.XStatePopUp
 {
     /// <summary>
-    /// Numbers items in the order Convert is called, as a localized digit plus "- " and the value,
+    /// Numbers a step by its own StepOrder, as a localized digit plus "- " and its title,
     /// for example "1- item".
     /// </summary>
     class IndexingConverter : IValueConverter
     {
-        /// <summary>
-        /// The count lives in the converter instance and is never reset, so reusing the converter
-        /// or re-rendering items keeps counting upward from the last value.
-        /// </summary>
-        private int count;
         public object Convert(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            if (value != null)
+            if (value is StepModel step)
             {
-                count++;
-
-                return CustomActions.Common.DateHelper.ConvertNumberToArabic(count.ToString()) + "- " + value.ToString();
+                return CustomActions.Common.DateHelper.ConvertNumberToArabic(step.StepOrder.ToString()) + "- " + step.Title;
             }
             return null;
         }

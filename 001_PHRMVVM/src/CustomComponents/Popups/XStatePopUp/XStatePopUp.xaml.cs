@@ -204,8 +204,8 @@ namespace PHR_MVVM.CustomComponents.Popups.XStatePopUp
             set => SetValue(StepsTitleProperty, value);
         }
         /// <summary>
-        /// The items feed the steps grid, whose template binds Icon and Title on each item. Items
-        /// without those members leave their image and label empty.
+        /// The items feed the steps grid, whose template binds Icon and labels each StepModel with
+        /// its StepOrder and Title. Other items leave their image and label empty.
         /// </summary>
         public static readonly BindableProperty StepsItemSourceProperty = BindableProperty.Create(propertyName: "StepsItemSource",
             returnType: typeof(IEnumerable),
